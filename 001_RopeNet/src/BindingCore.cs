@@ -1,0 +1,64 @@
+using System;
+using System.ComponentModel;
+using System.Linq;
+using System.Linq.Expressions;
+using System.Reflection;
+
+namespace Rope.Net
+{
+    public static class BindingCore
+    {
+        public static void Update <TView, TModel, TValue>(this IBindable <TView, TModel, TValue> bindable) 
+            where TView : class 
+            where TModel : INotifyPropertyChanged
+        {
+            var viewRef = bindable.viewRef;
+            var model = bindable.modelRef;
+            var members = (bindable.modelMemberSelector.Body as MemberExpression).Expand();
+            var func = members.To <TModel, TValue>(bindable.modelMemberSelector.Parameters).Compile();
+            var t1 = members.First().Member as PropertyInfo;
+            var propertyName = t1.Name;
+            var f = t1.SetMethod;
+            var setVal = f.To <TView, TValue>();
+            var bindingEvent = new Binding();
+            PropertyChangedEventHandler modelOnPropertyChanged = (sender, args) =>
+            {
+                TView e;
+                // The view is held weakly, so the link is only removed here, on the first model
+                // change after the view is gone. Until then the model keeps the handler.
+                if (!viewRef.TryGetTarget(out e) || e == null)
+                {
+                    bindingEvent.Dispose();
+                    return;
+                }
+
+                // Only an exact name match updates the view. A null or empty name is ignored, even
+                // though it is often used to mean that all properties changed.
+                if (args.PropertyName != propertyName)
+                    return;
+
+                setVal(e, func(model));
+            };
+            model.PropertyChanged += modelOnPropertyChanged;
+            // The unsubscription is registered here so that disposing the binding detaches the
+            // handler from the model.
+            bindingEvent.With(() => model.PropertyChanged -= modelOnPropertyChanged);
+        }
+    }
+
+    public class Binding : IBinding
+    {
+        public event EventHandler Disposing;
+        public IBinding With(System.Action onDisposing)
+        {
+            Disposing += (object sender, EventArgs args) => onDisposing();
+            return this;
+        }
+        public void Dispose()
+        {
+            // Clearing the handlers afterwards means a second Dispose runs nothing.
+            Disposing?.Invoke(this, EventArgs.Empty);
+            Disposing = null;
+        }
+    }
+}

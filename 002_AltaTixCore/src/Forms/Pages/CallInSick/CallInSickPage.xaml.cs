@@ -1,0 +1,79 @@
+using System;
+using System.Threading.Tasks;
+using AltaTix.Core.Forms.Pages.Main;
+using AltaTix.Core.Interfaces;
+using AltaTix.Core.ViewModels.Base;
+using AltaTix.Core.ViewModels.CallInSick;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace AltaTix.Core.Forms.Pages.CallInSick
+{
+    public partial class CallInSickPage : BaseContentPage
+    {
+        /// <summary>
+        /// Static, so the setting applies to every instance of this page.
+        /// </summary>
+        public static bool ShowKeyboard = true;
+        private bool alive = true;
+
+        public CallInSickPage(IResolver resolver)
+        {
+            InitializeComponent();
+
+            this.BindingContext = resolver.Get<CallInSickViewModel>();
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+
+            alive = false;
+        }
+
+        /// <summary>
+        /// Async void: an exception after an await is not observable by the caller.
+        /// </summary>
+        protected override async void OnAppearing()
+        {
+            base.OnAppearing();
+
+            // Waits for both the view model's initialization and a 500 ms delay, so the
+            // availability check and keyboard focus below happen no sooner than half a second
+            // after the page appears.
+            await Task.WhenAll(ViewModel.Initialize(), Task.Delay(500));
+
+            alive = true;
+            // Re-raises CanCallInSick every minute so the switches, editor and send button
+            // re-evaluate availability; returning alive stops the timer once the page has
+            // disappeared.
+            Device.StartTimer(TimeSpan.FromMinutes(1), () =>
+            {
+                ViewModel.OnPropertyChanged(nameof(ViewModel.CanCallInSick));
+                return alive;
+            });
+
+            if (!ViewModel.CanCallInSick)
+            {
+                await ViewModel.ShowDialogBox((TranslationString)"CallInSickInvalidTime", (TranslationString)"Error", (TranslationString)"Continue", null);
+                (Application.Current.MainPage as MainPage)?.OpenMenu();
+                return;
+            }
+
+            if (ShowKeyboard)
+            {
+                TxtAbsenceMessage.Focus();
+            }
+        }
+
+        public CallInSickViewModel ViewModel => BindingContext as CallInSickViewModel;
+
+        private async void BtnSend_OnClicked(object sender, EventArgs e)
+        {
+            if (await ViewModel.Submit())
+            {
+                (Application.Current.MainPage as MainPage)?.OpenMenu();
+            }
+        }
+    }
+}

@@ -1,0 +1,65 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using Android.Content;
+using Android.Widget;
+using Android.OS;
+using Android.Graphics;
+using AltaTix.Core.ViewModels.Base;
+using System.Runtime.CompilerServices;
+using AltaTix.Core.Forms.Controls;
+
+namespace AltaTix.Droid.Renderers
+{
+    public class EntryCustomRenderer : Xamarin.Forms.Platform.Android.EntryRenderer
+    {
+        public EntryCustomRenderer(Context context) : base(context)
+        {
+
+        }
+
+        protected override void OnElementChanged(ElementChangedEventArgs<Entry> e)
+        {
+            base.OnElementChanged(e);
+
+            if (Control == null)
+            {
+                return;
+            }
+            if (Element != null)
+            {
+                var c = Element.TextColor;
+                var Alpha = (byte)(c.A * 255);
+                var Red = (byte)(c.R * 255);
+                var Green = (byte)(c.G * 255);
+                var Blue = (byte)(c.B * 255);
+
+                // The hint uses the text colour at 70% of its alpha; for example, opaque text
+                // (255) gives a hint alpha of 178.
+                Control.SetHintTextColor(Android.Graphics.Color.Argb((byte)(Alpha * 0.7f), Red, Green, Blue));
+            }
+            // BackgroundTintList exists only from API 21; older versions tint the background
+            // drawable instead.
+            if ((int)Build.VERSION.SdkInt >= 21)
+            {
+                Control.BackgroundTintList = Android.Content.Res.ColorStateList
+                    .ValueOf(BaseViewModel.ColorSecondary.ToAndroid());
+            }
+            else
+            {
+                this.Control.Background.SetColorFilter(BaseViewModel.ColorSecondary.ToAndroid(), PorterDuff.Mode.SrcAtop);
+            }
+
+            // Sets the private TextView field mCursorDrawableRes to 0 through JNI. It depends on
+            // that field existing on the running Android version.
+            var cursorHandle = Android.Runtime.JNIEnv.GetFieldID(Android.Runtime.JNIEnv.
+                FindClass(typeof(TextView)), "mCursorDrawableRes", "I");
+            Android.Runtime.JNIEnv.SetField(Control.Handle, cursorHandle, 0);
+
+            // NoFrameEntry gets a fully transparent background, which hides the underline.
+            if (Element is NoFrameEntry)
+            {
+                Control.SetBackgroundColor(Android.Graphics.Color.Argb(0, 0, 0, 0)); 
+            }
+        }
+    }
+}
