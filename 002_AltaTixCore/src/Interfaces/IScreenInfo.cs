@@ -1,0 +1,7 @@
+namespace AltaTix.Core.Interfaces
+{
+    public interface IScreenInfo
+    {
+        float Scale { get; }
+    }
+}
