@@ -21,7 +21,8 @@ namespace UMS.Data.Api.Services
 
         public async Task<UmsRawResponse> GetLogin(params IResponseHandler[] handlers)
         {
-            var response = await Send(nameof(GetLogin), handlers.FirstOrDefault()?.Payload ?? new PayloadData()).ConfigureAwait(false);
+            // Awaited on the caller's context: the handler signs the user in and raises the app's events.
+            var response = await Send(nameof(GetLogin), handlers.FirstOrDefault()?.Payload ?? new PayloadData());
             // Version 0: no server answered (no connection, or not a UMS server).
             if (response.Version == 0) return response;
             var handler = handlers.FirstOrDefault(h => h.Version == response.Version) ?? throw new VersionNotSupportedException(response.Version);
