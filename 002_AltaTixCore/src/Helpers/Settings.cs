@@ -1,0 +1,56 @@
+using System.IO;
+using Newtonsoft.Json;
+using PCLStorage;
+
+namespace AltaTix.Core.Helpers
+{
+    /// <summary>
+    /// User settings kept in app storage (Settings.JSON); read and written synchronously, because
+    /// the activity reads them before the app starts.
+    /// </summary>
+    public static class Settings
+    {
+        private class Values
+        {
+            public bool? CollectAnalytics { get; set; }
+        }
+
+        private static Values values;
+
+        private static string FilePath => Path.Combine(FileSystem.Current.LocalStorage.Path, "Settings.JSON");
+
+        private static Values Current
+        {
+            get
+            {
+                if (values != null)
+                    return values;
+                try
+                {
+                    values = File.Exists(FilePath) ? JsonConvert.DeserializeObject<Values>(File.ReadAllText(FilePath)) : null;
+                }
+                catch (IOException)
+                {
+                }
+                catch (JsonException)
+                {
+                }
+
+                return values ?? (values = new Values());
+            }
+        }
+
+        /// <summary>
+        /// Null until the user has answered whether analytics may be collected.
+        /// </summary>
+        public static bool? CollectAnalytics
+        {
+            get => Current.CollectAnalytics;
+            set
+            {
+                Current.CollectAnalytics = value;
+                File.WriteAllText(FilePath, JsonConvert.SerializeObject(values));
+            }
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System.Threading.Tasks;
+
+namespace AltaTix.Core.Interfaces
+{
+    public interface IStorage<T>
+    {
+        Task<T> Load();
+
+        Task Save(T data);
+    }
+}

@@ -1,0 +1,9 @@
+using UMS.Common.App;
+
+namespace AltaTix.Core.Interfaces.Services
+{
+    public interface IMenuTypeValidatorService
+    {
+        bool ValidMenuType(MenuType type);
+    }
+}

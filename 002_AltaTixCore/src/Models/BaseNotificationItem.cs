@@ -1,0 +1,9 @@
+namespace AltaTix.Core.Models
+{
+    /// <summary>
+    /// A notification waiting for the app to show it.
+    /// </summary>
+    public abstract class BaseNotificationItem
+    {
+    }
+}
