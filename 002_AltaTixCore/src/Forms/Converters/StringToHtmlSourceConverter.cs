@@ -16,18 +16,18 @@ namespace AltaTix.Core.Forms.Converters
 
         public override object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            var style = "body{margin:8px;font-family:sans-serif;word-wrap:break-word}img{max-width:100%}";
+            var body = "margin:8px;font-family:sans-serif;word-wrap:break-word";
             if (BackgroundColor != Color.Default)
             {
-                style += $"body{{background-color:{Css(BackgroundColor)}}}";
+                body += ";background-color:" + Css(BackgroundColor);
                 if (ContrastConverter?.Convert(BackgroundColor, typeof(Color), null, culture) is Color text)
-                    style += $"body{{color:{Css(text)}}}";
+                    body += ";color:" + Css(text);
             }
 
             return new HtmlWebViewSource
             {
                 Html = "<html><head><meta name=\"viewport\" content=\"width=device-width, initial-scale=1\"/>" +
-                       $"<style>{style}</style></head><body>{value}</body></html>"
+                       $"<style>body{{{body}}}img{{max-width:100%}}</style></head><body>{value}</body></html>"
             };
         }
 
