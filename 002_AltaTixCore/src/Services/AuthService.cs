@@ -171,7 +171,7 @@ namespace AltaTix.Core.Services
 			{
 				Application.Current.Resources["CustomerId"] = "138";
 				GlobalConfig.Config.SetDemo();
-				webService = ((AltaTix) Application.Current).TriggerDemoData();
+				webService = ((Forms.AltaTix) Application.Current).TriggerDemoData();
 			}
 
 			PhoneType phoneType = PhoneType.Unspecified;
@@ -187,8 +187,6 @@ namespace AltaTix.Core.Services
 						phoneType = PhoneType.Iphone;
 						break;
 					case Device.UWP:
-					case Device.WinPhone:
-					case Device.WinRT:
 						phoneType = PhoneType.WindowsPhone;
 						break;
 				}

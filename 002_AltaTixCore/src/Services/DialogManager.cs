@@ -84,8 +84,6 @@ namespace AltaTix.Core.Services
                 // On these platforms the cancel text is also placed first among the buttons, so it
                 // appears as a visible choice in the sheet.
                 case Device.UWP:
-                case Device.WinPhone:
-                case Device.WinRT:
 
                     var buttons = items.Select(t => t.Item2)
                                        .ToList();

@@ -46,7 +46,7 @@ namespace AltaTix.Core.Services
                 }
                 catch (Exception e)
                 {
-                    AltaTix.LogException(e, new Dictionary<string, string>
+                    Forms.AltaTix.LogException(e, new Dictionary<string, string>
                     {
                         {"File name", fileName}
                     });
@@ -73,7 +73,7 @@ namespace AltaTix.Core.Services
                 }
                 catch (Exception e)
                 {
-                    AltaTix.LogException(e, new Dictionary<string, string>
+                    Forms.AltaTix.LogException(e, new Dictionary<string, string>
                     {
                         {"File name", fileName}
                     });
@@ -96,7 +96,7 @@ namespace AltaTix.Core.Services
                 }
                 catch (Exception e)
                 {
-                    AltaTix.LogException(e, new Dictionary<string, string>
+                    Forms.AltaTix.LogException(e, new Dictionary<string, string>
                     {
                         {"File name", fileName}
                     });

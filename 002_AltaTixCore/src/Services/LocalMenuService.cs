@@ -2,10 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Akavache;
 using Newtonsoft.Json;
-using ELDANOR.Common.App;
-using ELDANOR.Data.Api.Interfaces;
+using UMS.Common.App;
+using UMS.Data.Api.Interfaces;
 using AltaTix.Core.Interfaces.Services;
 using AltaTix.Core.Models;
 using AltaTix.Core.Resources.JsonParse;
@@ -76,27 +75,27 @@ namespace AltaTix.Core.Services
                 case MainMenuItem.Absence:
                     return MenuType.Absence;
                 case MainMenuItem.StudentCard:
-                    return MenuType.CheckIn;
+                    return MenuType.StudentCard;
                 case MainMenuItem.EmployeeCard:
-                    return MenuType.ScanningCertificate;
+                    return MenuType.EmployeeCard;
                 case MainMenuItem.Parking:
                     return MenuType.Parking;
                 case MainMenuItem.UserInfo:
-                    return MenuType.Profile;
+                    return MenuType.UserInfo;
                 case MainMenuItem.AbsenceUserStatistic:
-                    return MenuType.AbsenceStatistics;
+                    return MenuType.MyAbsence;
                 case MainMenuItem.Links:
                     return MenuType.Links;
                 case MainMenuItem.Sms:
                     return MenuType.Sms;
                 case MainMenuItem.SmsAlert:
-                    return MenuType.SmsAlert;
+                    return MenuType.SmsAlerts;
                 case MainMenuItem.Password:
-                    return MenuType.Password;
+                    return MenuType.ChangePassword;
                 case MainMenuItem.CallInSick:
                     return MenuType.CallInSick;
                 case MainMenuItem.SchoolInformation:
-                    return MenuType.SchoolInformation;
+                    return MenuType.SchoolInfo;
                 default:
                     break;
             }
