@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using UMS;
 using UMS.Data.Api.Interfaces;
 using UMS.Data.Models;
 using AltaTix.Core.Resources;

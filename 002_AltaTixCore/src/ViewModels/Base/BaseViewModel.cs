@@ -2,7 +2,7 @@ using System;
 using System.Threading.Tasks;
 using UMS.Data.Api.Helpers;
 using UMS.Data.Api.Interfaces;
-using UMS.Data.Models;
+using UMS;
 using AltaTix.Core.Helpers;
 using AltaTix.Core.Interfaces;
 using AltaTix.Core.Interfaces.Services;
