@@ -18,6 +18,6 @@ namespace AltaTix.Core.ViewModels.Base
 
         public static implicit operator TranslationString(string key) => key == null ? null : new TranslationString(key);
 
-        public string Translate(ITranslator translator) => isRaw ? text : translator.GetText(text);
+        public string Translate(ITranslator translator) => isRaw || translator == null ? text : translator.GetText(text);
     }
 }
