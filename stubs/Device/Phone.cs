@@ -1,0 +1,256 @@
+// Stand-in for the phone and the person holding it: Android starting MainActivity on the headless
+// platform, and eyes and fingers that read the screen and type, tap, toggle and answer.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Threading.Tasks;
+using Android.Content;
+using Android.Headless;
+using Android.Widget;
+using AltaTix.Core.Forms.Pages.Main;
+using AltaTix.Core.Models;
+using AltaTix.Droid;
+using Newtonsoft.Json;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Application = Xamarin.Forms.Application;
+
+namespace Device
+{
+    public class Phone
+    {
+        public Phone(string storage, Uri server)
+        {
+            Directory.CreateDirectory(storage);
+            PCLStorage.FileSystem.LocalStorageRoot = storage;
+            if (server != null)
+                File.WriteAllText(Path.Combine(storage, GlobalConfig.FileName), JsonConvert.SerializeObject(new { Uri = server }));
+        }
+
+        public MainActivity Activity { get; private set; }
+
+        public List<Exception> Errors { get; } = new List<Exception>();
+
+        public Page Page => HeadlessPlatform.VisiblePage;
+
+        /// <summary>Android's start: create with the launcher intent, start, resume.</summary>
+        public void Start(Intent intent = null)
+        {
+            Activity = new MainActivity { Intent = intent ?? new Intent() };
+            Do(() =>
+            {
+                Activity.PerformCreate(null);
+                Activity.PerformStart();
+                Activity.PerformResume();
+            });
+        }
+
+        /// <summary>Runs one typed command (DESIGN.md "The Device").</summary>
+        public void Run(string line)
+        {
+            var parts = line.Split(new[] { ' ' }, 2);
+            var arg = parts.Length > 1 ? parts[1] : "";
+            var rest = arg.Split(new[] { ' ' }, 2);
+            switch (parts[0])
+            {
+                case "screen": Idle(); break;
+                case "type": Type(rest[0], rest.Length > 1 ? rest[1] : ""); break;
+                case "tap": Tap(arg); break;
+                case "toggle": Toggle(arg); break;
+                case "answer": Answer(arg); break;
+                case "back": Do(() => Activity.PerformBackPressed()); break;
+                case "menu": Do(() => { if (Application.Current.MainPage is MasterDetailPage m) m.IsPresented = true; }); break;
+                case "invoke": Do(() => AndroidSystem.InvokeExport(Activity, rest[0], rest.Length > 1 ? new object[] { rest[1] } : new object[0])); break;
+                case "push": Do(() => AndroidSystem.DeliverPush(JsonConvert.DeserializeObject<Dictionary<string, string>>(arg))); break;
+                case "tapnotification": TapNotification(); break;
+                case "open": Open(arg); break;
+                default: throw new ArgumentException("unknown command " + parts[0]);
+            }
+        }
+
+        public void Type(string id, string text) => Do(() =>
+        {
+            var element = Find(id);
+            if (element is Entry entry) { entry.Text = text; entry.SendCompleted(); }
+            else if (element is Editor editor) { editor.Text = text; editor.SendCompleted(); }
+            else throw new ArgumentException("no entry " + id);
+        });
+
+        public void Toggle(string id) => Do(() =>
+        {
+            var element = Find(id);
+            if (element is Switch s) s.IsToggled = !s.IsToggled;
+            else if (element is SwitchCell c) c.On = !c.On;
+            else throw new ArgumentException("no switch " + id);
+        });
+
+        public void Tap(string target) => Do(() =>
+        {
+            var page = Page;
+            var item = Toolbar(page).FirstOrDefault(t => t.AutomationId == target || t.Text == target);
+            if (item != null) { ((IMenuItemController)item).Activate(); return; }
+            var element = Find(target, false) ?? Visible(page).FirstOrDefault(e => Text(e) == target)
+                          ?? Visible(page).FirstOrDefault(e => Text(e)?.Contains(target) == true);
+            if (element == null) throw new ArgumentException("nothing to tap: " + target);
+            if (element is Button button) { button.SendClicked(); return; }
+            for (var e = element; e != null; e = e.Parent)
+            {
+                if (e is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is TapGestureRecognizer g) { g.SendTapped(view); return; }
+                if (e is Cell cell)
+                {
+                    if (cell.Parent is ListView list) TapRow(list, cell);
+                    else typeof(Cell).GetMethod("OnTapped", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(cell, null);
+                    return;
+                }
+            }
+            throw new ArgumentException("not tappable: " + target);
+        });
+
+        public void Answer(string button) => Do(() =>
+        {
+            var dialog = HeadlessPlatform.Dialogs.LastOrDefault();
+            if (dialog != null) { dialog.Answer(button); return; }
+            var popup = PopupNavigation.Instance.PopupStack.LastOrDefault() ?? throw new InvalidOperationException("no alert or popup");
+            var target = Visible(popup).OfType<Button>().FirstOrDefault(b => b.Text == button || b.AutomationId == button) ?? throw new ArgumentException("no button " + button);
+            target.SendClicked();
+        });
+
+        public void TapNotification() => Do(() =>
+        {
+            var last = AndroidSystem.NotificationManager.GetActiveNotifications().LastOrDefault() ?? throw new InvalidOperationException("no notification");
+            AndroidSystem.TapNotification(last.Id);
+        });
+
+        /// <summary>A try behind the menu's checks: the main page shows the page type by name.</summary>
+        public void Open(string pageType) => Do(async () =>
+        {
+            var type = typeof(MainPage).Assembly.GetTypes().First(t => t.Name == pageType && typeof(Page).IsAssignableFrom(t));
+            await ((MainPage)Application.Current.MainPage).ShowView(type);
+        });
+
+        /// <summary>Runs an action on the main loop, then lets the app settle.</summary>
+        public void Do(Action action)
+        {
+            MainLoop.Current.Invoke(action);
+            Idle();
+        }
+
+        public void Do(Func<Task> action)
+        {
+            MainLoop.Current.Run(action);
+            Idle();
+        }
+
+        public void Idle()
+        {
+            MainLoop.Current.RunUntilIdle();
+            Errors.AddRange(MainLoop.Current.TakeErrors());
+        }
+
+        /// <summary>An Entry, Editor, switch, button or cell by AutomationId or x:Name.</summary>
+        public Element Find(string id, bool required = true, Page page = null)
+        {
+            var found = Visible(page ?? Page).FirstOrDefault(e => e.AutomationId == id || Name(e) == id);
+            if (found == null && required) throw new ArgumentException("not on screen: " + id);
+            return found;
+        }
+
+        public string Screen()
+        {
+            var page = Page;
+            var b = new StringBuilder();
+            b.AppendLine($"== {page?.Title} ({page?.GetType().Name})");
+            foreach (var t in Toolbar(page)) b.AppendLine($"[toolbar] {Id(t)}{t.Text}");
+            foreach (var e in Visible(page))
+            {
+                switch (e)
+                {
+                    case Entry en: b.AppendLine($"entry {Id(en)}{en.Text} ({en.Placeholder}){Hint(en)}"); break;
+                    case Editor ed: b.AppendLine($"editor {Id(ed)}{ed.Text}"); break;
+                    case Button bt: b.AppendLine($"button {Id(bt)}{bt.Text}{(bt.IsEnabled ? "" : " [disabled]")}"); break;
+                    case Switch sw: b.AppendLine($"switch {Id(sw)}{(sw.IsToggled ? "on" : "off")}"); break;
+                    case SwitchCell sc: b.AppendLine($"switch {Id(sc)}{sc.Text}: {(sc.On ? "on" : "off")}"); break;
+                    case TextCell tc: b.AppendLine($"row {Id(tc)}{tc.Text} {tc.Detail}"); break;
+                    case ViewCell vc: b.AppendLine("row " + string.Join(" | ", Visible(vc.View).Select(Text).Where(s => !string.IsNullOrEmpty(s)))); break;
+                    case Label l when !(Cell(l) is ViewCell) && !string.IsNullOrEmpty(l.Text ?? l.FormattedText?.ToString()): b.AppendLine($"label {Id(l)}{Text(l)}"); break;
+                }
+            }
+            foreach (var d in HeadlessPlatform.Dialogs) b.AppendLine($"-- alert {d.Title}: {d.Message} [{string.Join(", ", d.Buttons)}]");
+            foreach (var e in Errors) b.AppendLine("! " + e.GetType().Name + ": " + e.Message);
+            Errors.Clear();
+            return b.ToString();
+        }
+
+        private static void TapRow(ListView list, Cell cell)
+        {
+            var items = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
+            if (list.IsGroupingEnabled)
+            {
+                for (var g = 0; g < items.Count; g++)
+                {
+                    var group = items.GetGroup(g);
+                    var i = group.IndexOf(cell);
+                    if (i >= 0) { list.NotifyRowTapped(g, i, cell); return; }
+                }
+            }
+            list.NotifyRowTapped(items.IndexOf(cell), cell);
+        }
+
+        private static IEnumerable<ToolbarItem> Toolbar(Page page)
+        {
+            for (Element e = page; e is Page p; e = e.Parent)
+                foreach (var t in p.ToolbarItems) yield return t;
+        }
+
+        private static IEnumerable<Element> Visible(Element root) =>
+            root == null ? Enumerable.Empty<Element>() : HeadlessPlatform.Descendants(root).Where(IsShown);
+
+        private static bool IsShown(Element e)
+        {
+            for (; e != null; e = e.Parent)
+                if (e is VisualElement v && !v.IsVisible) return false;
+            return true;
+        }
+
+        private static Cell Cell(Element e)
+        {
+            for (; e != null; e = e.Parent) if (e is Cell c) return c;
+            return null;
+        }
+
+        private static string Text(Element e) => e switch
+        {
+            Label l => l.Text ?? l.FormattedText?.ToString(),
+            Button b => b.Text,
+            TextCell c => c.Text,
+            SwitchCell s => s.Text,
+            Entry en => en.Text,
+            _ => null
+        };
+
+        private static string Id(Element e)
+        {
+            var id = e.AutomationId ?? Name(e);
+            return id == null ? "" : $"#{id} ";
+        }
+
+        private static string Hint(Entry entry) =>
+            HeadlessPlatform.GetNativeView(entry) is TextView v && v.HintTextColor != null ? $" hint={v.HintTextColor}" : "";
+
+        private static readonly FieldInfo NamesField = typeof(NameScope).GetField("_names", BindingFlags.Instance | BindingFlags.NonPublic);
+
+        /// <summary>The x:Name an element has in the nearest name scope above it.</summary>
+        private static string Name(Element e)
+        {
+            for (Element s = e; s != null; s = s.Parent)
+                if (NameScope.GetNameScope(s) is NameScope scope)
+                    return ((IDictionary<string, object>)NamesField.GetValue(scope)).FirstOrDefault(p => ReferenceEquals(p.Value, e)).Key;
+            return null;
+        }
+    }
+}
