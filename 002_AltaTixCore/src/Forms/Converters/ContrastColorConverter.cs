@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using AltaTix.Core.Helpers;
 using Xamarin.Forms;
 
 namespace AltaTix.Core.Forms.Converters
@@ -7,8 +8,7 @@ namespace AltaTix.Core.Forms.Converters
     /// <summary>A background colour to the text colour that reads on it: black on bright colours, white on dark ones.</summary>
     public class ContrastColorConverter : BaseConverter
     {
-        /// <summary>Perceived brightness (ITU-R BT.601 weights) above one half.</summary>
-        public static bool IsBrightColor(Color color) => color.R * 0.299 + color.G * 0.587 + color.B * 0.114 > 0.5;
+        public static bool IsBrightColor(Color color) => ColorHelper.IsBrightColor(color);
 
         public override object Convert(object value, Type targetType, object parameter, CultureInfo culture) =>
             value is Color color && !IsBrightColor(color) ? Color.White : Color.Black;
