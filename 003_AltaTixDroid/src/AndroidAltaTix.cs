@@ -15,7 +15,7 @@ namespace AltaTix.Droid
     /// Android host of the shared app: adds the platform services to the kernel before and after
     /// the shared registrations run.
     /// </summary>
-    public class AndroidAltaTix : AltaTix
+    public class AndroidAltaTix : global::AltaTix.Core.Forms.AltaTix
     {
         private readonly MainActivity context;
 

@@ -87,7 +87,7 @@ namespace AltaTix.Droid
             if (key == null)
                 return;
 
-            if (!((app ?? global::Xamarin.Forms.Application.Current) is AltaTix altaTix))
+            if (!((app ?? global::Xamarin.Forms.Application.Current) is global::AltaTix.Core.Forms.AltaTix altaTix))
                 return;
 
             var notification = JsonConvert.DeserializeObject<BasePushNotificationItem>(s.GetString(key), new PushNotificationConverter());

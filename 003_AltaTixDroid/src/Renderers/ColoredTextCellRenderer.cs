@@ -7,6 +7,8 @@ using AltaTix.Core.Forms.Converters;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportCell(typeof(ColoredTextCell), typeof(AltaTix.Droid.Renderers.ColoredTextCellRenderer))]
+
 namespace AltaTix.Droid.Renderers
 {
    /// <summary>

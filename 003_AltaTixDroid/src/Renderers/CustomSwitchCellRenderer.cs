@@ -7,6 +7,8 @@ using Android.Content;
 using Xamarin.Forms;
 
 
+[assembly: ExportCell(typeof(SwitchCell), typeof(AltaTix.Droid.Renderers.CustomSwitchCellRenderer))]
+
 namespace AltaTix.Droid.Renderers
 {
     /// <summary>

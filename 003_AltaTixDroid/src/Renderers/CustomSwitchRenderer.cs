@@ -5,6 +5,8 @@ using Xamarin.Forms.Platform.Android.AppCompat;
 using Android.Graphics;
 using AltaTix.Core.ViewModels.Base;
 
+[assembly: ExportRenderer(typeof(Switch), typeof(AltaTix.Droid.Renderers.CustomSwitchRenderer))]
+
 namespace AltaTix.Droid.Renderers
 {
     /// <summary>

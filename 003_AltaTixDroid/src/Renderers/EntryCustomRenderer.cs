@@ -8,6 +8,8 @@ using AltaTix.Core.ViewModels.Base;
 using System.Runtime.CompilerServices;
 using AltaTix.Core.Forms.Controls;
 
+[assembly: ExportRenderer(typeof(Entry), typeof(AltaTix.Droid.Renderers.EntryCustomRenderer))]
+
 namespace AltaTix.Droid.Renderers
 {
     public class EntryCustomRenderer : Xamarin.Forms.Platform.Android.EntryRenderer

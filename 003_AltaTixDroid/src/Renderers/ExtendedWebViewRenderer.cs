@@ -6,6 +6,8 @@ using AltaTix.Core.Forms.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(ExtendedWebView), typeof(AltaTix.Droid.Renderers.ExtendedWebViewRenderer))]
+
 namespace AltaTix.Droid.Renderers
 {
     public class ExtendedWebViewRenderer : WebViewRenderer, IWebViewDelegate

@@ -3,6 +3,8 @@ using Android.Widget;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(AltaTix.Core.LinkLabel), typeof(AltaTix.Droid.Renderers.LinkLabelRenderer))]
+
 namespace AltaTix.Droid.Renderers
 {
     public class LinkLabelRenderer : LabelRenderer

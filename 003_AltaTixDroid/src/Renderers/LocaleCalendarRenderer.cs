@@ -5,6 +5,8 @@ using Telerik.XamarinForms.InputRenderer.Android;
 using AltaTix.Core.Services;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(RadCalendar), typeof(AltaTix.Droid.Renderers.LocaleCalendarRenderer))]
+
 namespace AltaTix.Droid.Renderers
 {
     public class LocaleCalendarRenderer : CalendarRenderer

@@ -6,6 +6,8 @@ using Android.Content.Res;
 using Xamarin.Forms.Platform.Android;
 using Xamarin.Forms;
 
+[assembly: ExportRenderer(typeof(Frame), typeof(AltaTix.Droid.Renderers.MaterialFrameRenderer))]
+
 namespace AltaTix.Droid.Renderers
 {
     public class MaterialFrameRenderer : Xamarin.Forms.Platform.Android.FastRenderers.FrameRenderer
@@ -20,8 +22,8 @@ namespace AltaTix.Droid.Renderers
             {
                 if (e.NewElement is ExtendedFrame f)
                 {
-                    MaxCardElevation = f.ShadowSize * 3;
-                    CardElevation = f.ShadowSize * 3;
+                    MaxCardElevation = (float) (f.ShadowSize * 3);
+                    CardElevation = (float) (f.ShadowSize * 3);
                 }
             }
         }
