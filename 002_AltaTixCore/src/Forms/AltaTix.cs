@@ -191,7 +191,7 @@ namespace AltaTix.Core.Forms
                 dialog.HideLoading();
                 // The new page may already be loading when it appears. The loading dialog is
                 // reopened here because the previous page's loading state was hidden just above.
-                dialog.ShowLoading(AltaTix.Core.Services.Translator.Instance.GetText("Loading"));
+                dialog.ShowLoading(global::AltaTix.Core.Services.Translator.Instance.GetText("Loading"));
             }
         }
 

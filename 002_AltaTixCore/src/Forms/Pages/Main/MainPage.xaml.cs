@@ -1,9 +1,8 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using ELDANOR.Common.App;
+using UMS.Common.App;
 using AltaTix.Core.Forms.Dialogs;
-using AltaTix.Core.Forms.Pages.Base;
 using AltaTix.Core.Forms.Pages.Settings;
 using AltaTix.Core.Helpers;
 using AltaTix.Core.Interfaces;
@@ -67,7 +66,7 @@ namespace AltaTix.Core.Forms.Pages.Main
         {
             // if collect analytics has already been set
             // user has already chosen option
-            if (AltaTix.Core.Helpers.Settings.CollectAnalytics.HasValue)
+            if (global::AltaTix.Core.Helpers.Settings.CollectAnalytics.HasValue)
                 return;
 
             // let page loading finish before popup to prevent accidentially press button
@@ -112,8 +111,6 @@ namespace AltaTix.Core.Forms.Pages.Main
 			switch (Device.RuntimePlatform)
 			{
 				case Device.UWP:
-				case Device.WinPhone:
-				case Device.WinRT:
 					titleColor = Color.FromHex("#444");
 					break;
 				default:

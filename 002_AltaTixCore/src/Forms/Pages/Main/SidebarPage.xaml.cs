@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using Akavache;
 using UMS.Common;
 using UMS.Common.App;
 using UMS.Data.Api;
@@ -16,7 +15,6 @@ using AltaTix.Core.Interfaces.Services;
 using AltaTix.Core.Models;
 using AltaTix.Core.Services;
 using AltaTix.Core.ViewModels.Base;
-using AltaTix.Core.ViewModels.Popup;
 using AltaTix.LocalizationResources;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -89,7 +87,7 @@ namespace AltaTix.Core.Forms.Pages.Main
         private async Task HandleNewsNotification(NewsPushNotification notification)
         {
             //Validate
-            if (!validator.ValidMenuType(MenuType.NEWS))
+            if (!validator.ValidMenuType(MenuType.News))
             {
                 await ViewModel.ShowDialogBox("Forbidden", "Error", "Back");
                 return;
@@ -123,7 +121,7 @@ namespace AltaTix.Core.Forms.Pages.Main
 
         private async Task HandleTimetableChangedNotification(TimetableChangedPushNotification notification)
         {
-            if (!validator.ValidMenuType(MenuType.TIMETABLE))
+            if (!validator.ValidMenuType(MenuType.TimeTable))
             {
                 await ViewModel.ShowDialogBox("Forbidden", "Error", "Back");
                 return;
@@ -134,7 +132,7 @@ namespace AltaTix.Core.Forms.Pages.Main
 
         private async Task HandleGradesNotification(GradesPushNotification notification)
         {
-            if (!validator.ValidMenuType(MenuType.SKUSKY))
+            if (!validator.ValidMenuType(MenuType.Grades))
             {
                 await ViewModel.ShowDialogBox("Forbidden", "Error", "Back");
                 return;
