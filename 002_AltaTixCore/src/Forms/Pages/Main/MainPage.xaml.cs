@@ -80,7 +80,7 @@ namespace AltaTix.Core.Forms.Pages.Main
             await Task.Delay(1000);
 
             var dialog = new CollectAnalyticsDialog();
-            await Extensions.NavigationExtension.PushPopupAsync(Navigation, dialog);
+            await Rg.Plugins.Popup.Extensions.NavigationExtension.PushPopupAsync(Navigation, dialog);
         }
 
         public MainViewModel ViewModel => BindingContext as MainViewModel;
