@@ -29,7 +29,7 @@ namespace AltaTix.Core.Forms.Pages.Links
 
         private void ListView_OnItemTapped(object sender, ItemTappedEventArgs e)
         {
-            if (!(e.Item is ELDANOR.Data.Models.LinkItem link))
+            if (!(e.Item is UMS.Data.Models.LinkItem link))
             {
                 return;
             }
