@@ -7,10 +7,9 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
-using System.Threading.Tasks;
 using Android.Content;
 using Android.Headless;
-using Android.Widget;
+using TextView = Android.Widget.TextView;
 using AltaTix.Core.Forms.Pages.Main;
 using AltaTix.Core.Models;
 using AltaTix.Droid;
@@ -41,13 +40,8 @@ namespace Device
         /// <summary>Android's start: create with the launcher intent, start, resume.</summary>
         public void Start(Intent intent = null)
         {
-            Activity = new MainActivity { Intent = intent ?? new Intent() };
-            Do(() =>
-            {
-                Activity.PerformCreate(null);
-                Activity.PerformStart();
-                Activity.PerformResume();
-            });
+            Activity = new MainActivity { Intent = intent ?? new Intent(null, typeof(MainActivity)) };
+            Do(() => Activity.Launch());
         }
 
         /// <summary>Runs one typed command (DESIGN.md "The Device").</summary>
@@ -127,22 +121,16 @@ namespace Device
         });
 
         /// <summary>A try behind the menu's checks: the main page shows the page type by name.</summary>
-        public void Open(string pageType) => Do(async () =>
+        public void Open(string pageType) => Do(() =>
         {
             var type = typeof(MainPage).Assembly.GetTypes().First(t => t.Name == pageType && typeof(Page).IsAssignableFrom(t));
-            await ((MainPage)Application.Current.MainPage).ShowView(type);
+            ((MainPage)Application.Current.MainPage).ShowView(type);
         });
 
         /// <summary>Runs an action on the main loop, then lets the app settle.</summary>
         public void Do(Action action)
         {
             MainLoop.Current.Invoke(action);
-            Idle();
-        }
-
-        public void Do(Func<Task> action)
-        {
-            MainLoop.Current.Run(action);
             Idle();
         }
 

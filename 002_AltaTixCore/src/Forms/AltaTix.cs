@@ -23,6 +23,8 @@ using AltaTix.Core.Forms.Pages;
 using AltaTix.Core.Forms.Styles;
 using UMS.Data.Models.Sms.Alert;
 
+[assembly: XamlCompilation(XamlCompilationOptions.Compile)]
+
 namespace AltaTix.Core.Forms
 {
     public abstract partial class AltaTix : Application
