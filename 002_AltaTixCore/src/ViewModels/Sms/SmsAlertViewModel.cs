@@ -10,10 +10,10 @@ namespace AltaTix.Core.ViewModels.Sms
     using Interfaces.Services;
     using LocalizationResources;
     using Newtonsoft.Json;
-    using ELDANOR.Data.Api.Helpers;
-    using ELDANOR.Data.Api.Interfaces;
-    using ELDANOR.Data.Models;
-    using ELDANOR.Data.Models.Sms.Alert;
+    using UMS.Data.Api.Helpers;
+    using UMS.Data.Api.Interfaces;
+    using UMS.Data.Models;
+    using UMS.Data.Models.Sms.Alert;
     
     /// <summary>
     /// Screen state for sending one predefined SMS alert. Departments come from the current user's
@@ -129,7 +129,7 @@ namespace AltaTix.Core.ViewModels.Sms
             if (storedSettings == null)
             {
                 var smsSettingsResponse = await this.WebService.GetSmsAlertSettings();
-                if (!EldanorExceptionCodeHelper.IsSuccessful(smsSettingsResponse.StatusCode))
+                if (!smsSettingsResponse.StatusCode.IsSuccessful())
                 {
                     // If the server request fails, custom text is allowed and no templates are
                     // offered.

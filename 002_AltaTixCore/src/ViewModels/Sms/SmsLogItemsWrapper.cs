@@ -3,7 +3,7 @@ namespace AltaTix.Core.ViewModels.Sms
     using System.Collections.Generic;
     using System.Linq;
     using Helpers;
-    using ELDANOR.Data.Models;
+    using UMS.Data.Models;
 
     /// <summary>
     /// One row of the log, holding all items that share the same submission time.
@@ -25,7 +25,7 @@ namespace AltaTix.Core.ViewModels.Sms
         
         public SmsLogItem[] Items { get; }
 
-        public string Submitted => this.Items?.FirstOrDefault()?.WhenSubmitted.ToEldanorString();
+        public string Submitted => this.Items?.FirstOrDefault()?.WhenSubmitted.ToUmsString();
         public string Message => this.Items?.FirstOrDefault()?.Message;
 
         /// <summary>

@@ -9,8 +9,8 @@ namespace AltaTix.Core.ViewModels.Sms
     using Interfaces.Services;
     using LocalizationResources;
     using Services.DataManagers;
-    using ELDANOR.Data.Api.Interfaces;
-    using ELDANOR.Data.Models;
+    using UMS.Data.Api.Interfaces;
+    using UMS.Data.Models;
     using Xamarin.Forms;
 
     public class SmsLogViewModel : BaseViewModel
