@@ -16,6 +16,12 @@ namespace AltaTix.Droid
 			}
 		}
 		
+		public partial class Drawable
+		{
+			// aapt resource value: 0x7f020153
+			public const int logo = 2130837843;
+		}
+
 		public partial class Layout
 		{
 			public const int Tabbar = 2130903040;
