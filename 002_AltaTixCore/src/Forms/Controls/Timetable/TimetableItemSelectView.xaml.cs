@@ -50,7 +50,7 @@ namespace AltaTix.Core.Forms.Controls.Timetable
         }
 
 
-        public event EventHandler<AltaTix.Core.Models.Timetable.IBaseTimetable> ItemSelected;
+        public event EventHandler<global::AltaTix.Core.Models.Timetable.IBaseTimetable> ItemSelected;
 
 
         //Bindings
@@ -95,7 +95,7 @@ namespace AltaTix.Core.Forms.Controls.Timetable
         private void LstSelectedItems_OnItemTapped(object sender, ItemTappedEventArgs e)
         {
             //Deselect
-            var item = e.Item as AltaTix.Core.Models.Timetable.IBaseTimetable;
+            var item = e.Item as global::AltaTix.Core.Models.Timetable.IBaseTimetable;
             if (item == null) return;
 
             // Clears the highlight so no row stays selected after a tap.

@@ -23,7 +23,7 @@ namespace AltaTix.Core.Forms.Pages.Grades
 
 			if (ViewModel is GradesViewModel vm)
 			{
-				Listen(vm, nameof(GradesViewModel.GradesDays), RefreshGrades);
+				vm.Listen(nameof(GradesViewModel.GradesDays), RefreshGrades);
 			}
 
 			if (ViewModel?.GradesDays != null) RefreshGrades();

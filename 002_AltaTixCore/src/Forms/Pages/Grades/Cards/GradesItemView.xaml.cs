@@ -1,8 +1,9 @@
 namespace AltaTix.Core.Forms.Pages.Grades.Cards
 {
-	using AltaTix.Core.Forms.Converters;
-	using AltaTix.Core.ViewModels.Grades;
+	using global::AltaTix.Core.Forms.Converters;
+	using global::AltaTix.Core.ViewModels.Grades;
 	using Xamarin.Forms;
+	using Xamarin.Forms.Xaml;
 
 	/// <summary>Defines the <see cref="GradesItemView" />.</summary>
 	[XamlCompilation(XamlCompilationOptions.Compile)]
