@@ -21,6 +21,7 @@ namespace AltaTix.Core.Forms.Pages.AbsenceStatistic
             set => BindingContext = value;
         }
 
+        // Forms 5 makes ToolbarItem.IsEnabled read-only, so CanSave is checked here.
         private async void BtnSave_OnClicked(object sender, EventArgs e)
         {
             if (ViewModel?.CanSave == true && await ViewModel.SaveReason())
