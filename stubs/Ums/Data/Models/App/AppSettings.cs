@@ -11,6 +11,7 @@ namespace UMS.Data.Models.App
         public List<MenuType> AppMenuListOrder { get; set; }
         public bool HasVouchers { get; set; }
         public int BarcodeFormat { get; set; }
+        public bool StudentCardBackside { get; set; }
         public string PrivacyPolicyUrl { get; set; }
         public AppMenuSettings AppMenuSettings { get; set; }
     }
