@@ -83,12 +83,12 @@ namespace AltaTix.Core.Forms.Pages.Parking
             // unchanged to NewParkingViewModel.
             switch (item.SystemType)
             {
-                case Parking.NationalParkings:
+                case UMS.Common.Parking.NationalParkings:
                     var parkzoneVm = resolver.Get<ParkzoneViewModel>();
                     parkzoneVm.UserSetting = new ParkingUserSetting { Description = item.Description, ParkZoneSettingsId = item.ParkingPlaces_ID };
                     parkingRegistrationPage.BindingContext = parkzoneVm;
                     break;
-                case Parking.Apcoa:
+                case UMS.Common.Parking.Apcoa:
                     var apcoaVm = resolver.Get<ApcoaViewModel>();
                     apcoaVm.UserSetting = new ParkingUserSetting { Description = item.Description, ApcoaSettingsId = item.ParkingPlaces_ID };
                     parkingRegistrationPage.BindingContext = apcoaVm;

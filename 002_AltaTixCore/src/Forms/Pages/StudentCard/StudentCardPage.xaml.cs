@@ -103,7 +103,7 @@ namespace AltaTix.Core.Forms.Pages.StudentCard
 				row++;
 			}
 
-			var converter = (FileImageSourceConverter)Application.Current.Resources["FileImageSource"];
+			var converter = (Converters.FileImageSourceConverter)Application.Current.Resources["FileImageSource"];
 
 			var logo = new Image
 			{
