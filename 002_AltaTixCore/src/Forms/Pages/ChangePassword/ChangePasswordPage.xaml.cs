@@ -17,6 +17,9 @@ namespace AltaTix.Core.Forms.Pages.ChangePassword
             InitializeComponent();
             BindingContext = resolver.Get<ChangePasswordViewModel>();
 
+            SectionOldPassword.TextField.AutomationId = "OldPassword";
+            SectionNewPassword.TextField.AutomationId = "NewPassword";
+            SectionRepeatPassword.TextField.AutomationId = "RepeatPassword";
             SectionOldPassword.TextField.Completed += (s, e) => SectionNewPassword.TextField.Focus();
             SectionNewPassword.TextField.Completed += (s, e) => SectionRepeatPassword.TextField.Focus();
             SectionRepeatPassword.TextField.Completed += BtnChangePassword_OnClicked;
