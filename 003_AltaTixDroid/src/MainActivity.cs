@@ -144,7 +144,7 @@ namespace AltaTix.Droid
                 else
                     await wrapper.ShowView(loginInfo.Item2.Value);
             }
-            else if (page is LoginPage login)
+            else if ((page as NavigationPage)?.RootPage is LoginPage login)
             {
                 await login.ViewModel.LoginWithToken(loginInfo.Item1);
                 // Waits for the login to replace the main page; the cast below throws if it has
