@@ -1,5 +1,5 @@
 // Stands in for the school server's absence registration and statistic. A teacher registers each student of a
-// lesson's class (status in the timetable's attendance; minutes late and a note beside it) and sees the student's
+// lesson's class (status in the timetable's attendance, or none; minutes late and a note beside it) and sees the student's
 // reason, messages and picture; a student reads their statistic for the school's period: totals, rows per course
 // (class and subject) and per activity (seeded groups of lessons), and their registered absences.
 using System;
@@ -24,15 +24,15 @@ namespace UMS.SchoolLogic
             return lesson == null ? Reply.Fail(UMSExceptionCode.Forbidden) : Reply.Ok(StudentsOf(lesson).Select(s => RegistrationFor(lesson, s)).ToArray());
         }
 
-        public Reply SaveAbsenceRegistration(User user, int lessonId, string studentId, AbsenceStatus status, int minutesLate, string note)
+        public Reply SaveAbsenceRegistration(User user, int lessonId, string studentId, AbsenceStatus? status, int minutesLate, string note)
         {
             var lesson = TeacherLesson(user, lessonId);
             if (lesson == null) return Reply.Fail(UMSExceptionCode.Forbidden);
             if (!StudentsOf(lesson).Contains(studentId)) return Reply.Fail(UMSExceptionCode.NotFound);
             if (status == AbsenceStatus.Late && minutesLate <= 0) return Reply.Fail(UMSExceptionCode.InvalidRequest);
 
-            var record = RecordOf(studentId, lessonId, true);
-            record.Status = status;
+            if (status == null) RecordsOf(studentId).RemoveAll(r => r.Lesson == lessonId);
+            else RecordOf(studentId, lessonId, true).Status = status.Value;
             var detail = DetailOf(studentId, lessonId, true);
             detail.MinutesLate = status == AbsenceStatus.Late ? minutesLate : 0;
             detail.Note = note?.Trim() ?? "";
@@ -69,11 +69,16 @@ namespace UMS.SchoolLogic
 
         private IEnumerable<string> StudentsOf(Lesson lesson) => Classes[lesson.Class].Where(name => FindUser(name)?.IsEmployee != true);
 
-        private AttendanceRecord RecordOf(string student, int lessonId, bool create)
+        private List<AttendanceRecord> RecordsOf(string student)
         {
             if (!Attendance.TryGetValue(student, out var records)) Attendance[student] = records = new List<AttendanceRecord>();
-            var record = records.FirstOrDefault(r => r.Lesson == lessonId);
-            if (record == null && create) records.Add(record = new AttendanceRecord { Lesson = lessonId });
+            return records;
+        }
+
+        private AttendanceRecord RecordOf(string student, int lessonId, bool create)
+        {
+            var record = RecordsOf(student).FirstOrDefault(r => r.Lesson == lessonId);
+            if (record == null && create) RecordsOf(student).Add(record = new AttendanceRecord { Lesson = lessonId });
             return record;
         }
 

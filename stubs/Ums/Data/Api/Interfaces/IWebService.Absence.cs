@@ -8,7 +8,7 @@ namespace UMS.Data.Api.Interfaces
     public partial interface IWebService
     {
         Task<UmsRawResponse> GetAbsenceRegistrations(int lessonId);
-        Task<UmsRawResponse> SaveAbsenceRegistration(int lessonId, string studentId, AbsenceStatus status, int minutesLate, string note);
+        Task<UmsRawResponse> SaveAbsenceRegistration(int lessonId, string studentId, AbsenceStatus? status, int minutesLate, string note);
         Task<UmsRawResponse> GetStudentPicture(string studentId);
         Task<UmsRawResponse> GetAbsenceUserStatistic();
         Task<UmsRawResponse> GetCallInSickSettings();

@@ -7,7 +7,7 @@ namespace UMS.Data.Api.Services
     public abstract partial class WebServiceBase
     {
         public Task<UmsRawResponse> GetAbsenceRegistrations(int lessonId) => Call(nameof(GetAbsenceRegistrations), new { lessonId });
-        public Task<UmsRawResponse> SaveAbsenceRegistration(int lessonId, string studentId, AbsenceStatus status, int minutesLate, string note) =>
+        public Task<UmsRawResponse> SaveAbsenceRegistration(int lessonId, string studentId, AbsenceStatus? status, int minutesLate, string note) =>
             Call(nameof(SaveAbsenceRegistration), new { lessonId, studentId, status, minutesLate, note });
         public Task<UmsRawResponse> GetStudentPicture(string studentId) => Call(nameof(GetStudentPicture), new { studentId });
         public Task<UmsRawResponse> GetAbsenceUserStatistic() => Call(nameof(GetAbsenceUserStatistic));
