@@ -1,10 +1,10 @@
 namespace AltaTix.Core.Forms.Pages.MyAbsence
 {
     using System;
-    using AltaTix.Core;
-    using AltaTix.Core.ViewModels.AbsenceStudent;
-    using AltaTix.Core.Forms.Pages.AbsenceStatistic;
-    using AltaTix.Core.Helpers;
+    using global::AltaTix.Core;
+    using global::AltaTix.Core.ViewModels.AbsenceStudent;
+    using global::AltaTix.Core.Forms.Pages.AbsenceStatistic;
+    using global::AltaTix.Core.Helpers;
 
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
