@@ -55,10 +55,10 @@ namespace UMS.SchoolLogic
                 var record = AttendanceOf(user, lesson.Id);
                 if (record == null) continue;
                 statistic.Add(record.Status);
-                Row(statistic.courses, c => c.course == lesson.Class + " " + lesson.Subject,
+                AbsenceRow(statistic.courses, c => c.course == lesson.Class + " " + lesson.Subject,
                     () => new AbsenceCourseStatistic { course = lesson.Class + " " + lesson.Subject, courseLevel = lesson.Class, courseDescription = lesson.Subject }).Add(record.Status);
                 foreach (var activity in AbsenceActivities.Where(a => a.Lessons.Contains(lesson.Id)))
-                    Row(statistic.activities, a => a.activity == activity.Activity, () => new AbsenceActivityStatistic { activity = activity.Activity, name = activity.Name }).Add(record.Status);
+                    AbsenceRow(statistic.activities, a => a.activity == activity.Activity, () => new AbsenceActivityStatistic { activity = activity.Activity, name = activity.Name }).Add(record.Status);
                 if (IsAbsence(record)) statistic.absences.Add(ItemFor(user, lesson));
             }
 
@@ -102,7 +102,7 @@ namespace UMS.SchoolLogic
             };
         }
 
-        private static T Row<T>(List<T> rows, Func<T, bool> match, Func<T> create)
+        private static T AbsenceRow<T>(List<T> rows, Func<T, bool> match, Func<T> create)
         {
             var row = rows.FirstOrDefault(match);
             if (row == null) rows.Add(row = create());
