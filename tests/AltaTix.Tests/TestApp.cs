@@ -1,0 +1,73 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
+using Device;
+using Xamarin.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace AltaTix.Tests
+{
+    /// <summary>
+    /// The one fixture every test shares: the school server stand-in on a loopback port in this
+    /// process, and the app started on the Device as Android starts it.
+    /// </summary>
+    public static class TestApp
+    {
+        private static readonly Lazy<Uri> server = new Lazy<Uri>(StartServer);
+
+        public static Uri Server => server.Value;
+
+        /// <summary>A fresh phone (empty app storage) pointed at the server, signed in as the user when given.</summary>
+        public static Phone Start(string user = null, string storage = null)
+        {
+            storage = storage ?? Path.Combine(Path.GetTempPath(), "AltaTixTests", Guid.NewGuid().ToString("N"));
+            var phone = new Phone(storage, Server);
+            phone.Start();
+            if (user != null)
+                SignIn(phone, user, user + "123");
+            return phone;
+        }
+
+        public static void SignIn(Phone phone, string user, string password)
+        {
+            phone.Type("LoginTxtUsername", user);
+            phone.Type("LoginTxtPassword", password);
+            phone.Tap("LoginBtnLogin");
+        }
+
+        public static T Resolve<T>() => ((global::AltaTix.Core.Forms.AltaTix) Application.Current).Resolve<T>();
+
+        private static Uri StartServer()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint) listener.LocalEndpoint).Port;
+            listener.Stop();
+            var url = $"http://127.0.0.1:{port}";
+            // The changelog feed is fetched from its fixed URL; the server stand-in answers it as a proxy.
+            Environment.SetEnvironmentVariable("http_proxy", url);
+            var entry = Assembly.Load("UmsServer").EntryPoint;
+            Task.Run(() => entry.Invoke(null, new object[] { new[] { "--urls", url } }));
+            for (var i = 0; i < 200; i++)
+            {
+                try
+                {
+                    using (var client = new TcpClient())
+                        client.Connect(IPAddress.Loopback, port);
+                    break;
+                }
+                catch (SocketException)
+                {
+                    Thread.Sleep(100);
+                }
+            }
+            return new Uri(url + "/");
+        }
+    }
+}
