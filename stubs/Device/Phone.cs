@@ -181,12 +181,17 @@ namespace Device
             {
                 for (var g = 0; g < items.Count; g++)
                 {
-                    var group = items.GetGroup(g);
-                    var i = group.IndexOf(cell);
+                    var i = IndexOf(items.GetGroup(g).ListProxy, cell.BindingContext);
                     if (i >= 0) { list.NotifyRowTapped(g, i, cell); return; }
                 }
             }
-            list.NotifyRowTapped(items.IndexOf(cell), cell);
+            list.NotifyRowTapped(IndexOf(items.ListProxy, cell.BindingContext), cell);
+        }
+
+        private static int IndexOf(IList items, object item)
+        {
+            for (var i = 0; i < items.Count; i++) if (Equals(items[i], item)) return i;
+            return -1;
         }
 
         private static IEnumerable<ToolbarItem> Toolbar(Page page)

@@ -16,7 +16,10 @@ namespace Android.Headless
     public static class HeadlessPlatform
     {
         static readonly List<PendingDialog> dialogs = new List<PendingDialog>();
+        static readonly Dictionary<Type, Type> handlers = new Dictionary<Type, Type>();
         static readonly ConditionalWeakTable<Element, Rendered> rendered = new ConditionalWeakTable<Element, Rendered>();
+        // A list that recycles its cells makes a new one on each ask; the screen keeps the one made first per item.
+        static readonly ConditionalWeakTable<ListView, Dictionary<object, Cell>> cells = new ConditionalWeakTable<ListView, Dictionary<object, Cell>>();
         static List<Page> shown = new List<Page>();
 
         public static bool IsInitialized { get; private set; }
@@ -128,16 +131,24 @@ namespace Android.Headless
                 case ListView list:
                     var controller = (IListViewController)list;
                     var items = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
-                    var cells = new List<Element> { controller.HeaderElement };
+                    var made = cells.GetOrCreateValue(list);
+                    Cell Made(ITemplatedItemsList<Cell> list2, int i)
+                    {
+                        var item = list2.ListProxy[i];
+                        if (item == null) return list2[i];
+                        if (!made.TryGetValue(item, out var cell)) made[item] = cell = list2[i];
+                        return cell;
+                    }
+                    var shown = new List<Element> { controller.HeaderElement };
                     for (var i = 0; i < items.Count; i++)
                     {
-                        if (!list.IsGroupingEnabled) { cells.Add(items[i]); continue; }
+                        if (!list.IsGroupingEnabled) { shown.Add(Made(items, i)); continue; }
                         var group = items.GetGroup(i);
-                        cells.Add(group.HeaderContent);
-                        for (var j = 0; j < group.Count; j++) cells.Add(group[j]);
+                        shown.Add(group.HeaderContent);
+                        for (var j = 0; j < group.Count; j++) shown.Add(Made(group, j));
                     }
-                    cells.Add(controller.FooterElement);
-                    return cells;
+                    shown.Add(controller.FooterElement);
+                    return shown;
                 case TableView table:
                     return table.Root.SelectMany(section => section);
                 case ViewCell cell:
@@ -175,6 +186,9 @@ namespace Android.Headless
             var screen = new Rectangle(Point.Zero, ScreenSize);
             foreach (var page in pages)
             {
+                // As Android's flyout renderer does: the flyout and the detail each get the whole screen.
+                if (page is IFlyoutPageController flyout && flyout.FlyoutBounds.Width <= 0)
+                    flyout.FlyoutBounds = flyout.DetailBounds = screen;
                 foreach (var element in Descendants(page).ToList())
                 {
                     if (element is VisualElement visual) visual.IsPlatformEnabled = true;
@@ -188,7 +202,8 @@ namespace Android.Headless
         static void Render(Element element)
         {
             if (rendered.TryGetValue(element, out _)) return;
-            var type = Registrar.Registered.GetHandlerType(element.GetType());
+            if (!handlers.TryGetValue(element.GetType(), out var type))
+                handlers[element.GetType()] = type = Registrar.Registered.GetHandlerType(element.GetType());
             if (type == null) return;
             var context = AndroidSystem.CurrentActivity;
             var renderer = type.GetConstructor(new[] { typeof(Context) }) != null ? Activator.CreateInstance(type, context) : Activator.CreateInstance(type);
