@@ -85,11 +85,17 @@ namespace Device
 
         public void Tap(string target) => Do(() =>
         {
-            var page = Page;
-            var item = Toolbar(page).FirstOrDefault(t => t.AutomationId == target || t.Text == target);
-            if (item != null) { ((IMenuItemController)item).Activate(); return; }
-            var element = Find(target, false) ?? Visible(page).FirstOrDefault(e => Text(e) == target)
+            ToolbarItem item = null;
+            Element element = null;
+            WaitFor(() =>
+            {
+                var page = Page;
+                item = Toolbar(page).FirstOrDefault(t => t.AutomationId == target || t.Text == target);
+                element = Find(target, false) ?? Visible(page).FirstOrDefault(e => Text(e) == target)
                           ?? Visible(page).FirstOrDefault(e => Text(e)?.Contains(target) == true);
+                return item != null || element != null;
+            });
+            if (item != null) { ((IMenuItemController)item).Activate(); return; }
             if (element == null) throw new ArgumentException("nothing to tap: " + target);
             if (element is Button button) { button.SendClicked(); return; }
             for (var e = element; e != null; e = e.Parent)
@@ -107,6 +113,7 @@ namespace Device
 
         public void Answer(string button) => Do(() =>
         {
+            WaitFor(() => HeadlessPlatform.Dialogs.Count > 0 || PopupNavigation.Instance.PopupStack.Count > 0);
             var dialog = HeadlessPlatform.Dialogs.LastOrDefault();
             if (dialog != null) { dialog.Answer(button); return; }
             var popup = PopupNavigation.Instance.PopupStack.LastOrDefault() ?? throw new InvalidOperationException("no alert or popup");
@@ -134,6 +141,18 @@ namespace Device
             Idle();
         }
 
+        /// <summary>Waits, as a person does, up to ten seconds for something to show.</summary>
+        public bool WaitFor(Func<bool> shown)
+        {
+            for (var i = 0; i < 100; i++)
+            {
+                if (shown()) return true;
+                System.Threading.Thread.Sleep(100);
+                MainLoop.Current.RunPending();
+            }
+            return false;
+        }
+
         public void Idle()
         {
             MainLoop.Current.RunUntilIdle();
@@ -143,7 +162,10 @@ namespace Device
         /// <summary>An Entry, Editor, switch, button or cell by AutomationId or x:Name.</summary>
         public Element Find(string id, bool required = true, Page page = null)
         {
-            var found = Visible(page ?? Page).FirstOrDefault(e => e.AutomationId == id || Name(e) == id);
+            Element found = null;
+            Func<bool> seen = () => (found = Visible(page ?? Page).FirstOrDefault(e => e.AutomationId == id || Name(e) == id)) != null;
+            if (required) WaitFor(seen);
+            else seen();
             if (found == null && required) throw new ArgumentException("not on screen: " + id);
             return found;
         }
