@@ -37,8 +37,8 @@ namespace AltaTix.Tests
         public static void SignIn(Phone phone, string user, string password)
         {
             phone.Type("LoginTxtUsername", user);
+            // Enter in the password field signs in once both fields are filled.
             phone.Type("LoginTxtPassword", password);
-            phone.Tap("LoginBtnLogin");
         }
 
         public static T Resolve<T>() => ((global::AltaTix.Core.Forms.AltaTix) Application.Current).Resolve<T>();
