@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using AltaTix.Core.Forms.Pages;
+using AltaTix.Core.Helpers;
 using AltaTix.Core.Interfaces;
 using AltaTix.Core.ViewModels.Homework;
 
@@ -16,6 +17,8 @@ namespace AltaTix.Core.Forms.Pages.Homework
             InitializeComponent();
 
             BindingContext = resolver.Get<HomeworkUpdateViewModel>();
+            // Forms 5 keeps bindings off ToolbarItem.IsEnabled (read-only property), so ShowSave is passed on here.
+            ViewModel.Listen(nameof(HomeworkUpdateViewModel.ShowSave), () => ToolbarItems[0].IsEnabled = ViewModel.ShowSave);
         }
 
 

@@ -89,7 +89,7 @@ namespace AltaTix.Core.Forms.Pages.TimeTable
             // compares only StartTime.Date, so a lesson running past midnight is grouped with the
             // day it starts.
             var nextVm = resolver.Get<TimetableDetailsViewModel>();
-            nextVm.Init((IHomeworkTimetable)e, ViewModel.SelectedItems.Where(w => w.StartTime.Date == e.StartTime.Date).Select(i => (IHomeworkTimetable)i).ToArray());
+            nextVm.Init((IHomeworkTimetable)e, ViewModel.TimetableItemsWrap.Where(w => w.StartTime.Date == e.StartTime.Date).Select(i => (IHomeworkTimetable)i).ToArray());
             var nextView = resolver.Get<TimeTableDetailsPage>();
 
             nextView.BindingContext = nextVm;
