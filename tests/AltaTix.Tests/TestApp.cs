@@ -1,11 +1,14 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
+using Android.Headless;
 using Device;
+using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xunit;
 
@@ -27,6 +30,11 @@ namespace AltaTix.Tests
         public static Phone Start(string user = null, string storage = null)
         {
             storage = storage ?? Path.Combine(Path.GetTempPath(), "AltaTixTests", Guid.NewGuid().ToString("N"));
+            // A new app process starts with no alert or popup of the previous phone on screen.
+            foreach (var dialog in HeadlessPlatform.Dialogs.ToList())
+                dialog.Answer(null);
+            if (PopupNavigation.Instance.PopupStack.Count > 0)
+                MainLoop.Current.Run(() => PopupNavigation.Instance.PopAllAsync());
             var phone = new Phone(storage, Server);
             phone.Start();
             if (user != null)

@@ -15,19 +15,15 @@ namespace AltaTix.Core.Helpers
             public bool? CollectAnalytics { get; set; }
         }
 
-        private static Values values;
-
         private static string FilePath => Path.Combine(FileSystem.Current.LocalStorage.Path, "Settings.JSON");
 
         private static Values Current
         {
             get
             {
-                if (values != null)
-                    return values;
                 try
                 {
-                    values = File.Exists(FilePath) ? JsonConvert.DeserializeObject<Values>(File.ReadAllText(FilePath)) : null;
+                    return (File.Exists(FilePath) ? JsonConvert.DeserializeObject<Values>(File.ReadAllText(FilePath)) : null) ?? new Values();
                 }
                 catch (IOException)
                 {
@@ -36,7 +32,7 @@ namespace AltaTix.Core.Helpers
                 {
                 }
 
-                return values ?? (values = new Values());
+                return new Values();
             }
         }
 
@@ -48,7 +44,8 @@ namespace AltaTix.Core.Helpers
             get => Current.CollectAnalytics;
             set
             {
-                Current.CollectAnalytics = value;
+                var values = Current;
+                values.CollectAnalytics = value;
                 File.WriteAllText(FilePath, JsonConvert.SerializeObject(values));
             }
         }

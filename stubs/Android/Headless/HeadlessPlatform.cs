@@ -136,7 +136,7 @@ namespace Android.Headless
                     {
                         var item = list2.ListProxy[i];
                         if (item == null) return list2[i];
-                        if (!made.TryGetValue(item, out var cell)) made[item] = cell = list2[i];
+                        if (!made.TryGetValue(item, out var cell) || cell.BindingContext != item) made[item] = cell = list2[i];
                         return cell;
                     }
                     var shown = new List<Element> { controller.HeaderElement };
@@ -223,6 +223,8 @@ namespace Android.Headless
         {
             var root = RootPage;
             if (root == null) return false;
+            // An open side menu closes first, as Android's drawer does.
+            if (root is FlyoutPage flyout && flyout.IsPresented) { flyout.IsPresented = false; return true; }
             if (root.SendBackButtonPressed()) return true;
             if (Application.NavigationProxy.ModalStack.Count == 0) return false;
             Application.NavigationProxy.PopModalAsync();
