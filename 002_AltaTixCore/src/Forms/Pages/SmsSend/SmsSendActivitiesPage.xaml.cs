@@ -32,6 +32,8 @@ namespace AltaTix.Core.Forms.Pages.SmsSend
 
         private async void BtnContinue_OnClicked(object sender, EventArgs e)
         {
+            // Forms 5 makes ToolbarItem.IsEnabled read-only, so HasSelectedSchemas is checked here.
+            if (!ViewModel.HasSelectedSchemas) return;
             var page = resolver.Get<SmsSendStudentsPage>();
             // The students page gets this same view model, so the activities switched on here
             // carry into student selection.

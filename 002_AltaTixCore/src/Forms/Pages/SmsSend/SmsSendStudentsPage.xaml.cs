@@ -52,6 +52,8 @@ namespace AltaTix.Core.Forms.Pages.SmsSend
         /// <param name="e">Any data associated with this event.</param>
         private async void BtnContinue_OnClicked(object sender, EventArgs e)
         {
+            // Forms 5 makes ToolbarItem.IsEnabled read-only, so HasCheckedSelectedStudents is checked here.
+            if (!this.ViewModel.HasCheckedSelectedStudents) return;
             var page = this.resolver.Get<SmsSendWriteMessagePage>();
             // The write-message page shares this view model, so the students ticked here are the
             // ones it sends to.
