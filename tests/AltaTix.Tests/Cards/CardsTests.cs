@@ -1,11 +1,10 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Threading;
-using System.Threading.Tasks;
 using Android.Headless;
 using AltaTix.Core.Forms.Controls;
 using AltaTix.Core.Forms.Pages.ChangePassword;
@@ -87,7 +86,7 @@ namespace AltaTix.Tests.Cards
         [Fact]
         public void UserInfoShowsTheCardsOfTheSeed()
         {
-            var phone = OnUserInfo("student");
+            var phone = OnUserInfo();
 
             var screen = phone.Screen();
             foreach (var text in new[] { "Sara Student", "Schoolstreet 12, 1234 Sampletown", "87654321", "Carpentry, main course", "Mathematics C", "People at the school" })
@@ -97,7 +96,7 @@ namespace AltaTix.Tests.Cards
         [Fact]
         public void AnEditedPhoneNumberIsSavedAndShown()
         {
-            var phone = OnUserInfo("student");
+            var phone = OnUserInfo();
             var number = "9" + (DateTime.Now.Ticks % 10000000).ToString("D7");
 
             phone.Tap("Edit");
@@ -114,7 +113,7 @@ namespace AltaTix.Tests.Cards
         [InlineData(null, null, "NoChangesMade")]
         public void AnInvalidEditIsRefusedWithItsMessage(string field, string text, string key)
         {
-            var phone = OnUserInfo("student");
+            var phone = OnUserInfo();
 
             phone.Tap("Edit");
             if (field != null)
@@ -129,25 +128,32 @@ namespace AltaTix.Tests.Cards
         [Fact]
         public void AUserWhoMustChangePasswordChangesItFromLoginAndSignsInWithTheNewOne()
         {
-            // A server of its own: the change is for good, and other tests sign in as newuser as seeded.
-            var phone = new Phone(Path.Combine(Path.GetTempPath(), "AltaTixTests", Guid.NewGuid().ToString("N")), PrivateServer());
-            phone.Start();
-            phone.Type("LoginTxtUsername", "newuser");
-            phone.Type("LoginTxtPassword", "newuser123");
-            Assert.True(phone.WaitFor(() => phone.Page is ChangePasswordPage));
+            // The change is for good and other tests sign in as the seeded newuser, so this one runs the app as users
+            // do: the Device against a server stand-in of its own (in this process every call reaches the shared one).
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            using var server = Run("UmsServer.dll", "--urls " + url);
+            try
+            {
+                Assert.Contains("listening", server.StandardOutput.ReadLine());
+                using var device = Run("Device.dll", $"--server {url}/ --storage {Path.Combine(Path.GetTempPath(), "AltaTixTests", Guid.NewGuid().ToString("N"))}");
+                device.StandardInput.Write("type LoginTxtUsername newuser\ntype LoginTxtPassword newuser123\ntype OldPassword newuser123\n" +
+                    "type NewPassword fresh-456\ntype RepeatPassword fresh-456\nanswer OK\ntype LoginTxtPassword newuser123\ntype LoginTxtPassword fresh-456\n");
+                device.StandardInput.Close();
+                var screens = device.StandardOutput.ReadToEnd().Replace("\r", "").Split("\n== ");
 
-            phone.Type("OldPassword", "newuser123");
-            phone.Type("NewPassword", "fresh-456");
-            phone.Type("RepeatPassword", "fresh-456");
-            Assert.Equal(Text("PasswordChanged"), Alert(phone).Message);
-            phone.Answer("OK");
-
-            Assert.True(phone.WaitFor(() => phone.Page is LoginPage));
-            phone.Type("LoginTxtPassword", "newuser123");
-            Assert.IsType<LoginPage>(phone.Page);
-            Assert.Null(TestApp.Resolve<IAuthService>().CurrentUser);
-            phone.Type("LoginTxtPassword", "fresh-456");
-            Assert.True(phone.WaitFor(() => TestApp.Resolve<IAuthService>().CurrentUser != null));
+                Assert.DoesNotContain("\n! ", string.Join("", screens));
+                Assert.StartsWith("Change password (ChangePasswordPage)", screens[3]);
+                Assert.Contains("-- alert Success: Your password has been changed.", screens[5]);
+                Assert.StartsWith("Log in (LoginPage)", screens[7]);
+                Assert.StartsWith("News (NewsPage)", screens[8]);
+            }
+            finally
+            {
+                server.Kill();
+            }
         }
 
         [Theory]
@@ -222,9 +228,9 @@ namespace AltaTix.Tests.Cards
             return phone;
         }
 
-        private static Phone OnUserInfo(string user)
+        private static Phone OnUserInfo()
         {
-            var phone = SignedIn(user);
+            var phone = SignedIn("student");
             phone.Run("menu");
             phone.Tap("User info");
             Assert.True(phone.WaitFor(() => phone.Screen().Contains("[toolbar] Edit")));
@@ -258,19 +264,14 @@ namespace AltaTix.Tests.Cards
 
         private static string Day(int offset) => DateTime.Today.AddDays(offset).ToString("d", CultureInfoHelper.GetCultureInfo());
 
-        private static Uri PrivateServer()
+        private static Process Run(string dll, string arguments)
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            Task.Run(() => Assembly.Load("UmsServer").EntryPoint.Invoke(null, new object[] { new[] { "--urls", "http://127.0.0.1:" + port } }));
-            for (var i = 0; i < 200; i++)
+            var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, dll) + " " + arguments)
             {
-                try { using (new TcpClient("127.0.0.1", port)) break; }
-                catch (SocketException) { Thread.Sleep(100); }
-            }
-            return new Uri($"http://127.0.0.1:{port}/");
+                RedirectStandardInput = true, RedirectStandardOutput = true, WorkingDirectory = AppContext.BaseDirectory
+            };
+            start.Environment.Remove("http_proxy");
+            return Process.Start(start);
         }
     }
 }
