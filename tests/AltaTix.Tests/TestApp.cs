@@ -26,10 +26,19 @@ namespace AltaTix.Tests
 
         public static Uri Server => server.Value;
 
-        /// <summary>A fresh phone (empty app storage) pointed at the server, signed in as the user when given.</summary>
-        public static Phone Start(string user = null, string storage = null)
+        /// <summary>
+        /// A phone pointed at the server, signed in as the user when given. Without a storage folder it is a
+        /// fresh install whose user has already answered the analytics question (null: not yet asked).
+        /// </summary>
+        public static Phone Start(string user = null, string storage = null, bool? analytics = false)
         {
-            storage = storage ?? Path.Combine(Path.GetTempPath(), "AltaTixTests", Guid.NewGuid().ToString("N"));
+            if (storage == null)
+            {
+                storage = Path.Combine(Path.GetTempPath(), "AltaTixTests", Guid.NewGuid().ToString("N"));
+                Directory.CreateDirectory(storage);
+                if (analytics != null)
+                    File.WriteAllText(Path.Combine(storage, "Settings.JSON"), "{\"CollectAnalytics\":" + analytics.ToString().ToLowerInvariant() + "}");
+            }
             // A new app process starts with no alert or popup of the previous phone on screen.
             foreach (var dialog in HeadlessPlatform.Dialogs.ToList())
                 dialog.Answer(null);
@@ -47,6 +56,7 @@ namespace AltaTix.Tests
             phone.Type("LoginTxtUsername", user);
             // Enter in the password field signs in once both fields are filled.
             phone.Type("LoginTxtPassword", password);
+            phone.WaitFor(() => Application.Current.MainPage is AltaTix.Core.Forms.Pages.Main.MainPage);
         }
 
         public static T Resolve<T>() => ((global::AltaTix.Core.Forms.AltaTix) Application.Current).Resolve<T>();
@@ -60,6 +70,7 @@ namespace AltaTix.Tests
             var url = $"http://127.0.0.1:{port}";
             // The changelog feed is fetched from its fixed URL; the server stand-in answers it as a proxy.
             Environment.SetEnvironmentVariable("http_proxy", url);
+            Environment.SetEnvironmentVariable("no_proxy", "127.0.0.1,localhost");
             var entry = Assembly.Load("UmsServer").EntryPoint;
             Task.Run(() => entry.Invoke(null, new object[] { new[] { "--urls", url } }));
             for (var i = 0; i < 200; i++)
