@@ -13,6 +13,8 @@ using TextView = Android.Widget.TextView;
 using AltaTix.Core.Forms.Pages.Main;
 using AltaTix.Core.Models;
 using AltaTix.Droid;
+using Microsoft.AppCenter.Analytics;
+using Microsoft.AppCenter.Crashes;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
@@ -30,6 +32,8 @@ namespace Device
             if (server != null)
                 File.WriteAllText(Path.Combine(storage, GlobalConfig.FileName), JsonConvert.SerializeObject(new { Uri = server }));
         }
+
+        private int events = Analytics.Events.Count, tracked = Crashes.Errors.Count;
 
         public MainActivity Activity { get; private set; }
 
@@ -190,11 +194,16 @@ namespace Device
                     case Label l when !(Cell(l) is ViewCell) && !string.IsNullOrEmpty(l.Text ?? l.FormattedText?.ToString()): b.AppendLine($"label {Id(l)}{Text(l)}"); break;
                 }
             }
+            lock (Analytics.Events) { foreach (var a in Analytics.Events.Skip(events)) b.AppendLine($"[analytics] {a.Name} {Props(a.Properties)}"); events = Analytics.Events.Count; }
+            lock (Crashes.Errors) { foreach (var t in Crashes.Errors.Skip(tracked)) b.AppendLine($"[error] {t.Exception.GetType().Name}: {t.Exception.Message} {Props(t.Properties)}"); tracked = Crashes.Errors.Count; }
             foreach (var d in HeadlessPlatform.Dialogs) b.AppendLine($"-- alert {d.Title}: {d.Message} [{string.Join(", ", d.Buttons)}]");
             foreach (var e in Errors) b.AppendLine("! " + e.GetType().Name + ": " + e.Message);
             Errors.Clear();
             return b.ToString();
         }
+
+        private static string Props(IDictionary<string, string> p) =>
+            "{" + string.Join(",", (p ?? new Dictionary<string, string>()).Select(kv => kv.Key + "=" + kv.Value)) + "}";
 
         private static void TapRow(ListView list, Cell cell)
         {

@@ -50,8 +50,8 @@ namespace AltaTix.Core.Forms
                 // Extra attachments
                 return new[]
                 {
-                    ErrorAttachmentLog.AttachmentWithText("Username", user ?? "UNKNOWN"),
-                    ErrorAttachmentLog.AttachmentWithText("Customer", customer)
+                    ErrorAttachmentLog.AttachmentWithText(user ?? "UNKNOWN", "Username"),
+                    ErrorAttachmentLog.AttachmentWithText(customer, "Customer")
                 };
             };
 

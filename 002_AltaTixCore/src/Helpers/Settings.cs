@@ -41,7 +41,7 @@ namespace AltaTix.Core.Helpers
         }
 
         /// <summary>
-        /// Null until the user has answered whether analytics may be collected.
+        /// Null until the user has answered whether analytics may be collected; an answer takes effect at once.
         /// </summary>
         public static bool? CollectAnalytics
         {
@@ -50,6 +50,7 @@ namespace AltaTix.Core.Helpers
             {
                 Current.CollectAnalytics = value;
                 File.WriteAllText(FilePath, JsonConvert.SerializeObject(values));
+                Microsoft.AppCenter.Analytics.Analytics.SetEnabledAsync(value == true);
             }
         }
     }

@@ -68,10 +68,12 @@ namespace AltaTix.Core.Models
             }
 
             /// <summary>
-            /// Leaves demo mode; the configured address stays, the given one is used only when none is set.
+            /// Leaves demo mode and restores the demo school's seed; the configured address stays, the given
+            /// one is used only when none is set.
             /// </summary>
             public void ResetDemoData(string fallbackUrl)
             {
+                UMS.Data.Api.Services.FakeWebService.ResetDemoData();
                 demo = false;
                 uri = uri ?? new Uri(fallbackUrl);
                 Save(this);
