@@ -37,7 +37,7 @@ namespace AltaTix.Core.Helpers
         }
 
         /// <summary>
-        /// Null until the user has answered whether analytics may be collected.
+        /// Null until the user has answered whether analytics may be collected; an answer takes effect at once.
         /// </summary>
         public static bool? CollectAnalytics
         {
@@ -47,6 +47,7 @@ namespace AltaTix.Core.Helpers
                 var values = Current;
                 values.CollectAnalytics = value;
                 File.WriteAllText(FilePath, JsonConvert.SerializeObject(values));
+                Microsoft.AppCenter.Analytics.Analytics.SetEnabledAsync(value == true);
             }
         }
     }
