@@ -20,17 +20,6 @@ namespace AltaTix.Tests.Absence
     // today's Chemistry and Physical education as legal absences, so statistic assertions allow for it.
     public class AbsenceTests
     {
-        // Typing the password presses Enter, which signs in; the analytics prompt comes until it is answered once.
-        private static Phone SignedIn(string user)
-        {
-            var phone = TestApp.Start();
-            phone.Type("LoginTxtUsername", user);
-            phone.Type("LoginTxtPassword", user + "123");
-            if (Settings.CollectAnalytics == null) phone.Answer("No");
-            else phone.WaitFor(() => Application.Current.MainPage is MainPage m && m.Master is SidebarPage);
-            return phone;
-        }
-
         private static AbsenceRegistrationWrap Sara(Phone phone) =>
             ((AbsenceRegistrationPage) phone.Page).ViewModel.Registrations.Single(r => r.FirstName == "Sara");
 
@@ -42,7 +31,7 @@ namespace AltaTix.Tests.Absence
         [Fact]
         public void ATeacherRegistersAStudentAbsentThenLateWithANote()
         {
-            var phone = SignedIn("teacher");
+            var phone = TestApp.Start("teacher");
             phone.Open("AbsenceDatesPage");
             phone.Tap("History");
             Assert.NotNull(Sara(phone).PictureSource);
@@ -70,7 +59,7 @@ namespace AltaTix.Tests.Absence
         [Fact]
         public void MyAbsenceShowsTheStatisticOfTheSeed()
         {
-            var phone = SignedIn("student");
+            var phone = TestApp.Start("student");
             phone.Open("MyAbsenceTabbedPage");
             var tabs = (MyAbsenceTabbedPage) phone.Page.Parent;
             var sick = CalledInSick(tabs);
@@ -95,7 +84,7 @@ namespace AltaTix.Tests.Absence
         [Fact]
         public void AStudentCallsInSickAndMyAbsenceListsToday()
         {
-            var phone = SignedIn("student");
+            var phone = TestApp.Start("student");
             phone.Run("invoke SetTime 08:00");
             try
             {
@@ -118,7 +107,7 @@ namespace AltaTix.Tests.Absence
         [Fact]
         public void OutsideTheWindowThePageSaysSoAndSendsNothing()
         {
-            var phone = SignedIn("student");
+            var phone = TestApp.Start("student");
             var message = "Too late " + Guid.NewGuid().ToString("N");
             phone.Run("invoke SetTime 13:00");
             try
@@ -134,7 +123,7 @@ namespace AltaTix.Tests.Absence
             }
             finally { Time.NowGetter = () => DateTime.Now; }
 
-            var teacher = SignedIn("teacher");
+            var teacher = TestApp.Start("teacher");
             teacher.Open("AbsenceDatesPage");
             teacher.Tap("Chemistry");
             Assert.DoesNotContain(message, Sara(teacher).AbsenceMessages ?? "");
@@ -147,7 +136,7 @@ namespace AltaTix.Tests.Absence
         [InlineData("12:00", false)]
         public void CallingInSickIsOpenFromSixUntilNoon(string time, bool open)
         {
-            var phone = SignedIn("student");
+            var phone = TestApp.Start("student");
             phone.Run("invoke SetTime " + time);
             try
             {
@@ -161,7 +150,7 @@ namespace AltaTix.Tests.Absence
         [Fact]
         public void WithNeitherTargetChosenNothingIsSent()
         {
-            var phone = SignedIn("student");
+            var phone = TestApp.Start("student");
             phone.Run("invoke SetTime 08:00");
             try
             {

@@ -74,7 +74,7 @@ namespace AltaTix.Tests.Cards
         [Fact]
         public void TheEmployeeCardShowsTheTeachersCard()
         {
-            var phone = SignedIn("teacher");
+            var phone = TestApp.Start("teacher");
             phone.Open("EmployeeCardPage");
 
             Assert.True(phone.WaitFor(() => phone.Screen().Contains("label " + Day(-15000))));
@@ -163,7 +163,7 @@ namespace AltaTix.Tests.Cards
         [InlineData("student123", "student123", "student123", "NewPasswordInvalid")]
         public void ARefusedPasswordChangeSaysWhy(string old, string next, string repeat, string key)
         {
-            var phone = SignedIn("student");
+            var phone = TestApp.Start("student");
             phone.Open("ChangePasswordPage");
 
             phone.Type("OldPassword", old);
@@ -209,20 +209,9 @@ namespace AltaTix.Tests.Cards
             Assert.Equal(hasSeeded, phone.Screen().Contains("row AB 12 345 |"));
         }
 
-        private static Phone SignedIn(string user)
-        {
-            // Enter in the password entry signs in, as on the phone.
-            var phone = TestApp.Start();
-            phone.Type("LoginTxtUsername", user);
-            phone.Type("LoginTxtPassword", user + "123");
-            if (Settings.CollectAnalytics == null)
-                phone.Answer("No");
-            return phone;
-        }
-
         private static Phone OnStudentCard()
         {
-            var phone = SignedIn("student");
+            var phone = TestApp.Start("student");
             phone.Open("StudentCardPage");
             Assert.True(phone.WaitFor(() => phone.Screen().Contains("label S104233")));
             return phone;
@@ -230,7 +219,7 @@ namespace AltaTix.Tests.Cards
 
         private static Phone OnUserInfo()
         {
-            var phone = SignedIn("student");
+            var phone = TestApp.Start("student");
             phone.Run("menu");
             phone.Tap("User info");
             Assert.True(phone.WaitFor(() => phone.Screen().Contains("[toolbar] Edit")));
@@ -239,7 +228,7 @@ namespace AltaTix.Tests.Cards
 
         private static Phone OnParking(string system)
         {
-            var phone = SignedIn("teacher");
+            var phone = TestApp.Start("teacher");
             phone.Open("ParkingPage");
             phone.Tap(system);
             Assert.True(phone.WaitFor(() => phone.Page.Title == system && ((BaseParkingViewModel)phone.Page.BindingContext).HasInitialized));

@@ -15,7 +15,7 @@ namespace AltaTix.Tests.News
         [Fact]
         public void ATappedNewsShowsItsDateAndTextAndOpensItsLink()
         {
-            var phone = SignedIn("student");
+            var phone = TestApp.Start("student");
             Assert.Equal(new[] { "Sports day on Friday", "New canteen menu", "Exam timetable published" },
                 Rows(phone, 3).Select(r => r.Split(" | ")[0]));
 
@@ -37,7 +37,7 @@ namespace AltaTix.Tests.News
         [InlineData(1, null)]
         public void TheDetailsDateIsTodayYesterdayOrTheLongDate(int days, string expected)
         {
-            var phone = SignedIn("student");
+            var phone = TestApp.Start("student");
             expected = expected ?? DateTime.Today.AddDays(-1).AddHours(9).GetUmsDateTimeString();
             Time.NowGetter = () => DateTime.Now.AddDays(days);
             try
@@ -51,7 +51,7 @@ namespace AltaTix.Tests.News
         [Fact]
         public void WhenTheServerFailsNewsAndLinksShowTheirEmptyState()
         {
-            var phone = SignedIn("student");
+            var phone = TestApp.Start("student");
             phone.Run("invoke SetUrl " + new Uri(TestApp.Server, "no-such-school/"));
 
             phone.Open("LinksPage");
@@ -64,7 +64,7 @@ namespace AltaTix.Tests.News
         [Fact]
         public void ATappedLinkOpensItsAddress()
         {
-            var phone = SignedIn("student");
+            var phone = TestApp.Start("student");
             phone.Open("LinksPage");
             Assert.Equal(new[] { "School website", "Library catalogue", "Student council" }, Rows(phone, 3));
 
@@ -76,7 +76,7 @@ namespace AltaTix.Tests.News
         [Fact]
         public void LendingShowsTheLoansWithTheRecalledMark()
         {
-            var phone = SignedIn("student");
+            var phone = TestApp.Start("student");
             phone.Open("LendingPage");
 
             var rows = Rows(phone, 3);
@@ -88,7 +88,7 @@ namespace AltaTix.Tests.News
         [Fact]
         public void LendingWithoutLoansShowsTheEmptyState()
         {
-            var phone = SignedIn("teacher");
+            var phone = TestApp.Start("teacher");
             phone.Open("LendingPage");
 
             Assert.True(phone.WaitFor(() => phone.Screen().Contains("label You have no loans.")));
@@ -101,7 +101,7 @@ namespace AltaTix.Tests.News
         [InlineData(20, "Printing credit | Active", "Canteen lunch | Expired", "Cinema ticket | Expired")]
         public void VouchersShowTheirStateOnTheDayActiveFirst(int days, params string[] expected)
         {
-            var phone = SignedIn("student");
+            var phone = TestApp.Start("student");
             Time.NowGetter = () => DateTime.Now.AddDays(days);
             try
             {
@@ -114,7 +114,7 @@ namespace AltaTix.Tests.News
         [Fact]
         public void SchoolInfoHasATabPerTopItemAndAnEntryOpensItsText()
         {
-            var phone = SignedIn("student");
+            var phone = TestApp.Start("student");
             var tabs = OpenSchoolInfo(phone);
 
             Assert.Equal(new[] { "About the school", "Contacts", "Rules" }, tabs.Children.Select(t => t.Title));
@@ -126,25 +126,13 @@ namespace AltaTix.Tests.News
         [Fact]
         public void SchoolInfoListsNestedEntriesBelowTheirHeadingAndAHeadingOpensNothing()
         {
-            var phone = SignedIn("student");
+            var phone = TestApp.Start("student");
             var tabs = OpenSchoolInfo(phone);
             phone.Do(() => tabs.CurrentPage = tabs.Children[1]);
 
             Assert.Equal(new[] { "Staff", "Reception", "Student counsellor", "Head teacher" }, Rows(phone, 4));
             phone.Tap("Staff");
             Assert.Same(tabs.Children[1], phone.Page);
-        }
-
-        /// <summary>Signed in (Enter in the password entry submits), the analytics question answered as a person does.</summary>
-        private static Phone SignedIn(string user)
-        {
-            var phone = TestApp.Start();
-            phone.Type("LoginTxtUsername", user);
-            phone.Type("LoginTxtPassword", user + "123");
-            Assert.True(phone.WaitFor(() => Application.Current.MainPage is MasterDetailPage));
-            if (Settings.CollectAnalytics == null)
-                phone.Answer("No");
-            return phone;
         }
 
         private static SchoolInfoTabbedPage OpenSchoolInfo(Phone phone)

@@ -174,13 +174,10 @@ namespace AltaTix.Tests.Sms
             Assert.DoesNotContain(text, ShowLog(phone, "Remember your calculators tomorrow."));
         }
 
-        /// <summary>Signs the teacher in (Enter in the password field logs in) and opens a page behind the licence check.</summary>
+        /// <summary>Signs the teacher in and opens a page behind the licence check.</summary>
         private static Phone Teacher(string page)
         {
-            var phone = TestApp.Start();
-            phone.Type("LoginTxtUsername", "teacher");
-            phone.Type("LoginTxtPassword", "teacher123");
-            if (!Settings.CollectAnalytics.HasValue) phone.Answer("No");
+            var phone = TestApp.Start("teacher");
             phone.Open(page);
             return phone;
         }

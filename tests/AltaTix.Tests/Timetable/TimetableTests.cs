@@ -254,13 +254,10 @@ namespace AltaTix.Tests.Timetable
             Assert.Equal("<p>Learn the vocabulary list on page 58.</p>", Lessons(1).First(l => l.Subject == "English").Homework);
         }
 
-        /// <summary>Signs in with the Enter key on the password (the login page then leaves), then opens a menu entry.</summary>
+        /// <summary>Signs in, then opens a menu entry.</summary>
         private static Phone SignedIn(string user, string entry = null)
         {
-            var phone = TestApp.Start();
-            phone.Type("LoginTxtUsername", user);
-            phone.Type("LoginTxtPassword", user + "123");
-            if (Settings.CollectAnalytics == null) phone.Answer("No");
+            var phone = TestApp.Start(user);
             if (entry == null) return phone;
             phone.Run("menu");
             phone.Tap(entry);
