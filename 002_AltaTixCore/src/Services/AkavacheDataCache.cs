@@ -1,12 +1,11 @@
-using System.Collections.Concurrent;
 using AltaTix.Core.Interfaces;
 
 namespace AltaTix.Core.Services
 {
     /// <summary>
-    /// The app's data cache: values kept in memory by key for the app's lifetime.
+    /// The app's data cache (IDataCache); no caller reads or writes through it.
     /// </summary>
-    public class AkavacheDataCache : ConcurrentDictionary<string, object>, IDataCache
+    public class AkavacheDataCache : IDataCache
     {
     }
 }

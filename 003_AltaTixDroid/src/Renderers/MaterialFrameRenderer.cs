@@ -22,8 +22,8 @@ namespace AltaTix.Droid.Renderers
             {
                 if (e.NewElement is ExtendedFrame f)
                 {
-                    MaxCardElevation = (float) (f.ShadowSize * 3);
-                    CardElevation = (float) (f.ShadowSize * 3);
+                    MaxCardElevation = (float)f.ShadowSize * 3;
+                    CardElevation = (float)f.ShadowSize * 3;
                 }
             }
         }

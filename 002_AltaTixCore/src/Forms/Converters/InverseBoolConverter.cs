@@ -6,7 +6,5 @@ namespace AltaTix.Core.Forms.Converters
     public class InverseBoolConverter : BaseConverter
     {
         public override object Convert(object value, Type targetType, object parameter, CultureInfo culture) => !(value is bool b && b);
-
-        public override object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => Convert(value, targetType, parameter, culture);
     }
 }

@@ -25,9 +25,7 @@ namespace AltaTix.Core.ViewModels.Base
             DeviceInfo = deviceInfo;
             WebService = webService;
             Dialogs = dialogs;
-            FileManager = fileManager;
             AuthService = authService;
-            Cache = cache;
         }
 
         /// <summary>
@@ -44,10 +42,6 @@ namespace AltaTix.Core.ViewModels.Base
         public IDeviceInfoService DeviceInfo { get; }
 
         protected IDialogManager Dialogs { get; }
-
-        protected IFileManager FileManager { get; }
-
-        protected IDataCache Cache { get; }
 
         public ITranslator TextSource => Translator.Instance;
 

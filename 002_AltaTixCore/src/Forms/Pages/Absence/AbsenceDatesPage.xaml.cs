@@ -21,8 +21,6 @@ namespace AltaTix.Core.Forms.Pages.Absence
             BindingContext = resolver.Get<AbsenceDatesViewModel>();
         }
 
-        public AbsenceDatesViewModel ViewModel => BindingContext as AbsenceDatesViewModel;
-
         private async void CalendarView_OnItemSelected(object sender, IBaseTimetable item)
         {
             var page = resolver.Get<AbsenceRegistrationPage>();

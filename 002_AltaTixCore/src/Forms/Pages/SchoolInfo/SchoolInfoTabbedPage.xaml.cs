@@ -15,8 +15,6 @@ namespace AltaTix.Core.Forms.Pages.SchoolInfo
             BindingContext = resolver.Get<SchoolInfoViewModel>();
         }
 
-        public SchoolInfoViewModel ViewModel => BindingContext as SchoolInfoViewModel;
-
         private void ListView_OnItemTapped(object sender, ItemTappedEventArgs e)
         {
             ((ListView)sender).SelectedItem = null;
