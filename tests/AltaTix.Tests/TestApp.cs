@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -22,9 +24,21 @@ namespace AltaTix.Tests
     /// </summary>
     public static class TestApp
     {
-        private static readonly Lazy<Uri> server = new Lazy<Uri>(StartServer);
+        private static readonly Dictionary<Type, Uri> servers = new Dictionary<Type, Uri>();
 
-        public static Uri Server => server.Value;
+        /// <summary>The server of the calling test class, so each class starts from the seed whatever ran before it.</summary>
+        public static Uri Server
+        {
+            get
+            {
+                var test = new StackTrace().GetFrames().Select(f => f.GetMethod()?.DeclaringType)
+                    .Where(t => t != null && t != typeof(TestApp) && t.Namespace?.StartsWith("AltaTix.Tests") == true)
+                    .Select(t => { while (t.DeclaringType != null) t = t.DeclaringType; return t; })
+                    .FirstOrDefault() ?? typeof(TestApp);
+                lock (servers)
+                    return servers.TryGetValue(test, out var uri) ? uri : servers[test] = StartServer();
+            }
+        }
 
         /// <summary>
         /// A phone pointed at the server, signed in as the user when given. Without a storage folder it is a

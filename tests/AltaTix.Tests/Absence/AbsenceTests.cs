@@ -73,7 +73,7 @@ namespace AltaTix.Tests.Absence
             var screens = tabs.Children.Skip(1).Select(tab => { phone.Do(() => tabs.CurrentPage = tab); return phone.Screen(); }).ToArray();
             Assert.Contains("History | Late", screens[0]);
             Assert.Contains("Chemistry | Legal absence | Doctor's appointment", screens[0]);
-            Assert.Equal(2, screens[0].Split('\n').Count(l => l.EndsWith("| Illegal absence")));
+            Assert.Equal(2, screens[0].Split('\n').Count(l => l.Contains("| Illegal absence")));
             Assert.Contains("label Mathematics\nlabel 50.00%\n", screens[1]);
             Assert.Contains("label Chemistry\nlabel 100.00%\n", screens[1]);
             Assert.Contains("label Physics\nlabel 0.00%\n", screens[1]);
