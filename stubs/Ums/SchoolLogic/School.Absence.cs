@@ -31,7 +31,7 @@ namespace UMS.SchoolLogic
             if (!StudentsOf(lesson).Contains(studentId)) return Reply.Fail(UMSExceptionCode.NotFound);
             if (status == AbsenceStatus.Late && minutesLate <= 0) return Reply.Fail(UMSExceptionCode.InvalidRequest);
 
-            if (status == null) RecordsOf(studentId).RemoveAll(r => r.Lesson == lessonId);
+            if (status == null) Of(Attendance, studentId).RemoveAll(r => r.Lesson == lessonId);
             else RecordOf(studentId, lessonId, true).Status = status.Value;
             var detail = DetailOf(studentId, lessonId, true);
             detail.MinutesLate = status == AbsenceStatus.Late ? minutesLate : 0;
@@ -52,7 +52,7 @@ namespace UMS.SchoolLogic
             var statistic = new AbsenceUserStatistic { from = DateTime.Today.AddDays(-AbsenceStatisticDays), to = DateTime.Today };
             foreach (var lesson in LessonsOf(user).Where(l => l.StartTime >= statistic.from && l.StartTime < statistic.to.AddDays(1)).OrderByDescending(l => l.StartTime))
             {
-                var record = AttendanceOf(user, lesson.Id);
+                var record = RecordOf(user.Name, lesson.Id, false);
                 if (record == null) continue;
                 statistic.Add(record.Status);
                 AbsenceRow(statistic.courses, c => c.course == lesson.Class + " " + lesson.Subject,
@@ -69,22 +69,17 @@ namespace UMS.SchoolLogic
 
         private IEnumerable<string> StudentsOf(Lesson lesson) => Classes[lesson.Class].Where(name => FindUser(name)?.IsEmployee != true);
 
-        private List<AttendanceRecord> RecordsOf(string student)
-        {
-            if (!Attendance.TryGetValue(student, out var records)) Attendance[student] = records = new List<AttendanceRecord>();
-            return records;
-        }
-
         private AttendanceRecord RecordOf(string student, int lessonId, bool create)
         {
-            var record = RecordsOf(student).FirstOrDefault(r => r.Lesson == lessonId);
-            if (record == null && create) RecordsOf(student).Add(record = new AttendanceRecord { Lesson = lessonId });
+            var records = Of(Attendance, student);
+            var record = records.FirstOrDefault(r => r.Lesson == lessonId);
+            if (record == null && create) records.Add(record = new AttendanceRecord { Lesson = lessonId });
             return record;
         }
 
         private AbsenceDetail DetailOf(string student, int lessonId, bool create)
         {
-            if (!AbsenceDetails.TryGetValue(student, out var details)) AbsenceDetails[student] = details = new List<AbsenceDetail>();
+            var details = Of(AbsenceDetails, student);
             var detail = details.FirstOrDefault(d => d.Lesson == lessonId);
             if (detail == null && create) details.Add(detail = new AbsenceDetail { Lesson = lessonId });
             return detail;

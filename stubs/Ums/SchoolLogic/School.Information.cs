@@ -17,13 +17,10 @@ namespace UMS.SchoolLogic
 
         public Reply GetLinks(User user) => Reply.Ok(Links);
 
-        public Reply GetLendings(User user) => Reply.Ok(Of(Lendings, user));
+        public Reply GetLendings(User user) => Reply.Ok(Of(Lendings, user.Name));
 
-        public Reply GetVouchers(User user) => Reply.Ok(Of(Vouchers, user));
+        public Reply GetVouchers(User user) => Reply.Ok(Of(Vouchers, user.Name));
 
         public Reply GetSchoolInformation(User user) => Reply.Ok(SchoolInformation);
-
-        private static List<T> Of<T>(Dictionary<string, List<T>> perUser, User user) =>
-            perUser.TryGetValue(user.Name, out var items) ? items : new List<T>();
     }
 }

@@ -58,11 +58,7 @@ namespace UMS.SchoolLogic
             return GetParkingRegistrations(user, settingsId);
         }
 
-        private List<UserParkingRegistration> RegistrationsOf(User user)
-        {
-            if (!ParkingRegistrations.TryGetValue(user.Name, out var list)) ParkingRegistrations[user.Name] = list = new List<UserParkingRegistration>();
-            return list;
-        }
+        private List<UserParkingRegistration> RegistrationsOf(User user) => Of(ParkingRegistrations, user.Name);
 
         private static string Plate(string licensePlate) =>
             string.IsNullOrWhiteSpace(licensePlate) ? null : licensePlate.Trim().ToUpperInvariant();

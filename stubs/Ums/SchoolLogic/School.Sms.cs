@@ -68,11 +68,7 @@ namespace UMS.SchoolLogic
         private bool OwnSchemas(User user, IEnumerable<int> schemaIds) =>
             schemaIds.All(id => SmsSchemas.Any(s => s.Id == id && s.Teachers.Contains(user.Name)));
 
-        private List<SmsLogItem> SmsLog(User user)
-        {
-            if (!SmsLogs.TryGetValue(user.Name, out var log)) SmsLogs[user.Name] = log = new List<SmsLogItem>();
-            return log;
-        }
+        private List<SmsLogItem> SmsLog(User user) => Of(SmsLogs, user.Name);
     }
 
     public class SmsSchema : SchemaActive

@@ -35,7 +35,7 @@ namespace UMS.SchoolLogic
         public Reply SaveAbsenceReason(User user, int[] lessonIds, string reason)
         {
             if (string.IsNullOrWhiteSpace(reason) || lessonIds == null || lessonIds.Length == 0) return Reply.Fail(UMSExceptionCode.InvalidRequest);
-            var records = lessonIds.Select(id => AttendanceOf(user, id)).ToArray();
+            var records = lessonIds.Select(id => RecordOf(user.Name, id, false)).ToArray();
             if (records.Any(r => !IsAbsence(r))) return Reply.Fail(UMSExceptionCode.Forbidden);
             foreach (var record in records) record.Reason = reason.Trim();
             return Reply.Ok(null);
@@ -44,14 +44,11 @@ namespace UMS.SchoolLogic
         private IEnumerable<Lesson> LessonsOf(User user) =>
             Lessons.Where(l => Classes.TryGetValue(l.Class ?? "", out var members) && members.Contains(user.Name));
 
-        private AttendanceRecord AttendanceOf(User user, int lessonId) =>
-            Attendance.TryGetValue(user.Name, out var records) ? records.FirstOrDefault(r => r.Lesson == lessonId) : null;
-
         private static bool IsAbsence(AttendanceRecord record) => record != null && record.Status != AbsenceStatus.Present;
 
         private TimetableItem ItemFor(User user, Lesson lesson)
         {
-            var record = AttendanceOf(user, lesson.Id);
+            var record = RecordOf(user.Name, lesson.Id, false);
             return new TimetableItem
             {
                 Id = lesson.Id, StartTime = lesson.StartTime, EndTime = lesson.EndTime, Subject = lesson.Subject, ClassName = lesson.Class,

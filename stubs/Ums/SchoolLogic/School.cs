@@ -98,6 +98,13 @@ namespace UMS.SchoolLogic
             }
         }
 
+        /// <summary>The value kept under key, made and kept when there is none yet.</summary>
+        private static T Of<T>(Dictionary<string, T> map, string key) where T : new()
+        {
+            if (!map.TryGetValue(key, out var value)) map[key] = value = new T();
+            return value;
+        }
+
         public User FindUser(string username) =>
             Users.FirstOrDefault(u => string.Equals(u.Name, username, StringComparison.OrdinalIgnoreCase));
 
