@@ -1,5 +1,4 @@
 // Stands in for Rg.Plugins.Popup.Pages.PopupPage: a ContentPage shown above the app through PopupNavigation.
-using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 
 namespace Rg.Plugins.Popup.Pages
@@ -14,14 +13,6 @@ namespace Rg.Plugins.Popup.Pages
             get => (bool)GetValue(CloseWhenBackgroundIsClickedProperty);
             set => SetValue(CloseWhenBackgroundIsClickedProperty, value);
         }
-
-        /// <summary>A tap outside the popup: it closes when OnBackgroundClicked says so.</summary>
-        public void SendBackgroundClick()
-        {
-            if (OnBackgroundClicked()) PopupNavigation.Instance.RemovePageAsync(this);
-        }
-
-        protected virtual bool OnBackgroundClicked() => CloseWhenBackgroundIsClicked;
 
         // Back on a popup closes the popup (false = not prevented), never the app's modal pages.
         protected override bool OnBackButtonPressed() => false;

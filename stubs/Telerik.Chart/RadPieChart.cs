@@ -8,7 +8,6 @@ namespace Telerik.XamarinForms.Chart
 {
     public class PaletteEntry
     {
-        public PaletteEntry() { }
         public PaletteEntry(Color fillColor, Color strokeColor) { FillColor = fillColor; StrokeColor = strokeColor; }
         public Color FillColor { get; set; }
         public Color StrokeColor { get; set; }
@@ -28,9 +27,8 @@ namespace Telerik.XamarinForms.Chart
     /// <summary>Reads the named property of a data item ("Value" in XAML becomes one of these).</summary>
     public class PropertyNameDataPointBinding : DataPointBinding
     {
-        public PropertyNameDataPointBinding() { }
         public PropertyNameDataPointBinding(string propertyName) { PropertyName = propertyName; }
-        public string PropertyName { get; set; }
+        public string PropertyName { get; }
         public override object GetValue(object item) => item?.GetType().GetProperty(PropertyName)?.GetValue(item);
     }
 

@@ -14,17 +14,15 @@ namespace Telerik.XamarinForms.Input
 
     public enum CalendarViewMode { Month, Week, MultiDay }
     public enum AppointmentDisplayMode { Shape, Text }
-    public enum AppointmentShapeType { Rectangle, Ellipse }
-    public enum VerticalLocation { Top, Center, Bottom }
-    public enum HorizontalLocation { Left, Center, Right }
+    public enum AppointmentShapeType { Ellipse }
+    public enum VerticalLocation { Top }
+    public enum HorizontalLocation { Left }
 
     public interface IAppointment
     {
         DateTime StartDate { get; }
         DateTime EndDate { get; }
         string Title { get; }
-        Color Color { get; }
-        bool IsAllDay { get; }
     }
 
     public class Appointment : IAppointment
@@ -32,8 +30,6 @@ namespace Telerik.XamarinForms.Input
         public DateTime StartDate { get; set; }
         public DateTime EndDate { get; set; }
         public string Title { get; set; }
-        public Color Color { get; set; }
-        public bool IsAllDay { get; set; }
     }
 
     public class CalendarCellStyle

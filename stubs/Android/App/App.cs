@@ -12,7 +12,6 @@ namespace Android.App
     public sealed class ActivityAttribute : Attribute
     {
         public string Icon { get; set; }
-        public string Label { get; set; }
         public string Theme { get; set; }
         public bool MainLauncher { get; set; }
         public ConfigChanges ConfigurationChanges { get; set; }
@@ -22,7 +21,6 @@ namespace Android.App
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ServiceAttribute : Attribute
     {
-        public bool Exported { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
@@ -30,7 +28,6 @@ namespace Android.App
     {
         public IntentFilterAttribute(string[] actions) => Actions = actions;
         public string[] Actions { get; }
-        public string[] Categories { get; set; }
     }
 
     public class Application : Context

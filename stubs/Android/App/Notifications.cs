@@ -13,13 +13,7 @@ namespace Android.App
 {
     public enum NotificationImportance
     {
-        Unspecified = -1000,
-        None = 0,
-        Min = 1,
-        Low = 2,
         Default = 3,
-        High = 4,
-        Max = 5,
     }
 
     public class NotificationChannel : Java.Lang.Object
@@ -110,11 +104,7 @@ namespace Android.App
     [Flags]
     public enum PendingIntentFlags
     {
-        Immutable = 0x4000000,
         UpdateCurrent = 0x8000000,
-        CancelCurrent = 0x10000000,
-        NoCreate = 0x20000000,
-        OneShot = 0x40000000,
     }
 
     /// <summary>A token for an Intent: one per request code and target class, as Android matches them.</summary>
@@ -131,17 +121,12 @@ namespace Android.App
         public int RequestCode { get; }
         public Intent Intent { get; private set; }
 
-        /// <summary>UpdateCurrent gives the existing token the new extras; CancelCurrent makes a new token.</summary>
+        /// <summary>UpdateCurrent gives the existing token the new extras.</summary>
         public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags)
         {
             lock (tokens)
             {
                 var token = tokens.Find(p => p.RequestCode == requestCode && p.Intent.ComponentType == intent.ComponentType);
-                if (token != null && (flags & PendingIntentFlags.CancelCurrent) != 0)
-                {
-                    tokens.Remove(token);
-                    token = null;
-                }
                 if (token == null) tokens.Add(token = new PendingIntent(requestCode, intent));
                 else if ((flags & PendingIntentFlags.UpdateCurrent) != 0) token.Intent = intent;
                 return token;

@@ -30,7 +30,6 @@ namespace Android.Content
     public enum ActivityFlags
     {
         ClearTop = 0x4000000,
-        NewTask = 0x10000000,
         SingleTop = 0x20000000,
     }
 
@@ -53,8 +52,6 @@ namespace Android.Content
             return this;
         }
 
-        public string GetStringExtra(string name) => extras?.GetString(name);
-
         public Intent AddFlags(ActivityFlags flags)
         {
             Flags |= flags;
@@ -69,14 +66,11 @@ namespace Android.Content.PM
     public enum ConfigChanges
     {
         Orientation = 0x80,
-        KeyboardHidden = 0x20,
         ScreenSize = 0x400,
     }
 
     public enum ScreenOrientation
     {
-        Unspecified = -1,
-        Landscape = 0,
         Portrait = 1,
     }
 
@@ -86,10 +80,8 @@ namespace Android.Content.PM
         Granted = 0,
     }
 
-    [Flags]
     public enum PackageInfoFlags
     {
-        Activities = 1,
     }
 
     public class PackageInfo : Java.Lang.Object
@@ -157,15 +149,8 @@ namespace Android.OS
 
     public enum BuildVersionCodes
     {
-        Kitkat = 19,
-        Lollipop = 21,
-        M = 23,
-        N = 24,
         O = 26,
         P = 28,
-        Q = 29,
-        R = 30,
-        S = 31,
     }
 
     /// <summary>The phone's identity; the host may change it before the app reads it.</summary>

@@ -12,13 +12,7 @@ namespace Xamarin.Forms
 {
     public static class Forms
     {
-        public static bool IsInitialized { get; private set; }
-
-        public static void Init(Context activity, Bundle bundle)
-        {
-            HeadlessPlatform.Init(activity);
-            IsInitialized = true;
-        }
+        public static void Init(Context activity, Bundle bundle) => HeadlessPlatform.Init(activity);
     }
 
     [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]

@@ -1,5 +1,5 @@
 // Stands in for Android.Graphics (Color, PorterDuff, Drawable that keeps its colour filter, Bitmap, BitmapFactory) and
-// ZXing.Mobile.BarcodeWriter (Android): pixels, scaling and PNG/JPEG coding are done by SkiaSharp; the barcode matrix by ZXing.Net.
+// ZXing.Mobile.BarcodeWriter (Android): pixels, scaling and PNG coding are done by SkiaSharp; the barcode matrix by ZXing.Net.
 using System;
 using System.IO;
 using System.Threading.Tasks;
@@ -21,7 +21,6 @@ namespace Android.Graphics
 
         public static Color Argb(int alpha, int red, int green, int blue) => new Color((alpha & 255) << 24 | (red & 255) << 16 | (green & 255) << 8 | blue & 255);
 
-        public static Color Transparent => new Color(0);
         public static Color Black => Argb(255, 0, 0, 0);
         public static Color White => Argb(255, 255, 255, 255);
         public static Color Gray => Argb(255, 128, 128, 128);
@@ -36,7 +35,7 @@ namespace Android.Graphics
     {
         public enum Mode
         {
-            Clear, Src, Dst, SrcOver, DstOver, SrcIn, DstIn, SrcOut, DstOut, SrcAtop, DstAtop, Xor, Darken, Lighten, Multiply, Screen, Add, Overlay,
+            SrcIn, SrcAtop, Multiply,
         }
     }
 
@@ -47,8 +46,6 @@ namespace Android.Graphics
         internal SKBitmap Pixels { get; }
         public int Width => Pixels.Width;
         public int Height => Pixels.Height;
-
-        public int GetPixel(int x, int y) => (int)(uint)Pixels.GetPixel(x, y);
 
         public bool Compress(CompressFormat format, int quality, Stream stream)
         {
@@ -80,8 +77,6 @@ namespace Android.Graphics
             internal SKEncodedImageFormat Format { get; }
 
             public static readonly CompressFormat Png = new CompressFormat(SKEncodedImageFormat.Png);
-            public static readonly CompressFormat Jpeg = new CompressFormat(SKEncodedImageFormat.Jpeg);
-            public static readonly CompressFormat Webp = new CompressFormat(SKEncodedImageFormat.Webp);
         }
     }
 
@@ -144,18 +139,15 @@ namespace ZXing.Mobile
         public BarcodeWriter() => Renderer = new BitmapRenderer();
     }
 
-    /// <summary>One pixel per matrix module; the matrix already has the requested size and margin.</summary>
+    /// <summary>One black or white pixel per matrix module; the matrix already has the requested size and margin.</summary>
     public class BitmapRenderer : IBarcodeRenderer<Bitmap>
     {
-        public Color Foreground { get; set; } = Color.Black;
-        public Color Background { get; set; } = Color.White;
-
         public Bitmap Render(BitMatrix matrix, BarcodeFormat format, string content) => Render(matrix, format, content, null);
 
         public Bitmap Render(BitMatrix matrix, BarcodeFormat format, string content, EncodingOptions options)
         {
             var pixels = new SKColor[matrix.Width * matrix.Height];
-            SKColor fore = (uint)Foreground.ToArgb(), back = (uint)Background.ToArgb();
+            SKColor fore = (uint)Color.Black.ToArgb(), back = (uint)Color.White.ToArgb();
             for (var y = 0; y < matrix.Height; y++)
                 for (var x = 0; x < matrix.Width; x++)
                     pixels[y * matrix.Width + x] = matrix[x, y] ? fore : back;

@@ -16,7 +16,6 @@ namespace Android.Net
 
     public class NetworkInfo : Java.Lang.Object
     {
-        public bool IsConnected => true;
         public bool IsConnectedOrConnecting => true;
     }
 }
@@ -64,7 +63,6 @@ namespace Android.Widget
     public enum ToastLength
     {
         Short = 0,
-        Long = 1,
     }
 
     public class Toast : Java.Lang.Object

@@ -31,8 +31,6 @@ namespace Android.Views
 
         public ViewGroup(Context context) : base(context) { }
 
-        public int ChildCount => children.Count;
-
         public View GetChildAt(int index) => index >= 0 && index < children.Count ? children[index] : null;
 
         public void AddView(View child) => children.Add(child);
@@ -116,7 +114,6 @@ namespace Android.Widget
         public Switch(Context context) : base(context) { }
 
         public Drawable ThumbDrawable { get; set; } = new Drawable();
-        public Drawable TrackDrawable { get; set; } = new Drawable();
     }
 }
 
@@ -160,7 +157,6 @@ namespace Android.Text.Util
         EmailAddresses = 2,
         PhoneNumbers = 4,
         MapAddresses = 8,
-        All = 15,
     }
 
     /// <summary>Finds web, e-mail and phone links; map addresses (US street addresses on Android) are not recognised.</summary>

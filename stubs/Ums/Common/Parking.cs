@@ -4,7 +4,6 @@ namespace UMS.Common
     public enum Parking
     {
         NationalParkings,
-        Apcoa,
-        CityParking
+        Apcoa
     }
 }
