@@ -176,8 +176,10 @@ namespace AltaTix.Core.Forms
             if (GlobalConfig.Config.IsDemo() && service.CurrentUser == null)
             {
                 // Demo data is reset only on sign-out, when no user remains, so the next demo
-                // sign-in starts from the initial state.
+                // sign-in starts from the initial state and any other goes to the school server.
                 GlobalConfig.Config.ResetDemoData((string) Resources["FallbackUrl"]);
+                kernel.Rebind<IWebService>().To<WebService>().InSingletonScope();
+                service.TriggerDemo(kernel.Get<IWebService>());
             }
 
             (MainPage.BindingContext as BaseViewModel)?.HideLoading();

@@ -11,6 +11,8 @@ namespace AltaTix.Core.Serializers
     /// </summary>
     public class PushNotificationConverter : JsonConverter
     {
+        private const NotificationType UnknownType = (NotificationType) (-1);
+
         public override bool CanWrite => false;
 
         public override bool CanConvert(Type objectType) => objectType == typeof(BasePushNotificationItem);
@@ -21,7 +23,19 @@ namespace AltaTix.Core.Serializers
                 return null;
 
             var json = JObject.Load(reader);
-            var type = json.GetValue(nameof(BasePushNotificationItem.Type), StringComparison.OrdinalIgnoreCase)?.ToObject<NotificationType?>(serializer);
+            var property = json.Property(nameof(BasePushNotificationItem.Type), StringComparison.OrdinalIgnoreCase);
+            NotificationType? type;
+            try
+            {
+                type = property?.Value.ToObject<NotificationType?>(serializer);
+            }
+            catch (JsonSerializationException)
+            {
+                // A type name this app does not know gives an item of an unknown type.
+                property.Remove();
+                type = UnknownType;
+            }
+
             var item = Create(type);
             using (var itemReader = json.CreateReader())
                 serializer.Populate(itemReader, item);

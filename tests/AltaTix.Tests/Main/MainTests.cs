@@ -158,7 +158,7 @@ namespace AltaTix.Tests.Main
 
         [Theory]
         [InlineData("student", "PUSH_ALERT", "Alert", null)]
-        [InlineData("student", "9", "Info", "UnknownPushMessage")]
+        [InlineData("student", "PUSH_WEEKLY_DIGEST", "Info", "UnknownPushMessage")]
         [InlineData("teacher", "PUSH_GRADES", "Error", "Forbidden")]
         public void APushThatOpensNoPageShowsItsMessage(string user, string type, string title, string messageKey)
         {
@@ -203,6 +203,18 @@ namespace AltaTix.Tests.Main
             SignIn("DEMO_ID", phone: phone, password: "DEMO_PIN");
 
             Assert.IsType<MainPage>(Application.Current.MainPage);
+        }
+
+        [Fact]
+        public void AfterADemoLogOutASchoolAccountSignsIn()
+        {
+            var phone = SignIn("DEMO_ID", password: "DEMO_PIN");
+            phone.Run("menu");
+            phone.Tap("Log out");
+            SignIn("student", phone: phone);
+
+            Assert.IsType<MainPage>(Application.Current.MainPage);
+            Assert.Equal("student", TestApp.Resolve<IAuthService>().Username);
         }
 
         [Fact]

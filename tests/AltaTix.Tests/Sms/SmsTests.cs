@@ -24,7 +24,8 @@ namespace AltaTix.Tests.Sms
             var text = "Bring your books " + Guid.NewGuid().ToString("N").Substring(0, 6);
             var vm = ToStudents(phone, 0, 1);
             Assert.Contains("0 of 5 students selected", phone.Screen());
-            phone.Do(() => vm.AllStudentsChecked = true);
+            phone.Do(() => HeadlessPlatform.Descendants(phone.Page).OfType<Switch>().First().IsToggled = true);
+            Assert.Contains("5 of 5 students selected", phone.Screen());
             ToExtra(phone, text);
             phone.Do(() => vm.CopyToNumber = "+4520000099");
             phone.Tap("Send");

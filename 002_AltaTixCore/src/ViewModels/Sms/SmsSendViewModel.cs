@@ -28,6 +28,7 @@ namespace AltaTix.Core.ViewModels.Sms
         private bool copyToMyEmail;
         private bool allowReplyToSms;
         private bool includeFutureStudents;
+        private bool tickingAll;
 
         public SmsSendViewModel(IDeviceInfoService deviceInfo, IWebService webService, IDialogManager dialogs, IFileManager fileManager, IAuthService authService, IDataCache cache)
             : base(deviceInfo, webService, dialogs, fileManager, authService, cache)
@@ -79,7 +80,11 @@ namespace AltaTix.Core.ViewModels.Sms
             {
                 // Also reached when one student's change flips the switch; then nothing differs.
                 if (value == this.AllStudentsChecked) return;
+                // The sums are raised once all are ticked: an in-between value would flip the switch back.
+                this.tickingAll = true;
                 foreach (var student in this.SelectedStudents) student.Checked = value;
+                this.tickingAll = false;
+                foreach (var name in StudentSums) this.OnPropertyChanged(name);
             }
         }
 
@@ -206,6 +211,7 @@ namespace AltaTix.Core.ViewModels.Sms
             foreach (var item in items)
                 item.PropertyChanged += (s, e) =>
                 {
+                    if (this.tickingAll) return;
                     foreach (var name in names) this.OnPropertyChanged(name);
                 };
             return items;
