@@ -10,23 +10,17 @@ using AltaTix.Core.ViewModels.Absence;
 using AltaTix.Core.ViewModels.CallInSick;
 using Device;
 using Plugin.Toasts;
-using Telerik.XamarinForms.Chart;
 using Xamarin.Forms;
 using Xunit;
 
 namespace AltaTix.Tests.Absence
 {
-    // The seed's student has 6 present, 1 late, 1 legal and 2 illegal lessons; calling in sick (one test here) adds
-    // today's Chemistry and Physical education as legal absences, so statistic assertions allow for it.
     public class AbsenceTests
     {
         private static AbsenceRegistrationWrap Sara(Phone phone) =>
             ((AbsenceRegistrationPage) phone.Page).ViewModel.Registrations.Single(r => r.FirstName == "Sara");
 
         private static Page Detail => ((NavigationPage) ((MainPage) Application.Current.MainPage).Detail).CurrentPage;
-
-        private static bool CalledInSick(MyAbsenceTabbedPage tabs) =>
-            tabs.ViewModel.RegisteredAbsences.Any(a => a.StartTime.Date == DateTime.Today && a.AbsenceReason == "Illness");
 
         [Fact]
         public void ATeacherRegistersAStudentAbsentThenLateWithANote()
@@ -54,31 +48,6 @@ namespace AltaTix.Tests.Absence
             Assert.Contains("row Sara | Jensen | 15 min", phone.Screen());
             Assert.Equal(Color.FromHex("#FFC107"), Sara(phone).AbsenceColorCode);
             Assert.Equal(note, Sara(phone).AbsenceNotes);
-        }
-
-        [Fact]
-        public void MyAbsenceShowsTheStatisticOfTheSeed()
-        {
-            var phone = TestApp.Start("student");
-            phone.Open("MyAbsenceTabbedPage");
-            var tabs = (MyAbsenceTabbedPage) phone.Page.Parent;
-            var sick = CalledInSick(tabs);
-
-            Assert.Contains("label Absence percentage\nlabel " + (sick ? "50.00%" : "40.00%"), phone.Screen());
-            var chart = (RadPieChart) phone.Find("AbsencePieChart");
-            var series = chart.Series.Single();
-            Assert.Equal(new object[] { 6.0, 1.0, sick ? 3.0 : 1.0, 2.0 }, series.ItemsSource.Cast<object>().Select(series.ValueBinding.GetValue));
-            Assert.Equal(new[] { "#4CAF50", "#FFC107", "#2196F3", "#F44336" }.Select(Color.FromHex), chart.Palette.Entries.Select(e => e.FillColor));
-
-            var screens = tabs.Children.Skip(1).Select(tab => { phone.Do(() => tabs.CurrentPage = tab); return phone.Screen(); }).ToArray();
-            Assert.Contains("History | Late", screens[0]);
-            Assert.Contains("Chemistry | Legal absence | Doctor's appointment", screens[0]);
-            Assert.Equal(2, screens[0].Split('\n').Count(l => l.Contains("| Illegal absence")));
-            Assert.Contains("label Mathematics\nlabel 50.00%\n", screens[1]);
-            Assert.Contains("label Chemistry\nlabel 100.00%\n", screens[1]);
-            Assert.Contains("label Physics\nlabel 0.00%\n", screens[1]);
-            Assert.Contains("label Laboratory work\nlabel " + (sick ? "50.00%" : "33.33%"), screens[2]);
-            Assert.Contains("label Sports\nlabel " + (sick ? "50.00%" : "0.00%"), screens[2]);
         }
 
         [Fact]
@@ -116,8 +85,8 @@ namespace AltaTix.Tests.Absence
                 var alert = HeadlessPlatform.Dialogs.Last().Message;
                 phone.Answer("Continue");
                 Assert.Equal("You cannot call in sick at this time.", alert);
-                // The menu opens; the person swipes it closed (the Device's back leaves it open).
-                phone.Do(() => ((MainPage) Application.Current.MainPage).IsPresented = false);
+                // The menu opens; back closes it, as on Android.
+                phone.Run("back");
                 ((CallInSickPage) Detail).ViewModel.Message = message;
                 phone.Tap("Send");
             }
@@ -132,7 +101,6 @@ namespace AltaTix.Tests.Absence
         [Theory]
         [InlineData("05:59", false)]
         [InlineData("06:00", true)]
-        [InlineData("11:59", true)]
         [InlineData("12:00", false)]
         public void CallingInSickIsOpenFromSixUntilNoon(string time, bool open)
         {

@@ -48,8 +48,10 @@ namespace AltaTix.Tests.Head
 
             phone.Open("HomeworkPage");
             var web = OnScreen<ExtendedWebView>(phone);
-            phone.WaitFor(() => web.ContentHeight > 0);
-            Assert.Equal(web.Height + 1, web.ContentHeight, 3);
+            // A list row is never laid out here, so the web view gets a size and loads again.
+            phone.Do(() => { web.Layout(new Rectangle(0, 0, 300, 80)); web.Source = new HtmlWebViewSource { Html = "<p>Read page 12</p>" }; });
+            phone.WaitFor(() => web.ContentHeight > 1);
+            Assert.Equal(81, web.ContentHeight, 3);
         }
     }
 }

@@ -14,7 +14,7 @@ namespace AltaTix.Core.Forms.Controls
 		{
 			InitializeComponent ();
 
-			// Content is replaced on the presenter when Title changes, so a newly shown title
+			// Content is replaced on the title view when Title changes, so a newly shown title
 			// would otherwise keep its old binding context; it is pushed here on each swap.
 			ContentTitle.PropertyChanged += (s, e) => 
 			{
@@ -24,7 +24,7 @@ namespace AltaTix.Core.Forms.Controls
 		}
 
 		/// <summary>
-		/// Title content sits outside the normal inheritance path through the presenter, so the
+		/// Title content sits outside the normal inheritance path through the title view, so the
 		/// header's context is copied down explicitly.
 		/// </summary>
 		protected override void OnBindingContextChanged()

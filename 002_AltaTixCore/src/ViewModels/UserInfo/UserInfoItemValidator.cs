@@ -44,14 +44,16 @@ namespace AltaTix.Core.ViewModels.UserInfo
             // so exactly one set of length limits applies. Null or empty numbers skip both rules,
             // which lets a user clear the field.
             RuleFor(vm => vm.PhoneNumber)
-                .MinimumLength(setting.SmsMinInternationalNumberLength).WithMessage("InvalidPhoneNumber")
+                .MinimumLength(setting.SmsMinInternationalNumberLength)
+                .WithMessage("InvalidPhoneNumber")
                 .MaximumLength(setting.SmsMaxInternationalNumberLength)
                 .WithMessage("InvalidPhoneNumber")
                 .When(vm => setting.SmsAllowInternationalNumber
                             && !string.IsNullOrEmpty(vm.PhoneNumber));
 
             RuleFor(vm => vm.PhoneNumber)
-                .MinimumLength(setting.SmsMinNationalNumberLength).WithMessage("InvalidPhoneNumber")
+                .MinimumLength(setting.SmsMinNationalNumberLength)
+                .WithMessage("InvalidPhoneNumber")
                 .MaximumLength(setting.SmsMaxNationalNumberLength)
                 .WithMessage("InvalidPhoneNumber")
                 .When(vm => !setting.SmsAllowInternationalNumber
@@ -62,14 +64,16 @@ namespace AltaTix.Core.ViewModels.UserInfo
             #region Private Mobile Phone
 
             RuleFor(vm => vm.PrivateMobilePhone)
-                .MinimumLength(setting.SmsMinInternationalNumberLength).WithMessage("InvalidPhoneNumber")
+                .MinimumLength(setting.SmsMinInternationalNumberLength)
+                .WithMessage("InvalidPhoneNumber")
                 .MaximumLength(setting.SmsMaxInternationalNumberLength)
                 .WithMessage("InvalidPhoneNumber")
                 .When(vm => setting.SmsAllowInternationalNumber
                             && !string.IsNullOrEmpty(vm.PrivateMobilePhone));
 
             RuleFor(vm => vm.PrivateMobilePhone)
-                .MinimumLength(setting.SmsMinNationalNumberLength).WithMessage("InvalidPhoneNumber")
+                .MinimumLength(setting.SmsMinNationalNumberLength)
+                .WithMessage("InvalidPhoneNumber")
                 .MaximumLength(setting.SmsMaxNationalNumberLength)
                 .WithMessage("InvalidPhoneNumber")
                 .When(vm => !setting.SmsAllowInternationalNumber
@@ -82,7 +86,8 @@ namespace AltaTix.Core.ViewModels.UserInfo
             // Work mobile numbers are checked only for employees, using the same limits as the
             // other phone fields.
             RuleFor(vm => vm.WorkMobilePhone)
-                .MinimumLength(setting.SmsMinInternationalNumberLength).WithMessage("InvalidPhoneNumber")
+                .MinimumLength(setting.SmsMinInternationalNumberLength)
+                .WithMessage("InvalidPhoneNumber")
                 .MaximumLength(setting.SmsMaxInternationalNumberLength)
                 .WithMessage("InvalidPhoneNumber")
                 .When(vm => isEmployee
@@ -90,7 +95,8 @@ namespace AltaTix.Core.ViewModels.UserInfo
                             && !string.IsNullOrEmpty(vm.WorkMobilePhone));
 
             RuleFor(vm => vm.WorkMobilePhone)
-                .MinimumLength(setting.SmsMinNationalNumberLength).WithMessage("InvalidPhoneNumber")
+                .MinimumLength(setting.SmsMinNationalNumberLength)
+                .WithMessage("InvalidPhoneNumber")
                 .MaximumLength(setting.SmsMaxNationalNumberLength)
                 .WithMessage("InvalidPhoneNumber")
                 .When(vm => isEmployee
@@ -103,7 +109,8 @@ namespace AltaTix.Core.ViewModels.UserInfo
 
             // Work phone numbers follow the same employee-only rule as work mobile numbers.
             RuleFor(vm => vm.WorkPhoneNumber)
-                .MinimumLength(setting.SmsMinInternationalNumberLength).WithMessage("InvalidPhoneNumber")
+                .MinimumLength(setting.SmsMinInternationalNumberLength)
+                .WithMessage("InvalidPhoneNumber")
                 .MaximumLength(setting.SmsMaxInternationalNumberLength)
                 .WithMessage("InvalidPhoneNumber")
                 .When(vm => isEmployee
@@ -111,7 +118,8 @@ namespace AltaTix.Core.ViewModels.UserInfo
                             && !string.IsNullOrEmpty(vm.WorkPhoneNumber));
 
             RuleFor(vm => vm.WorkPhoneNumber)
-                .MinimumLength(setting.SmsMinNationalNumberLength).WithMessage("InvalidPhoneNumber")
+                .MinimumLength(setting.SmsMinNationalNumberLength)
+                .WithMessage("InvalidPhoneNumber")
                 .MaximumLength(setting.SmsMaxNationalNumberLength)
                 .WithMessage("InvalidPhoneNumber")
                 .When(vm => isEmployee
