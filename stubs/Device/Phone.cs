@@ -16,6 +16,7 @@ using AltaTix.Droid;
 using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -29,8 +30,11 @@ namespace Device
         {
             Directory.CreateDirectory(storage);
             PCLStorage.FileSystem.LocalStorageRoot = storage;
-            if (server != null)
-                File.WriteAllText(Path.Combine(storage, GlobalConfig.FileName), JsonConvert.SerializeObject(new { Uri = server }));
+            if (server == null) return;
+            var file = Path.Combine(storage, GlobalConfig.FileName);
+            var config = File.Exists(file) ? JObject.Parse(File.ReadAllText(file)) : new JObject();
+            config["Uri"] = server.OriginalString;
+            File.WriteAllText(file, config.ToString());
         }
 
         private int events = Analytics.Events.Count, tracked = Crashes.Errors.Count;
@@ -48,7 +52,7 @@ namespace Device
             Do(() => Activity.Launch());
         }
 
-        /// <summary>Runs one typed command (DESIGN.md "The Device").</summary>
+        /// <summary>Runs one typed command (README.md "Running the app").</summary>
         public void Run(string line)
         {
             var parts = line.Split(new[] { ' ' }, 2);
