@@ -3,10 +3,13 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using Android.Content;
 using Android.Headless;
 using TextView = Android.Widget.TextView;
@@ -17,7 +20,9 @@ using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using Plugin.Toasts;
 using Rg.Plugins.Popup.Services;
+using Telerik.XamarinForms.Input;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Application = Xamarin.Forms.Application;
@@ -37,7 +42,9 @@ namespace Device
             File.WriteAllText(file, config.ToString());
         }
 
-        private int events = Analytics.Events.Count, tracked = Crashes.Errors.Count;
+        private int events = Analytics.Events.Count, tracked = Crashes.Errors.Count, toasts = ToastNotificator.Shown.Count, opened = HeadlessPlatform.OpenedUris.Count;
+        private readonly HashSet<Android.App.Notification> notified = new HashSet<Android.App.Notification>();
+        private object returned;
 
         public MainActivity Activity { get; private set; }
 
@@ -57,7 +64,7 @@ namespace Device
         {
             var parts = line.Split(new[] { ' ' }, 2);
             var arg = parts.Length > 1 ? parts[1] : "";
-            var rest = arg.Split(new[] { ' ' }, 2);
+            var rest = arg.StartsWith("\"") ? arg.Substring(1).Split(new[] { "\" ", "\"" }, 2, StringSplitOptions.None) : arg.Split(new[] { ' ' }, 2);
             switch (parts[0])
             {
                 case "screen": Idle(); break;
@@ -67,7 +74,7 @@ namespace Device
                 case "answer": Answer(arg); break;
                 case "back": Do(() => Activity.PerformBackPressed()); break;
                 case "menu": Do(() => { if (Application.Current.MainPage is MasterDetailPage m) m.IsPresented = true; }); break;
-                case "invoke": Do(() => AndroidSystem.InvokeExport(Activity, rest[0], rest.Length > 1 ? new object[] { rest[1] } : new object[0])); break;
+                case "invoke": Do(() => returned = AndroidSystem.InvokeExport(Activity, rest[0], rest.Length > 1 ? new object[] { rest[1] } : new object[0])); break;
                 case "push": Do(() => AndroidSystem.DeliverPush(JsonConvert.DeserializeObject<Dictionary<string, string>>(arg))); break;
                 case "tapnotification": TapNotification(); break;
                 case "open": Open(arg); break;
@@ -77,15 +84,23 @@ namespace Device
 
         public void Type(string id, string text) => Do(() =>
         {
-            var element = Find(id);
-            if (element is Entry entry) { entry.Text = text; entry.SendCompleted(); }
-            else if (element is Editor editor) { editor.Text = text; editor.SendCompleted(); }
-            else throw new ArgumentException("no entry " + id);
+            switch (Input(id))
+            {
+                case Entry entry: entry.Text = text; entry.SendCompleted(); break;
+                case Editor editor: editor.Text = text; editor.SendCompleted(); break;
+                case EntryCell cell: cell.Text = text; cell.SendCompleted(); break;
+                case Slider slider: ((ISliderController)slider).SendDragStarted(); slider.Value = double.Parse(text, CultureInfo.InvariantCulture); ((ISliderController)slider).SendDragCompleted(); break;
+                case DatePicker picker: picker.Date = DateTime.Parse(text, CultureInfo.InvariantCulture); break;
+                case RadCalendar calendar: calendar.SelectedDate = DateTime.Parse(text, CultureInfo.InvariantCulture); break;
+                case View view when Pan(view) is IPanGestureController pan:
+                    pan.SendPanStarted(view, 1); pan.SendPan(view, double.Parse(text, CultureInfo.InvariantCulture), 0, 1); pan.SendPanCompleted(view, 1); break;
+                default: throw new ArgumentException("no entry " + id);
+            }
         });
 
         public void Toggle(string id) => Do(() =>
         {
-            var element = Find(id);
+            var element = Input(id);
             if (element is Switch s) s.IsToggled = !s.IsToggled;
             else if (element is SwitchCell c) c.On = !c.On;
             else throw new ArgumentException("no switch " + id);
@@ -94,16 +109,19 @@ namespace Device
         public void Tap(string target) => Do(() =>
         {
             ToolbarItem item = null;
+            Page tab = null;
             Element element = null;
             WaitFor(() =>
             {
                 var page = Page;
                 item = Toolbar(page).FirstOrDefault(t => t.AutomationId == target || t.Text == target);
+                tab = Tabs(page).FirstOrDefault(t => t.Title == target);
                 element = Find(target, false) ?? Visible(page).FirstOrDefault(e => Text(e) == target)
                           ?? Visible(page).FirstOrDefault(e => Text(e)?.Contains(target) == true);
-                return item != null || element != null;
+                return item != null || tab != null || element != null;
             });
-            if (item != null) { ((IMenuItemController)item).Activate(); return; }
+            if (item != null) { if (item.IsEnabled) ((IMenuItemController)item).Activate(); return; }
+            if (tab != null) { ((TabbedPage)tab.Parent).CurrentPage = tab; return; }
             if (element == null) throw new ArgumentException("nothing to tap: " + target);
             if (element is Button button) { button.SendClicked(); return; }
             for (var e = element; e != null; e = e.Parent)
@@ -178,12 +196,28 @@ namespace Device
             return found;
         }
 
+        /// <summary>An input by id, placeholder or entry cell's label, or beside a label or cell with that text: the first input in the nearest parent that holds one.</summary>
+        private Element Input(string id)
+        {
+            Element found = null;
+            WaitFor(() =>
+            {
+                for (var e = Find(id, false) ?? Visible(Page).FirstOrDefault(v => (v as InputView)?.Placeholder == id || v is EntryCell c && (c.Placeholder == id || c.Label == id) || Text(v) == id); e != null && found == null; e = e.Parent)
+                    found = Visible(e).FirstOrDefault(v => v is InputView || v is Switch || v is SwitchCell || v is EntryCell || v is Slider || v is DatePicker || v is RadCalendar || Pan(v) != null);
+                return found != null;
+            });
+            return found ?? throw new ArgumentException("not on screen: " + id);
+        }
+
+        private static PanGestureRecognizer Pan(Element e) => (e as View)?.GestureRecognizers.OfType<PanGestureRecognizer>().FirstOrDefault();
+
         public string Screen()
         {
             var page = Page;
             var b = new StringBuilder();
             b.AppendLine($"== {page?.Title} ({page?.GetType().Name})");
-            foreach (var t in Toolbar(page)) b.AppendLine($"[toolbar] {Id(t)}{t.Text}");
+            foreach (var t in Toolbar(page)) b.AppendLine($"[toolbar] {Id(t)}{t.Text}{(t.IsEnabled ? "" : " [disabled]")}");
+            foreach (var t in Tabs(page)) b.AppendLine($"[tab] {t.Title}{(t == ((TabbedPage)t.Parent).CurrentPage ? " [current]" : "")}");
             foreach (var e in Visible(page))
             {
                 switch (e)
@@ -193,6 +227,10 @@ namespace Device
                     case Button bt: b.AppendLine($"button {Id(bt)}{bt.Text}{(bt.IsEnabled ? "" : " [disabled]")}"); break;
                     case Switch sw: b.AppendLine($"switch {Id(sw)}{(sw.IsToggled ? "on" : "off")}"); break;
                     case SwitchCell sc: b.AppendLine($"switch {Id(sc)}{sc.Text}: {(sc.On ? "on" : "off")}"); break;
+                    case EntryCell ec: b.AppendLine($"entry {Id(ec)}{ec.Label}: {ec.Text} ({ec.Placeholder})"); break;
+                    case RadCalendar rc: b.AppendLine($"calendar {Id(rc)}{rc.SelectedDate:yyyy-MM-dd}"); break;
+                    case WebView w when w.Source is HtmlWebViewSource h: b.AppendLine($"web {Id(w)}{WebUtility.HtmlDecode(Regex.Replace(h.Html ?? "", @"(<(style|script)\b.*?</\2>|<[^>]*>|\s)+", " ", RegexOptions.Singleline).Trim())}"); break;
+                    case WebView w when w.Source is UrlWebViewSource u: b.AppendLine($"web {Id(w)}{u.Url}"); break;
                     case TextCell tc: b.AppendLine($"row {Id(tc)}{tc.Text} {tc.Detail}"); break;
                     case ViewCell vc: b.AppendLine("row " + string.Join(" | ", Visible(vc.View).Select(Text).Where(s => !string.IsNullOrEmpty(s)))); break;
                     case Label l when !(Cell(l) is ViewCell) && !string.IsNullOrEmpty(l.Text ?? l.FormattedText?.ToString()): b.AppendLine($"label {Id(l)}{Text(l)}"); break;
@@ -200,6 +238,11 @@ namespace Device
             }
             lock (Analytics.Events) { foreach (var a in Analytics.Events.Skip(events)) b.AppendLine($"[analytics] {a.Name} {Props(a.Properties)}"); events = Analytics.Events.Count; }
             lock (Crashes.Errors) { foreach (var t in Crashes.Errors.Skip(tracked)) b.AppendLine($"[error] {t.Exception.GetType().Name}: {t.Exception.Message} {Props(t.Properties)}"); tracked = Crashes.Errors.Count; }
+            lock (ToastNotificator.Shown) { foreach (var t in ToastNotificator.Shown.Skip(toasts)) b.AppendLine($"[toast] {t.Title}: {t.Description}"); toasts = ToastNotificator.Shown.Count; }
+            lock (HeadlessPlatform.OpenedUris) { foreach (var u in HeadlessPlatform.OpenedUris.Skip(opened)) b.AppendLine($"[opened] {u}"); opened = HeadlessPlatform.OpenedUris.Count; }
+            foreach (var n in AndroidSystem.NotificationManager.GetActiveNotifications().Where(n => notified.Add(n.Notification))) b.AppendLine($"[notification] {n.Notification.ContentTitle}: {n.Notification.ContentText}");
+            if (returned != null) b.AppendLine($"[returned] {returned}");
+            returned = null;
             foreach (var d in HeadlessPlatform.Dialogs) b.AppendLine($"-- alert {d.Title}: {d.Message} [{string.Join(", ", d.Buttons)}]");
             foreach (var e in Errors) b.AppendLine("! " + e.GetType().Name + ": " + e.Message);
             Errors.Clear();
@@ -233,6 +276,13 @@ namespace Device
         {
             for (Element e = page; e is Page p; e = e.Parent)
                 foreach (var t in p.ToolbarItems) yield return t;
+        }
+
+        private static IEnumerable<Page> Tabs(Page page)
+        {
+            for (Element e = page; e != null; e = e.Parent)
+                if (e is TabbedPage t) return t.Children;
+            return Enumerable.Empty<Page>();
         }
 
         private static IEnumerable<Element> Visible(Element root) =>

@@ -121,6 +121,7 @@ namespace Android.Headless
         {
             var limit = clock.Elapsed + (timeout ?? TimeSpan.FromSeconds(30));
             var task = Invoke(job);
+            task.ContinueWith(_ => signal.Set());
             while (!task.IsCompleted)
             {
                 RunPending();
