@@ -12,9 +12,6 @@ namespace Plugin.Toasts
         public ToastNotificationType Type { get; internal set; }
         public string Title { get; internal set; }
         public string Description { get; internal set; }
-        public DateTime Time { get; internal set; }
-        public TimeSpan Duration { get; internal set; }
-        public bool Clickable { get; internal set; }
     }
 
     /// <summary>Shows toasts; the Android stand-in adds its Init through ToastNotificatorImplementation, which derives from this.</summary>
@@ -25,7 +22,7 @@ namespace Plugin.Toasts
         /// <summary>Answers whether the toast was tapped once its time runs out; nothing on this phone taps a toast.</summary>
         public async Task<bool> Notify(ToastNotificationType type, string title, string description, TimeSpan duration, object context = null, bool clickable = true)
         {
-            lock (Shown) Shown.Add(new ShownToast { Type = type, Title = title, Description = description, Time = DateTime.Now, Duration = duration, Clickable = clickable });
+            lock (Shown) Shown.Add(new ShownToast { Type = type, Title = title, Description = description });
             await Task.Delay(duration);
             return false;
         }

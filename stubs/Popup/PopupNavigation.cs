@@ -12,7 +12,6 @@ namespace Rg.Plugins.Popup.Contracts
     {
         IReadOnlyList<PopupPage> PopupStack { get; }
         Task PushAsync(PopupPage page, bool animate = true);
-        Task PopAsync(bool animate = true);
         Task PopAllAsync(bool animate = true);
         Task RemovePageAsync(PopupPage page, bool animate = true);
     }
@@ -44,8 +43,6 @@ namespace Rg.Plugins.Popup.Services
             page.SendAppearing();
             return Task.CompletedTask;
         }
-
-        public Task PopAsync(bool animate = true) => RemovePageAsync(PopupStack.LastOrDefault(), animate);
 
         public async Task PopAllAsync(bool animate = true)
         {

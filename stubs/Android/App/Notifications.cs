@@ -18,38 +18,28 @@ namespace Android.App
 
     public class NotificationChannel : Java.Lang.Object
     {
-        bool lights, vibration;
-
         public NotificationChannel(string id, string name, NotificationImportance importance)
         {
             Id = id;
             Name = name;
-            Importance = importance;
         }
 
         public string Id { get; }
         public string Name { get; set; }
-        public NotificationImportance Importance { get; }
         public string Description { get; set; }
         public int LightColor { get; set; }
 
-        public void EnableLights(bool lights) => this.lights = lights;
-        public void EnableVibration(bool vibration) => this.vibration = vibration;
-        public bool ShouldShowLights() => lights;
-        public bool ShouldVibrate() => vibration;
+        public void EnableLights(bool lights) { }
+        public void EnableVibration(bool vibration) { }
     }
 
     public class Notification : Java.Lang.Object
     {
         public string ChannelId { get; internal set; }
-        public int SmallIcon { get; internal set; }
-        public int BadgeIconType { get; internal set; }
         public string ContentTitle { get; internal set; }
         public string ContentText { get; internal set; }
         public bool AutoCancel { get; internal set; }
-        public Android.Net.Uri Sound { get; internal set; }
         public PendingIntent ContentIntent { get; internal set; }
-        public DateTime When { get; internal set; }
 
         internal Notification Copy() => (Notification)MemberwiseClone();
     }
@@ -164,20 +154,15 @@ namespace Android.Support.V4.App
 
             public Builder(Context context, string channelId) => n = new Notification { ChannelId = channelId };
 
-            public Builder SetSmallIcon(int icon) { n.SmallIcon = icon; return this; }
-            public Builder SetBadgeIconType(int icon) { n.BadgeIconType = icon; return this; }
+            public Builder SetSmallIcon(int icon) => this;
+            public Builder SetBadgeIconType(int icon) => this;
             public Builder SetContentTitle(string title) { n.ContentTitle = title; return this; }
             public Builder SetContentText(string text) { n.ContentText = text; return this; }
             public Builder SetAutoCancel(bool autoCancel) { n.AutoCancel = autoCancel; return this; }
-            public Builder SetSound(Android.Net.Uri sound) { n.Sound = sound; return this; }
+            public Builder SetSound(Android.Net.Uri sound) => this;
             public Builder SetContentIntent(PendingIntent intent) { n.ContentIntent = intent; return this; }
 
-            public Notification Build()
-            {
-                var built = n.Copy();
-                built.When = DateTime.Now;
-                return built;
-            }
+            public Notification Build() => n.Copy();
         }
     }
 }
@@ -187,16 +172,12 @@ namespace Android.Media
     [Flags]
     public enum RingtoneType
     {
-        Ringtone = 1,
         Notification = 2,
-        Alarm = 4,
-        All = 7,
     }
 
     public static class RingtoneManager
     {
-        public static Android.Net.Uri GetDefaultUri(RingtoneType type) => Android.Net.Uri.Parse("content://settings/system/" +
-            (type == RingtoneType.Notification ? "notification_sound" : type == RingtoneType.Alarm ? "alarm_alert" : "ringtone"));
+        public static Android.Net.Uri GetDefaultUri(RingtoneType type) => Android.Net.Uri.Parse("content://settings/system/notification_sound");
     }
 }
 

@@ -1,4 +1,4 @@
-// Stands in for Android.Graphics (Color, PorterDuff, Drawable that keeps its colour filter, Bitmap, BitmapFactory) and
+// Stands in for Android.Graphics (Color, PorterDuff, Drawable, Bitmap, BitmapFactory) and
 // ZXing.Mobile.BarcodeWriter (Android): pixels, scaling and PNG coding are done by SkiaSharp; the barcode matrix by ZXing.Net.
 using System;
 using System.IO;
@@ -105,20 +105,9 @@ namespace Android.Graphics.Drawables
 {
     public class Drawable : Java.Lang.Object
     {
-        public Color? ColorFilter { get; private set; }
-        public PorterDuff.Mode? ColorFilterMode { get; private set; }
+        public void SetColorFilter(Color color, PorterDuff.Mode mode) { }
 
-        public void SetColorFilter(Color color, PorterDuff.Mode mode)
-        {
-            ColorFilter = color;
-            ColorFilterMode = mode;
-        }
-
-        public void ClearColorFilter()
-        {
-            ColorFilter = null;
-            ColorFilterMode = null;
-        }
+        public void ClearColorFilter() { }
     }
 
     public class ColorDrawable : Drawable

@@ -1,5 +1,5 @@
 // Stands in for the Android system around the app: the package, screen, network, Play services, system services,
-// the activity and service manager, the notification shade, logcat, toasts and Firebase's delivery of messages and tokens.
+// the activity and service manager, the notification shade, logcat, toasts and Firebase's delivery of messages.
 // The host reads and sets these to play the phone.
 using System;
 using System.Collections.Generic;
@@ -97,14 +97,6 @@ namespace Android.Headless
         {
             var service = (Firebase.Messaging.FirebaseMessagingService)Running(ServiceFor("com.google.firebase.MESSAGING_EVENT"));
             MainLoop.Current.Invoke(() => service.OnMessageReceived(new Firebase.Messaging.RemoteMessage(data)));
-        }
-
-        /// <summary>Firebase issues a new token and tells the app's "com.google.firebase.INSTANCE_ID_EVENT" service.</summary>
-        public static void RefreshPushToken(string token)
-        {
-            Firebase.Iid.FirebaseInstanceId.Instance.Token = token;
-            var service = (Firebase.Iid.FirebaseInstanceIdService)Running(ServiceFor("com.google.firebase.INSTANCE_ID_EVENT"));
-            MainLoop.Current.Invoke(service.OnTokenRefresh);
         }
 
         /// <summary>Calls the method exported under name ([Export]) on the target, as a UI test's invoke does.</summary>

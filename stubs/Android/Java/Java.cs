@@ -1,5 +1,5 @@
 // Stands in for Java.Lang.Object, Java.Util.Locale, Java.Interop.ExportAttribute and the Android.Runtime bridge
-// (IJavaObject, JavaCast, JNIEnv, ResourceIdManager): managed objects with handles whose JNI fields are kept.
+// (IJavaObject, JavaCast, JNIEnv, ResourceIdManager): managed objects with handles.
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -9,26 +9,9 @@ namespace Java.Lang
     public class Object : Android.Runtime.IJavaObject
     {
         static long lastHandle;
-        static readonly Dictionary<IntPtr, WeakReference<Object>> live = new Dictionary<IntPtr, WeakReference<Object>>();
         IntPtr handle;
 
-        /// <summary>Fields written through JNIEnv.SetField, by field name.</summary>
-        public IDictionary<string, object> JniFields { get; } = new Dictionary<string, object>();
-
-        public IntPtr Handle
-        {
-            get
-            {
-                if (handle == IntPtr.Zero)
-                    lock (live) live[handle = (IntPtr)Interlocked.Increment(ref lastHandle)] = new WeakReference<Object>(this);
-                return handle;
-            }
-        }
-
-        internal static Object FromHandle(IntPtr h)
-        {
-            lock (live) return live.TryGetValue(h, out var w) && w.TryGetTarget(out var o) ? o : null;
-        }
+        public IntPtr Handle => handle == IntPtr.Zero ? handle = (IntPtr)Interlocked.Increment(ref lastHandle) : handle;
 
         public void Dispose()
         {
@@ -38,7 +21,6 @@ namespace Java.Lang
 
         protected virtual void Dispose(bool disposing)
         {
-            lock (live) live.Remove(handle);
         }
     }
 }
@@ -80,7 +62,7 @@ namespace Android.Runtime
         public static TResult JavaCast<TResult>(this IJavaObject instance) where TResult : class, IJavaObject => (TResult)instance;
     }
 
-    /// <summary>Class and field ids are indexes into one table; SetField writes into the target's JniFields.</summary>
+    /// <summary>Class and field ids are indexes into one table; nothing here reads a field SetField writes.</summary>
     public static class JNIEnv
     {
         static readonly List<string> ids = new List<string> { null };
@@ -104,11 +86,7 @@ namespace Android.Runtime
 
         public static IntPtr GetFieldID(IntPtr jclass, string name, string sig) => Id(Name(jclass) + "\n" + name + "\n" + sig);
 
-        public static void SetField(IntPtr jobject, IntPtr jfieldID, int val)
-        {
-            var target = Java.Lang.Object.FromHandle(jobject) ?? throw new ArgumentException("No object has handle " + jobject);
-            target.JniFields[Name(jfieldID).Split('\n')[1]] = val;
-        }
+        public static void SetField(IntPtr jobject, IntPtr jfieldID, int val) { }
     }
 
     public static class ResourceIdManager

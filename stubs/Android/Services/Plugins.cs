@@ -1,7 +1,6 @@
 // Stands in for the Android halves of the plugins MainActivity starts: Rg.Plugins.Popup.Popup.Init (puts the popup stack
-// on screen), Plugin.Toasts.ToastNotificatorImplementation, Plugin.Permissions.PermissionsImplementation (keeps the
+// on screen), Plugin.Toasts.ToastNotificatorImplementation, Plugin.Permissions.PermissionsImplementation (takes the
 // answers Android gives) and Plugin.CrossPlatformTintedImage.Android.TintedImageRenderer (tints the native image).
-using System.Collections.Generic;
 using System.ComponentModel;
 using Android.App;
 using Android.Content;
@@ -20,13 +19,7 @@ namespace Rg.Plugins.Popup
 {
     public static class Popup
     {
-        public static Context Context { get; private set; }
-
-        public static void Init(Context context, Bundle bundle)
-        {
-            Context = context;
-            HeadlessPlatform.Popups = () => PopupNavigation.Instance.PopupStack;
-        }
+        public static void Init(Context context, Bundle bundle) => HeadlessPlatform.Popups = () => PopupNavigation.Instance.PopupStack;
     }
 }
 
@@ -34,9 +27,7 @@ namespace Plugin.Toasts
 {
     public class ToastNotificatorImplementation : ToastNotificator
     {
-        public static Activity Activity { get; private set; }
-
-        public static void Init(Activity activity) => Activity = activity;
+        public static void Init(Activity activity) { }
     }
 }
 
@@ -46,13 +37,7 @@ namespace Plugin.Permissions
     {
         public static PermissionsImplementation Current { get; } = new PermissionsImplementation();
 
-        /// <summary>The latest answer for each permission asked for.</summary>
-        public IDictionary<string, APermission> Results { get; } = new Dictionary<string, APermission>();
-
-        public void OnRequestPermissionsResult(int requestCode, string[] permissions, APermission[] grantResults)
-        {
-            for (var i = 0; i < permissions.Length && i < grantResults.Length; i++) Results[permissions[i]] = grantResults[i];
-        }
+        public void OnRequestPermissionsResult(int requestCode, string[] permissions, APermission[] grantResults) { }
     }
 }
 

@@ -67,16 +67,11 @@ namespace Android.Widget
 
     public class Toast : Java.Lang.Object
     {
-        Toast(string text, ToastLength duration)
-        {
-            Text = text;
-            Duration = duration;
-        }
+        Toast(string text) => Text = text;
 
         public string Text { get; }
-        public ToastLength Duration { get; }
 
-        public static Toast MakeText(Context context, string text, ToastLength duration) => new Toast(text, duration);
+        public static Toast MakeText(Context context, string text, ToastLength duration) => new Toast(text);
 
         public void Show()
         {
@@ -139,8 +134,8 @@ namespace Firebase.Iid
     {
         public static FirebaseInstanceId Instance { get; } = new FirebaseInstanceId();
 
-        /// <summary>Null until Firebase has issued a token (AndroidSystem.RefreshPushToken).</summary>
-        public string Token { get; internal set; }
+        /// <summary>Null: Firebase issues no token on this phone.</summary>
+        public string Token { get; }
     }
 
     public class FirebaseInstanceIdService : Android.App.Service

@@ -1,5 +1,5 @@
-// Stands in for the school server's call in sick: the school's rules, time window and targets, and the call itself,
-// which is logged; sent to the school, it registers a legal absence in each of the student's lessons today that has no
+// Stands in for the school server's call in sick: the school's rules, time window and targets, and the call itself:
+// sent to the school, it registers a legal absence in each of the student's lessons today that has no
 // registration yet, and puts the student's message on every lesson of the day for the teachers. The app checks the
 // time window against its own clock.
 using System;
@@ -16,7 +16,6 @@ namespace UMS.SchoolLogic
     {
         [JsonProperty] public CallInSickSettings CallInSickSettings = new CallInSickSettings();
         [JsonProperty] public string CallInSickReason;
-        [JsonProperty] public List<SickCall> SickCalls = new List<SickCall>();
 
         public Reply GetCallInSickSettings(User user) => Reply.Ok(CallInSickSettings);
 
@@ -28,7 +27,6 @@ namespace UMS.SchoolLogic
             if (!school && !elevplan) return Reply.Fail(UMSExceptionCode.InvalidRequest);
 
             message = message?.Trim();
-            SickCalls.Add(new SickCall { User = user.Name, Time = DateTime.Now, Message = message, School = school, Elevplan = elevplan });
             if (school)
                 foreach (var lesson in LessonsOf(user).Where(l => l.StartTime.Date == DateTime.Today))
                 {
@@ -46,14 +44,5 @@ namespace UMS.SchoolLogic
 
             return Reply.Ok(null);
         }
-    }
-
-    public class SickCall
-    {
-        public string User { get; set; }
-        public DateTime Time { get; set; }
-        public string Message { get; set; }
-        public bool School { get; set; }
-        public bool Elevplan { get; set; }
     }
 }

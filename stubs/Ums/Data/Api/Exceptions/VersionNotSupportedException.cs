@@ -7,9 +7,6 @@ namespace UMS.Data.Api.Exceptions
     {
         public VersionNotSupportedException(int version) : base($"Server API version {version} is not supported")
         {
-            Version = version;
         }
-
-        public int Version { get; }
     }
 }

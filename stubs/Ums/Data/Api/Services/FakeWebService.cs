@@ -12,10 +12,6 @@ namespace UMS.Data.Api.Services
         private static School demo = School.Load("school", "demo");
         private readonly IWebApiConfig config;
 
-        public FakeWebService()
-        {
-        }
-
         public FakeWebService(IWebApiConfig config)
         {
             this.config = config;
