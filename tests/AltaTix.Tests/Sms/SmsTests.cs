@@ -24,7 +24,7 @@ namespace AltaTix.Tests.Sms
             var text = "Bring your books " + Guid.NewGuid().ToString("N").Substring(0, 6);
             var vm = ToStudents(phone, 0, 1);
             Assert.Contains("0 of 5 students selected", phone.Screen());
-            phone.Do(() => HeadlessPlatform.Descendants(phone.Page).OfType<Switch>().First().IsToggled = true);
+            phone.Toggle("Select all");
             Assert.Contains("5 of 5 students selected", phone.Screen());
             ToExtra(phone, text);
             phone.Do(() => vm.CopyToNumber = "+4520000099");
@@ -43,8 +43,8 @@ namespace AltaTix.Tests.Sms
         public void AnEmptyMessageIsRefused()
         {
             var phone = Teacher("SmsTabbedPage");
-            var vm = ToStudents(phone, 0);
-            Check(phone, vm, "Anna Berg");
+            ToStudents(phone, 0);
+            phone.Toggle("Anna Berg");
             phone.Tap("Continue");
             var shown = ToastNotificator.Shown.Count;
             phone.Tap("Continue");
@@ -115,8 +115,8 @@ namespace AltaTix.Tests.Sms
         public void StudentsShowHowTheyCanBeReached(string name, string colour, bool neverReceivesSms)
         {
             var phone = Teacher("SmsTabbedPage");
-            var vm = ToStudents(phone, 0, 1);
-            Check(phone, vm, name);
+            ToStudents(phone, 0, 1);
+            phone.Toggle(name);
 
             var label = HeadlessPlatform.Descendants(phone.Page).OfType<Label>().First(l => l.Text == name);
             Assert.Equal(colour.StartsWith("#") ? Color.FromHex(colour) : (Color)Application.Current.Resources[colour], label.TextColor);
@@ -130,10 +130,10 @@ namespace AltaTix.Tests.Sms
             var phone = Teacher("SmsTabbedPage");
             phone.Tap("Continue");
             Assert.IsType<SmsSendActivitiesPage>(phone.Page);
-            var vm = ToStudents(phone, 1);
+            ToStudents(phone, 1);
             phone.Tap("Continue");
             Assert.IsType<SmsSendStudentsPage>(phone.Page);
-            Check(phone, vm, "Emma Frost");
+            phone.Toggle("Emma Frost");
             phone.Run("back");
 
             Assert.Contains("switch 3.B Danish: on", phone.Screen());
@@ -145,7 +145,8 @@ namespace AltaTix.Tests.Sms
         public void ATemplateFillsTheMessageAndDeleteClearsIt()
         {
             var phone = Teacher("SmsTabbedPage");
-            Check(phone, ToStudents(phone, 2), "Emma Frost");
+            ToStudents(phone, 2);
+            phone.Toggle("Emma Frost");
             phone.Tap("Continue");
             phone.Tap("Choose a template");
             phone.Answer("Field trip");
@@ -163,7 +164,7 @@ namespace AltaTix.Tests.Sms
             var phone = Teacher("SmsTabbedPage");
             var text = "Bad copy " + Guid.NewGuid().ToString("N").Substring(0, 6);
             var vm = ToStudents(phone, 0);
-            Check(phone, vm, "Ben Carter");
+            phone.Toggle("Ben Carter");
             ToExtra(phone, text);
             phone.Do(() => vm.CopyToNumber = "12ab");
             phone.Tap("Send");
@@ -183,17 +184,14 @@ namespace AltaTix.Tests.Sms
             return phone;
         }
 
-        // The Device has no finger for a switch without an id: ticks go through the page's view model.
+        /// <summary>Ticks the activities' switches on screen, found by their names, and goes on to the students.</summary>
         private static SmsSendViewModel ToStudents(Phone phone, params int[] activities)
         {
             var vm = ((SmsSendActivitiesPage)phone.Page).ViewModel;
-            phone.Do(() => { foreach (var i in activities) vm.Activities[i].Checked = true; });
+            foreach (var i in activities) phone.Toggle(vm.Activities[i].DisplayName);
             phone.Tap("Continue");
             return vm;
         }
-
-        private static void Check(Phone phone, SmsSendViewModel vm, string name) =>
-            phone.Do(() => vm.SelectedStudents.Single(s => s.DisplayName == name).Checked = true);
 
         private static void ToExtra(Phone phone, string text)
         {
