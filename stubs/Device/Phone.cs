@@ -89,8 +89,6 @@ namespace Device
                 case Entry entry: entry.Text = text; entry.SendCompleted(); break;
                 case Editor editor: editor.Text = text; editor.SendCompleted(); break;
                 case EntryCell cell: cell.Text = text; cell.SendCompleted(); break;
-                case Slider slider: ((ISliderController)slider).SendDragStarted(); slider.Value = double.Parse(text, CultureInfo.InvariantCulture); ((ISliderController)slider).SendDragCompleted(); break;
-                case DatePicker picker: picker.Date = DateTime.Parse(text, CultureInfo.InvariantCulture); break;
                 case RadCalendar calendar: calendar.SelectedDate = DateTime.Parse(text, CultureInfo.InvariantCulture); break;
                 case View view when Pan(view) is IPanGestureController pan:
                     pan.SendPanStarted(view, 1); pan.SendPan(view, double.Parse(text, CultureInfo.InvariantCulture), 0, 1); pan.SendPanCompleted(view, 1); break;
@@ -203,7 +201,7 @@ namespace Device
             WaitFor(() =>
             {
                 for (var e = Find(id, false) ?? Visible(Page).FirstOrDefault(v => (v as InputView)?.Placeholder == id || v is EntryCell c && (c.Placeholder == id || c.Label == id) || Text(v) == id); e != null && found == null; e = e.Parent)
-                    found = Visible(e).FirstOrDefault(v => v is InputView || v is Switch || v is SwitchCell || v is EntryCell || v is Slider || v is DatePicker || v is RadCalendar || Pan(v) != null);
+                    found = Visible(e).FirstOrDefault(v => v is InputView || v is Switch || v is SwitchCell || v is EntryCell || v is RadCalendar || Pan(v) != null);
                 return found != null;
             });
             return found ?? throw new ArgumentException("not on screen: " + id);
