@@ -76,7 +76,7 @@ namespace Device
                 case "menu": Do(() => { if (Application.Current.MainPage is MasterDetailPage m) m.IsPresented = true; }); break;
                 case "invoke": Do(() => returned = AndroidSystem.InvokeExport(Activity, rest[0], rest.Length > 1 ? new object[] { rest[1] } : new object[0])); break;
                 case "push": Do(() => AndroidSystem.DeliverPush(JsonConvert.DeserializeObject<Dictionary<string, string>>(arg))); break;
-                case "tapnotification": TapNotification(); break;
+                case "tapnotification": TapNotification(arg); break;
                 case "open": Open(arg); break;
                 default: throw new ArgumentException("unknown command " + parts[0]);
             }
@@ -145,9 +145,9 @@ namespace Device
             target.SendClicked();
         });
 
-        public void TapNotification() => Do(() =>
+        public void TapNotification(string title = "") => Do(() =>
         {
-            var last = AndroidSystem.NotificationManager.GetActiveNotifications().LastOrDefault() ?? throw new InvalidOperationException("no notification");
+            var last = AndroidSystem.NotificationManager.GetActiveNotifications().LastOrDefault(n => title == "" || n.Notification.ContentTitle == title) ?? throw new InvalidOperationException("no notification " + title);
             AndroidSystem.TapNotification(last.Id);
         });
 

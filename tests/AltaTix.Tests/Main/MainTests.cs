@@ -141,6 +141,19 @@ namespace AltaTix.Tests.Main
             Assert.IsType<NewsPage>(Detail());
         }
 
+        [Fact]
+        public void AnOlderTappedPushOpensItsOwnNewsItem()
+        {
+            var phone = SignIn("student");
+
+            phone.Run("push {\"Type\":\"PUSH_NEWS\",\"Title\":\"Canteen\",\"Message\":\"New menu\",\"NewsId\":\"2\"}");
+            phone.Run("push {\"Type\":\"PUSH_NEWS\",\"Title\":\"Exams\",\"Message\":\"Exam plan\",\"NewsId\":\"3\"}");
+            phone.Run("tapnotification Canteen");
+
+            Assert.True(phone.WaitFor(() => phone.Page is NewsDetailsPage));
+            Assert.Contains("label New canteen menu", phone.Screen());
+        }
+
         [Theory]
         [InlineData("PUSH_TIME_TABLE_CHANGED", typeof(TimeTablePage))]
         [InlineData("PUSH_GRADES", typeof(GradesTabbedPage))]

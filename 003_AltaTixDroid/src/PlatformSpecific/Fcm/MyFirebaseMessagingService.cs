@@ -66,9 +66,10 @@ namespace AltaTix.Droid.PlatformSpecific.Fcm
             // ClearTop with SingleTop brings a running activity forward and delivers the intent to
             // OnNewIntent.
             intent.AddFlags(ActivityFlags.ClearTop | ActivityFlags.SingleTop);
-            // Request code 0 with UpdateCurrent shares one pending intent, so the extras of the
-            // newest notification replace older ones.
-            PendingIntent pendingIntent = PendingIntent.GetActivity(this.ApplicationContext, 0, intent, PendingIntentFlags.UpdateCurrent);
+            // A random id keeps each message as its own notification instead of replacing the
+            // previous one; as the request code it gives each its own pending intent and extras.
+            var id = rnd.Next(int.MaxValue);
+            PendingIntent pendingIntent = PendingIntent.GetActivity(this.ApplicationContext, id, intent, PendingIntentFlags.UpdateCurrent);
 
             Android.Net.Uri defaultSoundUri = RingtoneManager.GetDefaultUri(RingtoneType.Notification);
 
@@ -81,9 +82,7 @@ namespace AltaTix.Droid.PlatformSpecific.Fcm
               .SetSound(defaultSoundUri)
               .SetContentIntent(pendingIntent);
 
-            // A random id keeps each message as its own notification instead of replacing the
-            // previous one.
-            notificationManager.Notify(rnd.Next(int.MaxValue), builder.Build());
+            notificationManager.Notify(id, builder.Build());
         }
     }
 
