@@ -75,6 +75,9 @@ namespace AltaTix.Tests
 
         public static T Resolve<T>() => ((global::AltaTix.Core.Forms.AltaTix) Application.Current).Resolve<T>();
 
+        /// <summary>The page shown in the main page's detail.</summary>
+        public static Page Detail => ((NavigationPage) ((MasterDetailPage) Application.Current.MainPage).Detail).CurrentPage;
+
         private static Uri StartServer()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);

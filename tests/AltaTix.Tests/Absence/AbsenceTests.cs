@@ -3,7 +3,6 @@ using System.Linq;
 using Android.Headless;
 using AltaTix.Core.Forms.Pages.Absence;
 using AltaTix.Core.Forms.Pages.CallInSick;
-using AltaTix.Core.Forms.Pages.Main;
 using AltaTix.Core.Forms.Pages.MyAbsence;
 using AltaTix.Core.Helpers;
 using AltaTix.Core.ViewModels.Absence;
@@ -19,8 +18,6 @@ namespace AltaTix.Tests.Absence
     {
         private static AbsenceRegistrationWrap Sara(Phone phone) =>
             ((AbsenceRegistrationPage) phone.Page).ViewModel.Registrations.Single(r => r.FirstName == "Sara");
-
-        private static Page Detail => ((NavigationPage) ((MainPage) Application.Current.MainPage).Detail).CurrentPage;
 
         [Fact]
         public void ATeacherRegistersAStudentAbsentThenLateWithANote()
@@ -66,7 +63,7 @@ namespace AltaTix.Tests.Absence
                 Assert.Equal("Your absence has been reported.", ToastNotificator.Shown.Skip(toasts).Single().Description);
 
                 phone.Open("MyAbsenceTabbedPage");
-                var today = ((MyAbsenceTabbedPage) Detail).ViewModel.RegisteredAbsences.Where(a => a.StartTime.Date == DateTime.Today);
+                var today = ((MyAbsenceTabbedPage) TestApp.Detail).ViewModel.RegisteredAbsences.Where(a => a.StartTime.Date == DateTime.Today);
                 Assert.Contains("Chemistry Illness", today.Select(a => a.Subject + " " + a.AbsenceReason));
                 Assert.Contains("Physical education Illness", today.Select(a => a.Subject + " " + a.AbsenceReason));
             }
@@ -87,7 +84,7 @@ namespace AltaTix.Tests.Absence
                 Assert.Equal("You cannot call in sick at this time.", alert);
                 // The menu opens; back closes it, as on Android.
                 phone.Run("back");
-                ((CallInSickPage) Detail).ViewModel.Message = message;
+                ((CallInSickPage) TestApp.Detail).ViewModel.Message = message;
                 phone.Tap("Send");
             }
             finally { Time.NowGetter = () => DateTime.Now; }
@@ -123,7 +120,7 @@ namespace AltaTix.Tests.Absence
             try
             {
                 phone.Open("CallInSickPage");
-                var vm = ((CallInSickPage) Detail).ViewModel;
+                var vm = ((CallInSickPage) TestApp.Detail).ViewModel;
                 phone.Do(() => { vm.SchoolChecked = false; vm.ElevplanChecked = false; vm.Message = "Sick"; });
                 var toasts = ToastNotificator.Shown.Count;
                 phone.Tap("Send");

@@ -31,7 +31,7 @@ namespace AltaTix.Tests.Main
         {
             var phone = SignIn("student");
 
-            Assert.IsType<NewsPage>(Detail());
+            Assert.IsType<NewsPage>(TestApp.Detail);
             Assert.Equal(StudentMenu, Menu(phone));
             Assert.Contains("label student", phone.Screen());
         }
@@ -52,7 +52,7 @@ namespace AltaTix.Tests.Main
             phone.Run("menu");
             phone.Tap("Timetable");
 
-            Assert.IsType<TimeTablePage>(Detail());
+            Assert.IsType<TimeTablePage>(TestApp.Detail);
             Assert.False(((MainPage) Application.Current.MainPage).IsPresented);
         }
 
@@ -138,7 +138,7 @@ namespace AltaTix.Tests.Main
             Assert.True(phone.WaitFor(() => phone.Page is NewsDetailsPage));
             Assert.Contains("label New canteen menu", phone.Screen());
             phone.Run("back");
-            Assert.IsType<NewsPage>(Detail());
+            Assert.IsType<NewsPage>(TestApp.Detail);
         }
 
         [Fact]
@@ -165,7 +165,7 @@ namespace AltaTix.Tests.Main
 
             Push(phone, type);
 
-            Assert.True(phone.WaitFor(() => Detail().GetType() == page));
+            Assert.True(phone.WaitFor(() => TestApp.Detail.GetType() == page));
             Assert.Equal(dialogs, HeadlessPlatform.Dialogs.Count);
         }
 
@@ -183,7 +183,7 @@ namespace AltaTix.Tests.Main
             Assert.Equal(Translator.Instance.GetText(title), dialog.Title);
             Assert.Equal(messageKey == null ? "Read it" : Translator.Instance.GetText(messageKey), dialog.Message);
             dialog.Answer(dialog.Buttons.First());
-            Assert.IsType<NewsPage>(Detail());
+            Assert.IsType<NewsPage>(TestApp.Detail);
         }
 
         [Fact]
@@ -195,7 +195,7 @@ namespace AltaTix.Tests.Main
 
             phone.Run("invoke LoginJumpToMenu {\"Item1\":\"" + token + "\",\"Item2\":\"Homework\"}");
 
-            Assert.True(phone.WaitFor(() => Application.Current.MainPage is MainPage m && m.Detail is NavigationPage && Detail() is HomeworkPage));
+            Assert.True(phone.WaitFor(() => Application.Current.MainPage is MainPage m && m.Detail is NavigationPage && TestApp.Detail is HomeworkPage));
             Assert.Equal("student", TestApp.Resolve<IAuthService>().Username);
         }
 
@@ -301,8 +301,6 @@ namespace AltaTix.Tests.Main
         }
 
         private static string NewStorage() => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "AltaTixTests", Guid.NewGuid().ToString("N"))).FullName;
-
-        private static Page Detail() => ((NavigationPage) ((MainPage) Application.Current.MainPage).Detail).CurrentPage;
 
         private static string[] Menu(Phone phone)
         {

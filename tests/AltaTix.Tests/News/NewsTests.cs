@@ -132,7 +132,7 @@ namespace AltaTix.Tests.News
         private static SchoolInfoTabbedPage OpenSchoolInfo(Phone phone)
         {
             phone.Open("SchoolInfoTabbedPage");
-            var tabs = (SchoolInfoTabbedPage) ((NavigationPage) ((MasterDetailPage) Application.Current.MainPage).Detail).CurrentPage;
+            var tabs = (SchoolInfoTabbedPage) TestApp.Detail;
             Assert.True(phone.WaitFor(() => tabs.Children.Count > 0));
             return tabs;
         }

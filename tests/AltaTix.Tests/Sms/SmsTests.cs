@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Android.Headless;
-using AltaTix.Core.Forms.Controls;
 using AltaTix.Core.Forms.Pages.SmsAlert;
 using AltaTix.Core.Forms.Pages.SmsSend;
 using AltaTix.Core.Helpers;
@@ -62,7 +61,7 @@ namespace AltaTix.Tests.Sms
             var before = ((SmsAlertDepartmentPage)phone.Page).ViewModel.Alerts.Count(a => a.Message == Lockdown);
             phone.Tap("Main building");
             phone.Tap("Lockdown");
-            Slide(phone, 1000);
+            phone.Type("Slide to send the alert", "1000");
             phone.Answer("Send");
 
             Assert.Equal("The alert has been sent.", Alert(phone));
@@ -81,7 +80,7 @@ namespace AltaTix.Tests.Sms
             // The library (location 3) is no department of the teacher's, so no list offers it.
             var vm = ((SmsAlertConfirmPage)phone.Page).ViewModel;
             phone.Do(() => vm.SelectedMessage = new SmsAlertMessage { Id = 4, LocationId = 3, Title = "Library closed", Message = "The library is closed today." });
-            Slide(phone, 1000);
+            phone.Type("Slide to send the alert", "1000");
             phone.Answer("Send");
 
             Assert.Equal("The alert could not be sent.", Alert(phone));
@@ -97,9 +96,9 @@ namespace AltaTix.Tests.Sms
             phone.Tap("Main building");
             phone.Tap("Lockdown");
             var open = HeadlessPlatform.Dialogs.Count;
-            Slide(phone, 100);
+            phone.Type("Slide to send the alert", "100");
             Assert.Equal(open, HeadlessPlatform.Dialogs.Count);
-            Slide(phone, 1000);
+            phone.Type("Slide to send the alert", "1000");
             Assert.Equal("Do you want to send this alert now?", Alert(phone));
             phone.Answer("Cancel");
             Assert.Equal(open, HeadlessPlatform.Dialogs.Count);
@@ -215,13 +214,6 @@ namespace AltaTix.Tests.Sms
         }
 
         // Drags the thumb by x along the track and lets go (the Device has no drag).
-        private static void Slide(Phone phone, double x)
-        {
-            var thumb = HeadlessPlatform.Descendants(phone.Page).OfType<SlideToActView>().Single().Thumb;
-            var pan = (IPanGestureController)thumb.GestureRecognizers.OfType<PanGestureRecognizer>().Single();
-            phone.Do(() => { pan.SendPanStarted(thumb, 1); pan.SendPan(thumb, x, 0, 1); pan.SendPanCompleted(thumb, 1); });
-        }
-
         private static string Alert(Phone phone)
         {
             phone.WaitFor(() => HeadlessPlatform.Dialogs.Count > 0);
