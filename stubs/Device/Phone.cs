@@ -72,7 +72,7 @@ namespace Device
                 case "tap": Tap(arg); break;
                 case "toggle": Toggle(arg); break;
                 case "answer": Answer(arg); break;
-                case "back": Do(() => Activity.PerformBackPressed()); break;
+                case "back": Do(() => { if (HeadlessPlatform.Dialogs.LastOrDefault() is PendingDialog d) d.Answer(null); else Activity.PerformBackPressed(); }); break;
                 case "menu": Do(() => { if (Application.Current.MainPage is MasterDetailPage m) m.IsPresented = true; }); break;
                 case "invoke": Do(() => returned = AndroidSystem.InvokeExport(Activity, rest[0], rest.Length > 1 ? new object[] { rest[1] } : new object[0])); break;
                 case "push": Do(() => AndroidSystem.DeliverPush(JsonConvert.DeserializeObject<Dictionary<string, string>>(arg))); break;

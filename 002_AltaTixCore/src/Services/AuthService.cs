@@ -102,6 +102,8 @@ namespace AltaTix.Core.Services
 			}
 			catch (Exception) 
 			{
+				// A saved login that cannot be read counts as no saved login.
+				CurrentUser = null;
 			}
 		}
 		#region Private Methods

@@ -42,7 +42,7 @@ namespace AltaTix.Core.Services
                  {  MenuType.Links, () => auth.HasLicense(License.Links)},
                  {  MenuType.Sms, () => auth.IsEmployee && auth.HasLicense(License.SmsWeb)},
                  {  MenuType.SmsAlerts, () => App.GreaterUmsFrontendVersion(new DateTime(2018,9,14), 1) && auth.HasLicense(License.SmsWeb) && auth.HasLicense(License.SmsAlert) && auth.IsEmployee && auth.CurrentUser.AppSettings.UserVariables?.SmsAlertLocations.Count > 0},
-                 {  MenuType.Vouchers, () => auth.HasLicense(License.UserInfo) && (auth.CurrentUser.AppSettings.HasVouchers || auth.CurrentUser.AppSettings.UserVariables.HasVouchers)},
+                 {  MenuType.Vouchers, () => auth.HasLicense(License.UserInfo) && (auth.CurrentUser.AppSettings.HasVouchers || auth.CurrentUser.AppSettings.UserVariables?.HasVouchers == true)},
                  {  MenuType.ChangePassword, () => auth.HasLicense(License.ResetPassword)},
                  {  MenuType.CallInSick, () => auth.IsStudent && (auth.HasLicense(License.Absence) || auth.HasLicense(License.Elevplan))},
                  {  MenuType.SchoolInfo, () => auth.HasLicense(License.SchoolInformation)},

@@ -238,7 +238,8 @@ namespace Android.Headless
         }
     }
 
-    /// <summary>An alert or action sheet on screen; Answer closes it with a button's text (null: dismissed).</summary>
+    /// <summary>An alert or action sheet on screen; Answer closes it with a button's text (null: dismissed, as Android's
+    /// back key or a tap outside does: an alert answers false, an action sheet null).</summary>
     public sealed class PendingDialog
     {
         internal PendingDialog(Page page, AlertArguments alert)
@@ -271,7 +272,7 @@ namespace Android.Headless
                 ?? throw new ArgumentException("No button \"" + button + "\" in " + string.Join(", ", Buttons));
             HeadlessPlatform.Remove(this);
             if (Alert != null) Alert.SetResult(chosen != null && chosen == Alert.Accept);
-            else ActionSheet.SetResult(chosen ?? ActionSheet.Cancel);
+            else ActionSheet.SetResult(chosen);
         }
     }
 }

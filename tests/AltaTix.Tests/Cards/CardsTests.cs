@@ -45,6 +45,12 @@ namespace AltaTix.Tests.Cards
         {
             var phone = OnStudentCard();
 
+            // Dismissed with the back key, the format sheet only closes.
+            phone.Tap("ImgBarCode");
+            phone.Run("back");
+            Assert.Empty(phone.Errors);
+            Assert.IsType<StudentCardPage>(phone.Page);
+
             phone.Tap("ImgBarCode");
             phone.Answer("CODE_128");
 

@@ -180,12 +180,13 @@ namespace AltaTix.Core.ViewModels.Settings
                 this.changelog = await Task.Factory.StartNew(
                     () =>
                         {
-                            // Entries are sorted newest version first, so all entries of one
-                            // version come together and each version heading is written once; Id
-                            // orders entries within a version.
+                            // Entries are sorted newest version first, compared as version
+                            // numbers, so all entries of one version come together and each
+                            // version heading is written once; Id orders entries within a version.
                             var logItems =
                                 JsonHandler.DeserializeObject<List<ChangelogLogItem>>(json)
-                                    .OrderByDescending(t => t.BuildVersion)
+                                    .OrderByDescending(t => Version.TryParse(t.BuildVersion, out var v) ? v : null)
+                                    .ThenByDescending(t => t.BuildVersion)
                                     .ThenBy(t => t.Id);
                             // The extra font-size rule is added only on Windows 10; other systems
                             // get an empty style block.
@@ -196,10 +197,9 @@ namespace AltaTix.Core.ViewModels.Settings
                             string version = null;
                             foreach (var log in logItems)
                             {
-                                // Versions ordinally above the installed AppVersion are skipped;
-                                // the comparison is per character, so "1.10" counts as lower than
-                                // "1.9".
-                                if (string.CompareOrdinal(currentVersion, log.BuildVersion) < 0)
+                                // Versions above the installed AppVersion are skipped; they are
+                                // compared as version numbers, so "1.10" counts as higher than "1.9".
+                                if (Version.TryParse(currentVersion, out var installed) && Version.TryParse(log.BuildVersion, out var built) && built > installed)
                                 {
                                     continue;
                                 }

@@ -56,10 +56,10 @@ namespace AltaTix.Core.ViewModels.Sms
                 if (Equals(this.selectedDepartment, value)) return;
                 this.selectedDepartment = value;
                 OnPropertyChanged();
-                // Matches templates whose LocationId, as text, equals the department's Value.
-                // AllAlertMessages must already be set and the new value must be non-null, so
-                // selection has to come after Init.
-                this.AvailableAlertMessages = this.AllAlertMessages.Where(alert => alert.LocationId.ToString() == this.SelectedDepartment.Value).ToArray();
+                // Matches templates whose LocationId, as text, equals the department's Value; a
+                // cleared selection matches none, and before Init has loaded the templates there are
+                // none to offer.
+                this.AvailableAlertMessages = this.AllAlertMessages?.Where(alert => alert.LocationId.ToString() == this.SelectedDepartment?.Value).ToArray();
             }
         }
 

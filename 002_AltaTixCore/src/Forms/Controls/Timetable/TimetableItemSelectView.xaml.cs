@@ -56,14 +56,20 @@ namespace AltaTix.Core.Forms.Controls.Timetable
         //Bindings
         public ITimetableSelectViewModel ViewModel => BindingContext as ITimetableSelectViewModel;
 
+        private ITimetableSelectViewModel listenedViewModel;
+
         protected override void OnBindingContextChanged()
         {
             base.OnBindingContextChanged();
 
+            // The view model that was replaced no longer drives this view.
+            if (listenedViewModel != null)
+                listenedViewModel.PropertyChanged -= ViewModelOnPropertyChanged;
+            listenedViewModel = ViewModel;
+
             if (ViewModel == null) return;
 
             //React to list changes
-            ViewModel.PropertyChanged -= ViewModelOnPropertyChanged;
             ViewModel.PropertyChanged += ViewModelOnPropertyChanged;
             
             CalendarTimeTable.TrySetViewMode(ViewMode, false);
@@ -80,10 +86,12 @@ namespace AltaTix.Core.Forms.Controls.Timetable
         //HACK fix
         private async void FixCalendar()
         {
-            await ViewModel.Initialize();
+            // The view model it started with is kept, as the binding context may change meanwhile.
+            var viewModel = ViewModel;
+            await viewModel.Initialize();
             // Waits half a second after Initialize before touching the selected date.
             await Task.Delay(500);
-            var date = ViewModel.SelectedDate ?? DateTime.Today;
+            var date = viewModel.SelectedDate ?? DateTime.Today;
             // Stepping to the next day first makes the assignment back a real change, so the
             // calendar reacts even when the date equals the current one. With no selected date,
             // today is used.

@@ -16,6 +16,7 @@ namespace AltaTix.Core.Forms.Pages.CallInSick
         /// </summary>
         public static bool ShowKeyboard = true;
         private bool alive = true;
+        private int appearance;
 
         public CallInSickPage(IResolver resolver)
         {
@@ -37,20 +38,21 @@ namespace AltaTix.Core.Forms.Pages.CallInSick
         protected override async void OnAppearing()
         {
             base.OnAppearing();
+            alive = true;
+            var current = ++appearance;
 
             // Waits for both the view model's initialization and a 500 ms delay, so the
             // availability check and keyboard focus below happen no sooner than half a second
             // after the page appears.
             await Task.WhenAll(ViewModel.Initialize(), Task.Delay(500));
 
-            alive = true;
             // Re-raises CanCallInSick every minute so the switches, editor and send button
-            // re-evaluate availability; returning alive stops the timer once the page has
-            // disappeared.
+            // re-evaluate availability; the timer stops once the page has disappeared or appeared
+            // again, which starts a timer of its own.
             Device.StartTimer(TimeSpan.FromMinutes(1), () =>
             {
                 ViewModel.OnPropertyChanged(nameof(ViewModel.CanCallInSick));
-                return alive;
+                return alive && current == appearance;
             });
 
             if (!ViewModel.CanCallInSick)

@@ -73,8 +73,9 @@ namespace AltaTix.Core.Forms.Pages.Login
 
         void TxtPassword_OnCompleted(object sender, EventArgs e)
         {
-            // Only auto-submits when both fields have text. Otherwise the Enter key does nothing.
-            if (ViewModel.Username.IsNullOrEmpty() || ViewModel.Password.IsNullOrEmpty())
+            // Only auto-submits when both fields have text and no attempt is running (the button
+            // is enabled). Otherwise the Enter key does nothing.
+            if (!BtnLogin.IsEnabled || ViewModel.Username.IsNullOrEmpty() || ViewModel.Password.IsNullOrEmpty())
                 return;
 
             BtnLogin_OnClicked(sender, e);

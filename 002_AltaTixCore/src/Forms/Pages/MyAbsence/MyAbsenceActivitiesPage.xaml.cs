@@ -48,7 +48,7 @@ namespace AltaTix.Core.Forms.Pages.MyAbsence
             {
                 // Denominator is the total of all records, so the result is the share not present.
                 // Example: present 8, legal 1, late 0, illegal 1 gives 2 / 10 * 100 = "20.00%".
-                // The comma swap keeps a dot decimal in every culture.
+                // The comma swap keeps a dot decimal in every culture; no records at all give 0.00%.
                 float presence = activities.present + activities.legal + activities.late + activities.illegal;
                 var name = activities.name;
                 if (name.IsNullOrEmpty())
@@ -57,7 +57,7 @@ namespace AltaTix.Core.Forms.Pages.MyAbsence
                 StackCells.Children.Add(new MyAbsenceTextDetailCell
                 {
                     Title = name,
-                    Detail = ((activities.late + activities.illegal + activities.legal) / presence * 100f).ToString("F2").Replace(",", ".") + "%"
+                    Detail = (presence == 0 ? 0f : (activities.late + activities.illegal + activities.legal) / presence * 100f).ToString("F2").Replace(",", ".") + "%"
                 });
             }
         }

@@ -76,7 +76,7 @@ namespace AltaTix.Core.Forms.Pages.MyAbsence
                 StackCells.Children.Add(new MyAbsenceTextDetailCell
                 {
                     Title = dataSource,
-                    Detail = (((item.late + item.illegal + item.legal) / total) * 100f).ToString("F2").Replace(",", ".") + "%"
+                    Detail = (total == 0 ? 0f : ((item.late + item.illegal + item.legal) / total) * 100f).ToString("F2").Replace(",", ".") + "%"
                 });
             }
         }

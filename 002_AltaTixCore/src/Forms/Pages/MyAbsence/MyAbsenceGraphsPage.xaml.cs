@@ -28,9 +28,25 @@ namespace AltaTix.Core.Forms.Pages.MyAbsence
         {
             base.OnDisappearing();
 
-            // Listeners are released when the page leaves; they are only set up again when the
-            // binding context changes.
+            // Listeners are released when the page leaves and set up again when it returns.
             DisposeEvents();
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+
+            if (ViewModel == null)
+            {
+                return;
+            }
+
+            // What changed while the page was away is shown, and later changes refresh it again.
+            DisposeEvents();
+            SetupEvents();
+
+            RefreshGrid();
+            RefreshPieChart();
         }
 
         protected override void OnBindingContextChanged()

@@ -96,11 +96,11 @@ namespace AltaTix.Core.Forms.Pages.StudentCard
 			var     row   = itemCount / 2;
 
 			// With an odd count, the last row has a free right column for the logo. For example, 5
-			// items put item 4 at row 2, column 0, and the logo at row 2, column 1.
+			// items put item 4 at row 2, column 0, and the logo at row 2, column 1. With an even
+			// count, the logo gets a new row of its own, row itemCount / 2.
 			if (itemCount % 2 == 0)
 			{
 				GridItems.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-				row++;
 			}
 
 			var converter = (Converters.FileImageSourceConverter)Application.Current.Resources["FileImageSource"];
@@ -144,8 +144,8 @@ namespace AltaTix.Core.Forms.Pages.StudentCard
 			formats.AddRange(allBarCodeFormats.Where(f => !formats.Contains(f)));
 
 			var selection = await DisplayActionSheet("Select a barcode format", btnCancel, null, formats.Select(f => f.ToString("G")).ToArray());
-			// Cancel only closes the sheet; no page is opened.
-			if (selection == btnCancel)
+			// Cancel, or dismissing the sheet (null), only closes it; no page is opened.
+			if (selection == btnCancel || selection == null)
 				return;
 
 			var selectedBarCodeFormat = formats.First(f => f.ToString("G") == selection);

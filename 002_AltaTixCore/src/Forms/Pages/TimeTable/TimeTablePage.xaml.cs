@@ -34,8 +34,9 @@ namespace AltaTix.Core.Forms.Pages.TimeTable
             await ViewModel.Initialize();
 
             ToggleToolbarButton();
-            // The subscription is made on every appearance and disposed in OnDisappearing, so only
-            // one listener is alive while the page is visible.
+            // The subscription is made on every appearance and disposed in OnDisappearing; one
+            // left by an earlier appearance is disposed first, so only one listener is ever alive.
+            bindingShowView?.Dispose();
             bindingShowView = ViewModel.Listen(nameof(TimetableViewModel.ShowView), ToggleToolbarButton);
 
             //Make sure finished (empty views are showing), then scroll to item
