@@ -52,9 +52,6 @@ namespace AltaTix.Droid
             AppCenter.Start("APP_CENTER_APP_SECRET", typeof(Analytics), typeof(Crashes));
             // A missing analytics setting counts as opted out.
             Analytics.SetEnabledAsync(Settings.CollectAnalytics ?? false);
-            // Runs before LoadApplication on a cold start, so it falls back to the current Forms
-            // application and returns if none exists yet.
-            HandleNotification(Intent);
 
             // Layout resources must be set before base.OnCreate, which reads them.
             TabLayoutResource = Resource.Layout.Tabbar;
@@ -71,6 +68,9 @@ namespace AltaTix.Droid
             // this app instance.
             LoadApplication(app = new AndroidAltaTix(this));
 
+            // Posted, so it runs once the app has started and built its services: a notification
+            // tapped while the app was not running reaches this app, whose menu shows it when ready.
+            Device.BeginInvokeOnMainThread(() => HandleNotification(Intent));
         }
 
         public override void OnRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults)

@@ -92,6 +92,7 @@ namespace AltaTix.Droid.PlatformSpecific
             }
             catch (Exception)
             {
+                FirebaseRegistrationService.TokenReceived -= OnTokenReceived;
                 return null;
             }
 

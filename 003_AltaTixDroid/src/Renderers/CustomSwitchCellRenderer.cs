@@ -24,20 +24,23 @@ namespace AltaTix.Droid.Renderers
             var checkColor = switchView.Checked ? BaseViewModel.ColorPrimary : BaseViewModel.ColorSecondary;
             switchView.ThumbDrawable.SetColorFilter(checkColor.ToAndroid(), PorterDuff.Mode.Multiply);
 
-            // A handler is added every time GetCellCore runs, including when a recycled
-            // convertView is passed in.
-            switchView.CheckedChange += async (s, e) =>
+            // The handler is added once per native view; a recycled convertView already has it,
+            // and it reads the view's current cell.
+            if (view != convertView)
             {
-                // Pushes the native toggle state back into the Forms cell.
-                view.Cell.On = e.IsChecked;
+                switchView.CheckedChange += async (s, e) =>
+                {
+                    // Pushes the native toggle state back into the Forms cell.
+                    view.Cell.On = e.IsChecked;
 
-                var colorCheck = e.IsChecked ? BaseViewModel.ColorPrimary : BaseViewModel.ColorSecondary;
-                switchView.ThumbDrawable.SetColorFilter(colorCheck.ToAndroid(), PorterDuff.Mode.Multiply);
-                // The tint is applied again after 100 ms so it stays on top of the thumb
-                // drawable's own state change.
-                await System.Threading.Tasks.Task.Delay(100);
-                switchView.ThumbDrawable.SetColorFilter(colorCheck.ToAndroid(), PorterDuff.Mode.Multiply);
-            };
+                    var colorCheck = e.IsChecked ? BaseViewModel.ColorPrimary : BaseViewModel.ColorSecondary;
+                    switchView.ThumbDrawable.SetColorFilter(colorCheck.ToAndroid(), PorterDuff.Mode.Multiply);
+                    // The tint is applied again after 100 ms so it stays on top of the thumb
+                    // drawable's own state change.
+                    await System.Threading.Tasks.Task.Delay(100);
+                    switchView.ThumbDrawable.SetColorFilter(colorCheck.ToAndroid(), PorterDuff.Mode.Multiply);
+                };
+            }
 
             return view;
         }

@@ -27,7 +27,8 @@ namespace AltaTix.Droid.Renderers
             {
                 return;
             }
-            if (Element != null)
+            // A default text colour keeps the platform's own hint colour, which already fades it.
+            if (Element != null && !Element.TextColor.IsDefault)
             {
                 var c = Element.TextColor;
                 var Alpha = (byte)(c.A * 255);
@@ -51,11 +52,18 @@ namespace AltaTix.Droid.Renderers
                 this.Control.Background.SetColorFilter(BaseViewModel.ColorSecondary.ToAndroid(), PorterDuff.Mode.SrcAtop);
             }
 
-            // Sets the private TextView field mCursorDrawableRes to 0 through JNI. It depends on
-            // that field existing on the running Android version.
-            var cursorHandle = Android.Runtime.JNIEnv.GetFieldID(Android.Runtime.JNIEnv.
-                FindClass(typeof(TextView)), "mCursorDrawableRes", "I");
-            Android.Runtime.JNIEnv.SetField(Control.Handle, cursorHandle, 0);
+            // No cursor drawable draws the cursor in the text colour. From Android 10 this is public
+            // API; before it, the private TextView field mCursorDrawableRes is set to 0 through JNI.
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Q)
+            {
+                Control.SetTextCursorDrawable(0);
+            }
+            else
+            {
+                var cursorHandle = Android.Runtime.JNIEnv.GetFieldID(Android.Runtime.JNIEnv.
+                    FindClass(typeof(TextView)), "mCursorDrawableRes", "I");
+                Android.Runtime.JNIEnv.SetField(Control.Handle, cursorHandle, 0);
+            }
 
             // NoFrameEntry gets a fully transparent background, which hides the underline.
             if (Element is NoFrameEntry)

@@ -36,12 +36,13 @@ namespace AltaTix.Droid.Services
                 Options = encodingOptions
             };
 
-            // Create a Bitmap
-            Bitmap bitmap = qrWriter.Write(barcodeValue);
-
+            // Create a Bitmap, released as soon as it is encoded
             MemoryStream stream = new MemoryStream();
-            // PNG is lossless, so the quality value of 100 does not change the output.
-            bitmap.Compress(Bitmap.CompressFormat.Png, 100, stream);
+            using (Bitmap bitmap = qrWriter.Write(barcodeValue))
+            {
+                // PNG is lossless, so the quality value of 100 does not change the output.
+                bitmap.Compress(Bitmap.CompressFormat.Png, 100, stream);
+            }
             stream.Seek(0, System.IO.SeekOrigin.Begin);
 
             // ToArray copies the whole buffer no matter where the stream position is.

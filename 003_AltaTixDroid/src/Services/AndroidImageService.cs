@@ -9,7 +9,7 @@ namespace AltaTix.Droid.Services
 {
     public class AndroidImageService : IImageService
     {
-        private const int LogoDrawableId = 2130837843;
+        private const int LogoDrawableId = Resource.Drawable.logo;
 
         private readonly Context context;
         public AndroidImageService(Context context)

@@ -65,6 +65,11 @@ namespace Android.App
             }
         }
 
+        public void DeleteNotificationChannel(string channelId)
+        {
+            lock (active) channels.RemoveAll(c => c.Id == channelId);
+        }
+
         /// <summary>Posts or replaces notification id; from Android O one without an existing channel is dropped.</summary>
         public void Notify(int id, Notification notification)
         {
@@ -148,6 +153,8 @@ namespace Android.Support.V4.App
 
     public class NotificationCompat
     {
+        public const int BadgeIconSmall = 1;
+
         public class Builder : Java.Lang.Object
         {
             readonly Notification n;

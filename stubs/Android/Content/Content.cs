@@ -151,6 +151,7 @@ namespace Android.OS
     {
         O = 26,
         P = 28,
+        Q = 29,
     }
 
     /// <summary>The phone's identity; the host may change it before the app reads it.</summary>

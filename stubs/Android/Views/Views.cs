@@ -65,6 +65,7 @@ namespace Android.Widget
 
         public void SetTextColor(Color color) => TextColor = color;
         public void SetHintTextColor(Color color) => HintTextColor = color;
+        public void SetTextCursorDrawable(int drawable) { }
     }
 
     public class EditText : TextView

@@ -132,6 +132,9 @@ namespace AltaTix.Tests.Main
         public void ATappedNewsPushOpensThatNewsItem()
         {
             var phone = SignIn("student");
+            // The messaging library made a channel of its own before the app's first notification.
+            AndroidSystem.NotificationManager.DeleteNotificationChannel("ADMIN_CHANNEL_ID");
+            AndroidSystem.NotificationManager.CreateNotificationChannel(new Android.App.NotificationChannel("fcm_fallback_notification_channel", "Miscellaneous", Android.App.NotificationImportance.Default));
 
             Push(phone, "PUSH_NEWS", ",\"NewsId\":\"2\"");
 
@@ -139,6 +142,12 @@ namespace AltaTix.Tests.Main
             Assert.Contains("label New canteen menu", phone.Screen());
             phone.Run("back");
             Assert.IsType<NewsPage>(TestApp.Detail);
+
+            // Back closes the app; the tapped push starts it again and opens its item.
+            phone.Run("back");
+            Push(phone, "PUSH_NEWS", ",\"NewsId\":\"3\"");
+            Assert.True(phone.WaitFor(() => phone.Page is NewsDetailsPage));
+            Assert.Contains("label Exam timetable published", phone.Screen());
         }
 
         [Fact]

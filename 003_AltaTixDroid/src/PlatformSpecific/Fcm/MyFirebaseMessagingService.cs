@@ -44,9 +44,9 @@ namespace AltaTix.Droid.PlatformSpecific.Fcm
 
             NotificationManager notificationManager = (NotificationManager)GetSystemService(Context.NotificationService);
 
-            // From Android O a channel is required; the first existing channel is reused,
-            // otherwise one is created once.
-            NotificationChannel channel = Build.VERSION.SdkInt >= BuildVersionCodes.O ? notificationManager.NotificationChannels.FirstOrDefault() : null;
+            // From Android O a channel is required; the app's own channel is reused, otherwise it
+            // is created once, whatever other channels exist.
+            NotificationChannel channel = Build.VERSION.SdkInt >= BuildVersionCodes.O ? notificationManager.NotificationChannels.FirstOrDefault(c => c.Id == "ADMIN_CHANNEL_ID") : null;
             if (Build.VERSION.SdkInt >= BuildVersionCodes.O && channel == null)
             {
                 channel = new NotificationChannel("ADMIN_CHANNEL_ID", "Default", NotificationImportance.Default)
@@ -74,8 +74,8 @@ namespace AltaTix.Droid.PlatformSpecific.Fcm
             Android.Net.Uri defaultSoundUri = RingtoneManager.GetDefaultUri(RingtoneType.Notification);
 
             var builder = new NotificationCompat.Builder(this, "ADMIN_CHANNEL_ID")
-              .SetSmallIcon(2130837843)
-              .SetBadgeIconType(2130837843)
+              .SetSmallIcon(Resource.Drawable.logo)
+              .SetBadgeIconType(NotificationCompat.BadgeIconSmall)
               .SetContentTitle(notification.Title)
               .SetContentText(notification.Message)
               .SetAutoCancel(true)
