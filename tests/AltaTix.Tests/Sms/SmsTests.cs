@@ -213,7 +213,6 @@ namespace AltaTix.Tests.Sms
             return phone.Screen();
         }
 
-        // Drags the thumb by x along the track and lets go (the Device has no drag).
         private static string Alert(Phone phone)
         {
             phone.WaitFor(() => HeadlessPlatform.Dialogs.Count > 0);
