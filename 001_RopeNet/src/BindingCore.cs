@@ -15,20 +15,19 @@ namespace Rope.Net
             var viewRef = bindable.viewRef;
             var model = bindable.modelRef;
             var members = (bindable.modelMemberSelector.Body as MemberExpression).Expand();
-            var func = members.To <TModel, TValue>(bindable.modelMemberSelector.Parameters).Compile();
-            var t1 = members.First().Member as PropertyInfo;
-            var propertyName = t1.Name;
-            var f = t1.SetMethod;
-            var setVal = f.To <TView, TValue>();
-            var bindingEvent = new Binding();
+            var getVal = members.To <TModel, TValue>(bindable.modelMemberSelector.Parameters).Compile();
+            var property = members.First().Member as PropertyInfo;
+            var propertyName = property.Name;
+            var setVal = property.SetMethod.To <TView, TValue>();
+            var binding = new Binding();
             PropertyChangedEventHandler modelOnPropertyChanged = (sender, args) =>
             {
-                TView e;
+                TView view;
                 // The view is held weakly, so the link is only removed here, on the first model
                 // change after the view is gone. Until then the model keeps the handler.
-                if (!viewRef.TryGetTarget(out e) || e == null)
+                if (!viewRef.TryGetTarget(out view) || view == null)
                 {
-                    bindingEvent.Dispose();
+                    binding.Dispose();
                     return;
                 }
 
@@ -37,19 +36,19 @@ namespace Rope.Net
                 if (args.PropertyName != propertyName)
                     return;
 
-                setVal(e, func(model));
+                setVal(view, getVal(model));
             };
             model.PropertyChanged += modelOnPropertyChanged;
             // The unsubscription is registered here so that disposing the binding detaches the
             // handler from the model.
-            bindingEvent.With(() => model.PropertyChanged -= modelOnPropertyChanged);
+            binding.With(() => model.PropertyChanged -= modelOnPropertyChanged);
         }
     }
 
     public class Binding : IBinding
     {
         public event EventHandler Disposing;
-        public IBinding With(System.Action onDisposing)
+        public IBinding With(Action onDisposing)
         {
             Disposing += (object sender, EventArgs args) => onDisposing();
             return this;

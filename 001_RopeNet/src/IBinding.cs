@@ -7,6 +7,6 @@ namespace Rope.Net
         /// <summary>
         /// Actions run in the order they were added, on Dispose.
         /// </summary>
-        IBinding With(System.Action onDisposing);
+        IBinding With(Action onDisposing);
     }
 }
