@@ -29,8 +29,8 @@ namespace AltaTix.Core.Services
         public IDisposable ShowToast(string message, TimeSpan duration,
                                      ToastLevel level)
         {
-            var c = Translator.Instance.GetText(level.ToString("G"));
-            notifier.ShowNotification(c, message, duration, level);
+            var title = Translator.Instance.GetText(level.ToString("G"));
+            notifier.ShowNotification(title, message, duration, level);
 
             return new DisposableAction(() =>
             {
