@@ -92,8 +92,7 @@ namespace AltaTix.Core.Services
 
             if (serverList == null || !serverList.Any())
             {
-                var defaultList = Enum.GetValues(typeof(MenuType)).OfType<MenuType>().OrderBy(t => (int)t).Where(validator.ValidMenuType).ToList();
-                serverList = defaultList;
+                serverList = Enum.GetValues(typeof(MenuType)).OfType<MenuType>().OrderBy(t => (int)t).Where(validator.ValidMenuType).ToList();
             }
 
             if (listFinal.Any())
@@ -287,8 +286,7 @@ namespace AltaTix.Core.Services
 
         public async Task<IEnumerable<MenuType>> LoadItems()
         {
-            var md = await LoadFinalList();
-            return md;
+            return await LoadFinalList();
         }
 
         /// <summary>
