@@ -85,8 +85,8 @@ namespace AltaTix.Core.Services
         private async Task<List<MenuType>> LoadFinalList()
         {
             // Throws when no user or settings are loaded, so this must run only after sign-in.
-            var user = authService.CurrentUser?.AppSettings ?? throw new InvalidOperationException("Missing authenticated user");
-            var serverList = user.AppMenuListOrder?.Where(validator.ValidMenuType).Distinct().ToList();
+            var appSettings = authService.CurrentUser?.AppSettings ?? throw new InvalidOperationException("Missing authenticated user");
+            var serverList = appSettings.AppMenuListOrder?.Where(validator.ValidMenuType).Distinct().ToList();
             var local = await localMenuService.LoadItems();
             var listFinal = (local ?? Array.Empty<MenuType>()).Where(validator.ValidMenuType).Distinct().ToList();
 
@@ -197,9 +197,9 @@ namespace AltaTix.Core.Services
         /// <summary>
         /// Returns null for a type with no case, unlike GetIconUri, which throws for one.
         /// </summary>
-        private Type GetPageType(MenuType viewType)
+        private Type GetPageType(MenuType type)
         {
-            switch (viewType)
+            switch (type)
             {
                 case MenuType.News:
                     return typeof(NewsPage);
