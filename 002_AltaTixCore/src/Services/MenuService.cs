@@ -205,7 +205,7 @@ namespace AltaTix.Core.Services
                     return typeof(NewsPage);
 
                 case MenuType.Grades:
-                    return typeof(Forms.Pages.Grades.GradesTabbedPage);
+                    return typeof(GradesTabbedPage);
 
                 case MenuType.TimeTable:
                     return typeof(TimeTablePage);
