@@ -133,8 +133,7 @@ namespace AltaTix.Core.Services
 
             // OpenIfExists means reading a missing file creates an empty one, which ReadFromFile
             // then reports as null.
-            var file = await folder.CreateFileAsync(fileName, CreationCollisionOption.OpenIfExists);
-            return file;
+            return await folder.CreateFileAsync(fileName, CreationCollisionOption.OpenIfExists);
         }
 
         /// <summary>
