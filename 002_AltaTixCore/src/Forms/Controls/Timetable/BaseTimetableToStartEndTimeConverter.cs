@@ -14,7 +14,7 @@ namespace AltaTix.Core.Forms.Controls.Timetable
         {
             // Only IBaseTimetable values produce text; anything else, including null, yields null
             // so the bound view shows nothing.
-            return value is IBaseTimetable br ? DateTimeHelper.GetStartEndTime(br) : null;
+            return value is IBaseTimetable item ? DateTimeHelper.GetStartEndTime(item) : null;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
