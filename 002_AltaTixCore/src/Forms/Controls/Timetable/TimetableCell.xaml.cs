@@ -20,7 +20,7 @@ namespace AltaTix.Core.Forms.Controls.Timetable
 			base.OnBindingContextChanged();
 
 			// Force recalculation on iOS so that the images don't stay stuck
-			if (Device.RuntimePlatform == "iOS")
+			if (Device.RuntimePlatform == Device.iOS)
 			{
 				// Reassigning the same colour may not register as a change, so each tint is
 				// cleared to Transparent first and then restored, making the tint reapply to a
