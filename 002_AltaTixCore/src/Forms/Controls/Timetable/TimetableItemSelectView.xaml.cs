@@ -33,7 +33,7 @@ namespace AltaTix.Core.Forms.Controls.Timetable
             }
         }
 
-        public static readonly BindableProperty ViewModeProperty = BindableProperty.Create(nameof(ViewMode), typeof(Telerik.XamarinForms.Input.CalendarViewMode), typeof(TimetableItemSelectView), CalendarViewMode.Month, BindingMode.OneWay);
+        public static readonly BindableProperty ViewModeProperty = BindableProperty.Create(nameof(ViewMode), typeof(CalendarViewMode), typeof(TimetableItemSelectView), CalendarViewMode.Month, BindingMode.OneWay);
 
         /// <summary>Gets the view mode of the calendar control.</summary>
         public CalendarViewMode ViewMode
