@@ -195,7 +195,7 @@ namespace AltaTix.Core.Services
 			}
 			catch (InvalidOperationException) { }
 
-			var translatePayload = new PayloadData
+			var loginPayload = new PayloadData
 			{
 				UrlParameters =
 				{
@@ -213,14 +213,14 @@ namespace AltaTix.Core.Services
 				UmsRawResponse response = await webService.GetLogin(
 
 					#region Versions
-					new ResponseHandler<AppLoginItem>((int) UmsVersion.Version2, Version2Login) {Payload = translatePayload},
+					new ResponseHandler<AppLoginItem>((int) UmsVersion.Version2, Version2Login) {Payload = loginPayload},
 					new ResponseHandler<ErrorCode>((int) UmsVersion.DefaultVersion, (sc, ec) =>
 					{
 						// An error code from the default-version reply takes precedence over the
 						// response status below.
 						if(ec != null) statusCode = (UMSExceptionCode) ec.Code;
 						return DefaultVersionLogin(sc, ec);
-					}) {Payload = translatePayload}
+					}) {Payload = loginPayload}
 					#endregion
 				);
 				// Check for a failed login, if that happens return that status.
