@@ -116,7 +116,7 @@ namespace AltaTix.Core.Services
 
 			// The token must hold at least one '.'; the second segment is Base64Url-decoded as the
 			// claims JSON, and a token without a dot throws here.
-			string jwt = Base64UrlEncoder.Decode(token.Split(".".ToCharArray())[1]);
+			string claimsJson = Base64UrlEncoder.Decode(token.Split(".".ToCharArray())[1]);
 			// Licences are read from the current user before callers replace it, so a non-empty
 			// list carries over into the new Login.
 			var licenses = CurrentUser?.AppSettings?.Licenses;
@@ -125,7 +125,7 @@ namespace AltaTix.Core.Services
 				// Two claim shapes are tried: first audiences as strings matched to enum names,
 				// then audiences as UserTypes values. If both fail, the second exception is
 				// rethrown.
-				var tokenOld = JsonHandler.DeserializeObject<JwtSecurityToken>(jwt);
+				var tokenOld = JsonHandler.DeserializeObject<JwtSecurityToken>(claimsJson);
 				Username = tokenOld.name;
 				IsEmployee = tokenOld.aud.Contains(UserTypes.Employee.ToString());
 				IsStudent = tokenOld.aud.Contains(UserTypes.Student.ToString());
@@ -142,7 +142,7 @@ namespace AltaTix.Core.Services
 			{
 				try
 				{
-					var tokenNew = JsonHandler.DeserializeObject<Token>(jwt);
+					var tokenNew = JsonHandler.DeserializeObject<Token>(claimsJson);
 					Username = tokenNew.name;
 					IsEmployee = tokenNew.aud.Contains(UserTypes.Employee);
 					IsStudent = tokenNew.aud.Contains(UserTypes.Student);
