@@ -33,16 +33,16 @@ namespace AltaTix.Core.Services
         {
             // Missing, empty or unreadable files all arrive here as null, since the file manager
             // hides read errors.
-            var file = await fileManager.ReadFromFile(filePath);
+            var json = await fileManager.ReadFromFile(filePath);
 
-            if (string.IsNullOrEmpty(file))
+            if (string.IsNullOrEmpty(json))
             {
                 // No stored data gives null, not a new T, even though T has a public parameterless
                 // constructor.
                 return null;
             }
 
-            return JsonConvert.DeserializeObject<T>(file);
+            return JsonConvert.DeserializeObject<T>(json);
         }
 
         /// <summary>
