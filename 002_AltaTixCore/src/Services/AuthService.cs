@@ -84,18 +84,18 @@ namespace AltaTix.Core.Services
 			{
 				if(!string.IsNullOrEmpty(fileContent))
 				{
-					Login loginFile = JsonHandler.DeserializeObject<Login>(fileContent);
+					Login savedLogin = JsonHandler.DeserializeObject<Login>(fileContent);
 
-					CurrentUser = loginFile;
+					CurrentUser = savedLogin;
 
 					// Only called for Username and the role flags; the returned Login is
 					// discarded, and CurrentUser stays as read from the file.
-					ParseLogin(loginFile.Token);
+					ParseLogin(savedLogin.Token);
 
 					// Employees with no saved user variables get defaults, held in memory only,
 					// not saved here.
-					if (IsEmployee && loginFile.AppSettings.UserVariables == null)
-						loginFile.AppSettings.UserVariables = new UserVariablesApp {AbsenceRegisterGroup = true};
+					if (IsEmployee && savedLogin.AppSettings.UserVariables == null)
+						savedLogin.AppSettings.UserVariables = new UserVariablesApp {AbsenceRegisterGroup = true};
 
 					AuthChanged?.Invoke(this, EventArgs.Empty);
 				}
