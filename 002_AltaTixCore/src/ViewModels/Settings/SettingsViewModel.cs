@@ -147,8 +147,7 @@ namespace AltaTix.Core.ViewModels.Settings
         /// </summary>
         public async Task<MenuType[]> GetMenuOrderItems()
         {
-            var items = await this.menuService.LoadItems();
-            return items.ToArray();
+            return (await this.menuService.LoadItems()).ToArray();
         }
 
         /// <summary>
