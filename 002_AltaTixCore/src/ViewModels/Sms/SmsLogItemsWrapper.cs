@@ -55,8 +55,7 @@ namespace AltaTix.Core.ViewModels.Sms
             var groups = logItems.GroupBy(i => i.WhenSubmitted);
             foreach (var group in groups)
             {
-                var arrayItems = group.ToArray();
-                yield return new SmsLogItemsWrapper(arrayItems);
+                yield return new SmsLogItemsWrapper(group.ToArray());
             }
         }
     }
