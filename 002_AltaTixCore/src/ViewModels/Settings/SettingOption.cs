@@ -231,7 +231,7 @@ namespace AltaTix.Core.ViewModels.Settings
                             {
                                 html.Append("</ul>");
                             }
-                            html.Append($"</body></html>");
+                            html.Append("</body></html>");
                             return html.ToString();
                         });
 
