@@ -8,6 +8,7 @@ using Android.Net;
 using System;
 using System.Threading.Tasks;
 using AltaTix.Core.Interfaces.Services;
+using AltaTix.Core.Models;
 using AltaTix.Core.Resources;
 using AltaTix.Droid.PlatformSpecific.Fcm;
 
@@ -62,7 +63,7 @@ namespace AltaTix.Droid.PlatformSpecific
 
         public string Language => CultureInfoHelper.GetCultureInfo().TwoLetterISOLanguageName;
 
-        public int OperatingSystem => 2;
+        public int OperatingSystem => OS.Android;
 
         /// <summary>
         /// Returns null when Play Services are missing or initialisation throws; otherwise it waits
@@ -104,14 +105,12 @@ namespace AltaTix.Droid.PlatformSpecific
                 context.StartService(intent);
             }
 
-            await tcs.Task;
-
-            return tcs.Task.Result;
+            return await tcs.Task;
 
             // Detaches itself after the first token, so each call completes exactly once.
-            void OnTokenReceived(object s, string e)
+            void OnTokenReceived(object sender, string token)
             {
-                tcs.SetResult(e);
+                tcs.SetResult(token);
                 FirebaseRegistrationService.TokenReceived -= OnTokenReceived;
             }
         }

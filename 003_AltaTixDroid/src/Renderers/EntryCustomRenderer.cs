@@ -31,18 +31,18 @@ namespace AltaTix.Droid.Renderers
             if (Element != null && !Element.TextColor.IsDefault)
             {
                 var c = Element.TextColor;
-                var Alpha = (byte)(c.A * 255);
-                var Red = (byte)(c.R * 255);
-                var Green = (byte)(c.G * 255);
-                var Blue = (byte)(c.B * 255);
+                var alpha = (byte)(c.A * 255);
+                var red = (byte)(c.R * 255);
+                var green = (byte)(c.G * 255);
+                var blue = (byte)(c.B * 255);
 
                 // The hint uses the text colour at 70% of its alpha; for example, opaque text
                 // (255) gives a hint alpha of 178.
-                Control.SetHintTextColor(Android.Graphics.Color.Argb((byte)(Alpha * 0.7f), Red, Green, Blue));
+                Control.SetHintTextColor(Android.Graphics.Color.Argb((byte)(alpha * 0.7f), red, green, blue));
             }
             // BackgroundTintList exists only from API 21; older versions tint the background
             // drawable instead.
-            if ((int)Build.VERSION.SdkInt >= 21)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
             {
                 Control.BackgroundTintList = Android.Content.Res.ColorStateList
                     .ValueOf(BaseViewModel.ColorSecondary.ToAndroid());

@@ -149,6 +149,7 @@ namespace Android.OS
 
     public enum BuildVersionCodes
     {
+        Lollipop = 21,
         O = 26,
         P = 28,
         Q = 29,
