@@ -23,14 +23,14 @@ namespace AltaTix.Droid.Services
 
         protected override Task<byte[]> GenerateImage(string barcodeValue, int width, int height, BarcodeFormat format)
         {
-            var encodingOptions = new ZXing.Common.EncodingOptions
+            var encodingOptions = new EncodingOptions
             {
                 Width = width,
                 Height = height,
                 Margin = 2
             };
 
-            var qrWriter = new BarcodeWriter
+            var barcodeWriter = new BarcodeWriter
             {
                 Format = format,
                 Options = encodingOptions
@@ -38,12 +38,12 @@ namespace AltaTix.Droid.Services
 
             // Create a Bitmap, released as soon as it is encoded
             MemoryStream stream = new MemoryStream();
-            using (Bitmap bitmap = qrWriter.Write(barcodeValue))
+            using (Bitmap bitmap = barcodeWriter.Write(barcodeValue))
             {
                 // PNG is lossless, so the quality value of 100 does not change the output.
                 bitmap.Compress(Bitmap.CompressFormat.Png, 100, stream);
             }
-            stream.Seek(0, System.IO.SeekOrigin.Begin);
+            stream.Seek(0, SeekOrigin.Begin);
 
             // ToArray copies the whole buffer no matter where the stream position is.
             return Task.FromResult(stream.ToArray());

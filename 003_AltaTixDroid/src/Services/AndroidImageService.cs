@@ -44,14 +44,14 @@ namespace AltaTix.Droid.Services
         /// </summary>
         public async Task<byte[]> LoadLogo(float width, float height)
         {
-            byte[] arr;
+            byte[] logo;
             using (var bitmap = await BitmapFactory.DecodeResourceAsync(context.Resources, LogoDrawableId))
             {
-                arr = ResizeBitmap(bitmap, width, height);
+                logo = ResizeBitmap(bitmap, width, height);
             }
 
             System.GC.Collect();
-            return arr;
+            return logo;
         }
 
         /// <summary>
@@ -61,7 +61,7 @@ namespace AltaTix.Droid.Services
         /// </summary>
         private static byte[] ResizeBitmap(Bitmap originalImage, float width, float height)
         {
-            float max = Math.Max((float)originalImage.Width / width, (float)originalImage.Height / height);
+            float max = Math.Max(originalImage.Width / width, originalImage.Height / height);
             
             using (var ms = new MemoryStream())
             {

@@ -21,20 +21,20 @@ namespace AltaTix.Core.Shared
         public async Task ShowNotification(string title, string message, TimeSpan duration, ToastLevel level)
         {
             // Defaults to Info, so a level not handled below is shown as Info.
-            ToastNotificationType type = Plugin.Toasts.ToastNotificationType.Info;
+            ToastNotificationType type = ToastNotificationType.Info;
             switch (level)
             {
                 case ToastLevel.Info:
-                    type = Plugin.Toasts.ToastNotificationType.Info;
+                    type = ToastNotificationType.Info;
                     break;
                 case ToastLevel.Success:
-                    type = Plugin.Toasts.ToastNotificationType.Success;
+                    type = ToastNotificationType.Success;
                     break;
                 case ToastLevel.Error:
-                    type = Plugin.Toasts.ToastNotificationType.Error;
+                    type = ToastNotificationType.Error;
                     break;
                 case ToastLevel.Warning:
-                    type = Plugin.Toasts.ToastNotificationType.Warning;
+                    type = ToastNotificationType.Warning;
                     break;
             }
             // The final arguments are passed to the plugin as null and true; their meaning is
