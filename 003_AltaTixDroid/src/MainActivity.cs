@@ -80,8 +80,8 @@ namespace AltaTix.Droid
 
         private void HandleNotification(Intent intent)
         {
-            var s = intent?.Extras;
-            var key = s?.KeySet().FirstOrDefault(str => str == MyFirebaseMessagingService.NOTIFICATION);
+            var extras = intent?.Extras;
+            var key = extras?.KeySet().FirstOrDefault(str => str == MyFirebaseMessagingService.NOTIFICATION);
             // Only intents carrying the notification extra are handled; everything else, including
             // a null intent, is ignored.
             if (key == null)
@@ -90,7 +90,7 @@ namespace AltaTix.Droid
             if (!((app ?? global::Xamarin.Forms.Application.Current) is global::AltaTix.Core.Forms.AltaTix altaTix))
                 return;
 
-            var notification = JsonConvert.DeserializeObject<BasePushNotificationItem>(s.GetString(key), new PushNotificationConverter());
+            var notification = JsonConvert.DeserializeObject<BasePushNotificationItem>(extras.GetString(key), new PushNotificationConverter());
             altaTix.Resolve<INotificationService>().SetNotification(new PushNotificationItem() {PushNotification = notification});
             
         }

@@ -58,9 +58,9 @@ namespace AltaTix.Droid.Renderers
 
             // Relies on the stock layout: child 1 is a vertical layout holding the primary and
             // secondary TextViews. Any other shape simply skips the text recolouring.
-            var ui = lastUiCell.GetChildAt(1) as LinearLayout;
-            var primary = ui?.GetChildAt(0) as TextView;
-            var secondary = ui?.GetChildAt(1) as TextView;
+            var textLayout = lastUiCell.GetChildAt(1) as LinearLayout;
+            var primary = textLayout?.GetChildAt(0) as TextView;
+            var secondary = textLayout?.GetChildAt(1) as TextView;
 
             if (primary != null)
             {

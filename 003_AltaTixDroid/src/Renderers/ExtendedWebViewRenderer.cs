@@ -35,11 +35,11 @@ namespace AltaTix.Droid.Renderers
     /// </summary>
     public class CustomWebViewClient : WebViewClient
     {
-        private readonly ExtendedWebView ext;
+        private readonly ExtendedWebView webView;
 
-        public CustomWebViewClient(ExtendedWebView ext)
+        public CustomWebViewClient(ExtendedWebView webView)
         {
-            this.ext = ext;
+            this.webView = webView;
         }
 
         public async override void OnPageFinished(Android.Webkit.WebView view, string url)
@@ -48,7 +48,7 @@ namespace AltaTix.Droid.Renderers
             // Waits 100 ms after load, then sets the height one pixel above the current one so the
             // property changes on every load.
             await Task.Delay(100);
-            ext.ContentHeight = (float)ext.Height + 1;            
+            webView.ContentHeight = (float)webView.Height + 1;            
         }
     }
 }

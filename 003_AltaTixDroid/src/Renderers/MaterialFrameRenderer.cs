@@ -20,10 +20,10 @@ namespace AltaTix.Droid.Renderers
             // gives elevation 6.
             if (e.NewElement != null && e.NewElement.HasShadow)
             {
-                if (e.NewElement is ExtendedFrame f)
+                if (e.NewElement is ExtendedFrame frame)
                 {
-                    MaxCardElevation = (float)f.ShadowSize * 3;
-                    CardElevation = (float)f.ShadowSize * 3;
+                    MaxCardElevation = (float)frame.ShadowSize * 3;
+                    CardElevation = (float)frame.ShadowSize * 3;
                 }
             }
         }

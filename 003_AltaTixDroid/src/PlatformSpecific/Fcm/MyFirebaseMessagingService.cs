@@ -12,7 +12,6 @@ using System;
 using System.Linq;
 using UMS.Data.Models.App.Notifications;
 using AltaTix.Core.Serializers;
-using AltaTix.Droid.PlatformSpecific.Fcm;
 
 namespace AltaTix.Droid.PlatformSpecific.Fcm
 {
@@ -111,14 +110,14 @@ namespace AltaTix.Droid.PlatformSpecific.Fcm
         // listeners must wait for OnTokenRefresh.
         public static bool Initialize()
         {
-            var isFirst = string.IsNullOrEmpty(lastToken);
-            if (isFirst)
+            var noToken = string.IsNullOrEmpty(lastToken);
+            if (noToken)
             {
                 lastToken = FirebaseInstanceId.Instance.Token;
-                isFirst = string.IsNullOrEmpty(lastToken);
+                noToken = string.IsNullOrEmpty(lastToken);
             }
 
-            if (!isFirst)
+            if (!noToken)
             {
                 TokenReceived?.Invoke(null, lastToken);
                 return true;
