@@ -25,7 +25,7 @@ namespace AltaTix.Core.Forms.Pages.Main
     {
         private bool programmaticChange;
         private readonly IMenuTypeValidatorService validator;
-        private MainPage cmh;
+        private MainPage mainPage;
 
         public SidebarPage(IResolver resolver, IMenuTypeValidatorService validator)
         {
@@ -171,13 +171,13 @@ namespace AltaTix.Core.Forms.Pages.Main
 
         public MainPage MainPage
         {
-            get => cmh;
+            get => mainPage;
             set
             {
-                if (Equals(cmh, value))
+                if (Equals(mainPage, value))
                     return;
 
-                cmh = value;
+                mainPage = value;
                 OnPropertyChanged();
             }
         }
