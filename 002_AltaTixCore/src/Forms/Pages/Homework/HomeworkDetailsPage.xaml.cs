@@ -82,9 +82,9 @@ namespace AltaTix.Core.Forms.Pages.Homework
 
       AltaTix.LogAnalytic("HomeworkDetail EditButton clicked", new System.Collections.Generic.Dictionary<string, string>());
 
-      var pageViewModel = resolver.Get<HomeworkUpdatePage>();
-      pageViewModel.ViewModel.Init(ViewModel.SelectedTimetableItem);
-      await Navigation.PushAsync(pageViewModel);
+      var page = resolver.Get<HomeworkUpdatePage>();
+      page.ViewModel.Init(ViewModel.SelectedTimetableItem);
+      await Navigation.PushAsync(page);
     }
   }
 }
