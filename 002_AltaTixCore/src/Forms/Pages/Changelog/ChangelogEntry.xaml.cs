@@ -45,17 +45,16 @@ namespace AltaTix.Core.Forms.Pages.Changelog
             // Each note adds a label and then a separator, so three notes give six children.
             foreach (var item in ViewModel.Items)
             {
-                var emptyNameControl = new Label
+                var noteLabel = new Label
                 {
                     Text = item.LogText,
                     Margin = new Thickness(8, 4),
                     FontSize = Device.GetNamedSize(NamedSize.Micro, typeof(Label))
                 };
 
-                StackEntries.Children.Add(emptyNameControl);
+                StackEntries.Children.Add(noteLabel);
 
-                var updateSeparator = new SeparatorView();
-                StackEntries.Children.Add(updateSeparator);
+                StackEntries.Children.Add(new SeparatorView());
             }
         }
     }
