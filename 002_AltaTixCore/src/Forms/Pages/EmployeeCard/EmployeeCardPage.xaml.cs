@@ -19,9 +19,7 @@ namespace AltaTix.Core.Forms.Pages.EmployeeCard
 			this.resolver = resolver;
 			InitializeComponent();
 
-			var viewmodel = resolver.Get<EmployeeCardViewModel>();
-
-			BindingContext = viewmodel;
+			BindingContext = resolver.Get<EmployeeCardViewModel>();
 		}
 
 		public EmployeeCardViewModel ViewModel => BindingContext as EmployeeCardViewModel;
