@@ -78,10 +78,10 @@ namespace AltaTix.Core.Forms.Pages.EmployeeCard
 			// read. With an odd count, such as 1, the logo goes into the free right cell of the
 			// last row, row 0. With an even count, such as 2, the logo gets a new row of its own,
 			// row 1.
-			int numberOfRows = EmployeeGridItems.Children.Count;
-			int lastRow = numberOfRows / 2;
+			int itemCount = EmployeeGridItems.Children.Count;
+			int lastRow = itemCount / 2;
 
-			if (numberOfRows % 2 == 0)
+			if (itemCount % 2 == 0)
 			{
 				EmployeeGridItems.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
 			}
