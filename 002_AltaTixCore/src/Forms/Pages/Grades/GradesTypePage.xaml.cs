@@ -25,7 +25,7 @@ namespace AltaTix.Core.Forms.Pages.Grades
             var vm = ViewModel;
             if (vm != null)
             {
-                vm.Listen($"{nameof(vm.GradesTypes)}", RefreshGrades);
+                vm.Listen(nameof(vm.GradesTypes), RefreshGrades);
             }
 
             // Build the cards now if the list is already set, instead of waiting for a change
