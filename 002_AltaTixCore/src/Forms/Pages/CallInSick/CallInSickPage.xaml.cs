@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using AltaTix.Core.Forms.Pages.Main;
 using AltaTix.Core.Interfaces;
-using AltaTix.Core.ViewModels.Base;
 using AltaTix.Core.ViewModels.CallInSick;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -57,7 +56,7 @@ namespace AltaTix.Core.Forms.Pages.CallInSick
 
             if (!ViewModel.CanCallInSick)
             {
-                await ViewModel.ShowDialogBox((TranslationString)"CallInSickInvalidTime", (TranslationString)"Error", (TranslationString)"Continue", null);
+                await ViewModel.ShowDialogBox("CallInSickInvalidTime", "Error", "Continue", null);
                 (Application.Current.MainPage as MainPage)?.OpenMenu();
                 return;
             }
