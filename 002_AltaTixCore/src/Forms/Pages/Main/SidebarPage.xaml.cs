@@ -95,10 +95,9 @@ namespace AltaTix.Core.Forms.Pages.Main
 
             // Work
             var response = await TaskHelper.LongRunLoading(ViewModel.WebService.GetNewsEntity(notification.NewsId), ViewModel, 400);
-            var code = response.StatusCode;
             // A failed status code stops here with a warning, so no page switch happens when the
             // article cannot be loaded.
-            if (!ViewModel.LoadFirstStage(code))
+            if (!ViewModel.LoadFirstStage(response.StatusCode))
             {
                 await ViewModel.ShowDialogBox("InvalidNewsEntity", "Warning", "Ok");
                 return;
@@ -114,8 +113,7 @@ namespace AltaTix.Core.Forms.Pages.Main
             // Push new page
             var page = ((NavigationPage)MainPage.Detail).CurrentPage;
             var detailsPage = new NewsDetailsPage();
-            var newsWrap = new ViewModels.News.NewsItemWrap(model);
-            detailsPage.Initialize(newsWrap);
+            detailsPage.Initialize(new ViewModels.News.NewsItemWrap(model));
             await page.Navigation.PushAsync(detailsPage);
         }
 
