@@ -45,7 +45,7 @@ namespace AltaTix.Core.Forms.Pages.Homework
             ViewModel.HideLoading();
         }
 
-        public new HomeworkViewModel ViewModel => BindingContext as HomeworkViewModel;
+        public HomeworkViewModel ViewModel => BindingContext as HomeworkViewModel;
         private void RefreshButton()
         {
             if (ViewModel.CanCreateHomework)
