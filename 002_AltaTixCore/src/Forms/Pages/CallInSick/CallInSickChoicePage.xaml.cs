@@ -38,7 +38,7 @@ namespace AltaTix.Core.Forms.Pages.CallInSick {
             // again.
             todayTapped = false;
 
-            AltaTix.LogAnalytic ($"CallInSick choice", new System.Collections.Generic.Dictionary<string, string> () {
+            AltaTix.LogAnalytic ("CallInSick choice", new System.Collections.Generic.Dictionary<string, string> () {
                 { "Selected choice" , "Today" }
             });
 
@@ -54,7 +54,7 @@ namespace AltaTix.Core.Forms.Pages.CallInSick {
             await AnimateTap (ImgPastIcon, LblPastHeader, LblPastDescription);
             pastTapped = false;
 
-            AltaTix.LogAnalytic ($"CallInSick choice", new System.Collections.Generic.Dictionary<string, string> () {
+            AltaTix.LogAnalytic ("CallInSick choice", new System.Collections.Generic.Dictionary<string, string> () {
                 { "Selected choice" , "Past" }
             });
 
