@@ -44,20 +44,20 @@ namespace AltaTix.Core.Forms.Pages.MyAbsence
             if (ViewModel.Activities?.Any() != true)
                 return;
 
-            foreach (var activities in ViewModel.Activities)
+            foreach (var item in ViewModel.Activities)
             {
                 // Denominator is the total of all records, so the result is the share not present.
                 // Example: present 8, legal 1, late 0, illegal 1 gives 2 / 10 * 100 = "20.00%".
                 // The comma swap keeps a dot decimal in every culture; no records at all give 0.00%.
-                float presence = activities.present + activities.legal + activities.late + activities.illegal;
-                var name = activities.name;
+                float total = item.present + item.legal + item.late + item.illegal;
+                var name = item.name;
                 if (name.IsNullOrEmpty())
-                    name = activities.activity;
+                    name = item.activity;
 
                 StackCells.Children.Add(new MyAbsenceTextDetailCell
                 {
                     Title = name,
-                    Detail = (presence == 0 ? 0f : (activities.late + activities.illegal + activities.legal) / presence * 100f).ToString("F2").Replace(",", ".") + "%"
+                    Detail = (total == 0 ? 0f : (item.late + item.illegal + item.legal) / total * 100f).ToString("F2").Replace(",", ".") + "%"
                 });
             }
         }
