@@ -68,14 +68,14 @@ namespace AltaTix.Core.Forms.Pages.MyAbsence
             foreach (var item in ViewModel.Courses)
             {
                 float total = item.present + item.legal + item.late + item.illegal;
-                var dataSource = item.courseDescription;
-                if (StringHelper.IsNullOrEmpty(dataSource))
-                    dataSource = item.courseLevel;
-                if (StringHelper.IsNullOrEmpty(dataSource))
-                    dataSource = item.course;
+                var name = item.courseDescription;
+                if (StringHelper.IsNullOrEmpty(name))
+                    name = item.courseLevel;
+                if (StringHelper.IsNullOrEmpty(name))
+                    name = item.course;
                 StackCells.Children.Add(new MyAbsenceTextDetailCell
                 {
-                    Title = dataSource,
+                    Title = name,
                     Detail = (total == 0 ? 0f : ((item.late + item.illegal + item.legal) / total) * 100f).ToString("F2").Replace(",", ".") + "%"
                 });
             }
