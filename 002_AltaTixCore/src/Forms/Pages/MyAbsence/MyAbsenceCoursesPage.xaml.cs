@@ -39,7 +39,7 @@ namespace AltaTix.Core.Forms.Pages.MyAbsence
 
             CoursesChanged();
 
-            listenCourses = MvvmHelper.Listen(ViewModel, "Courses", new Action(CoursesChanged));
+            listenCourses = MvvmHelper.Listen(ViewModel, "Courses", CoursesChanged);
         }
 
         protected override void OnDisappearing()
