@@ -12,9 +12,9 @@ namespace AltaTix.Core.Forms.Pages.MyAbsence
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MyAbsenceGraphsPage : ContentPage
     {
-        private IDisposable absenceSettings;
-        private IDisposable absenceStatistics;
-        private IDisposable absencePieChart;
+        private IDisposable listenAbsenceSettings;
+        private IDisposable listenAbsenceStatistic;
+        private IDisposable listenPieChart;
 
         public MyAbsenceGraphsPage()
         {
@@ -70,16 +70,16 @@ namespace AltaTix.Core.Forms.Pages.MyAbsence
 
         private void DisposeEvents()
         {
-            absenceSettings?.Dispose();
-            absenceStatistics?.Dispose();
-            absencePieChart?.Dispose();
+            listenAbsenceSettings?.Dispose();
+            listenAbsenceStatistic?.Dispose();
+            listenPieChart?.Dispose();
         }
 
         private void SetupEvents()
         {
-            absenceSettings = MvvmHelper.Listen(ViewModel, nameof(ViewModel.AbsenceSettings), RefreshGrid);
-            absenceStatistics = MvvmHelper.Listen(ViewModel, nameof(ViewModel.AbsenceStatistic), RefreshGrid);
-            absencePieChart = MvvmHelper.Listen(ViewModel, nameof(ViewModel.PieChartDataPoints), RefreshPieChart);
+            listenAbsenceSettings = MvvmHelper.Listen(ViewModel, nameof(ViewModel.AbsenceSettings), RefreshGrid);
+            listenAbsenceStatistic = MvvmHelper.Listen(ViewModel, nameof(ViewModel.AbsenceStatistic), RefreshGrid);
+            listenPieChart = MvvmHelper.Listen(ViewModel, nameof(ViewModel.PieChartDataPoints), RefreshPieChart);
         }
 
         private void RefreshPieChart()
