@@ -56,12 +56,12 @@ namespace AltaTix.Core.Forms.Pages.MyAbsence
 
                 // All registered absences that fall on the tapped absence's calendar day, the
                 // tapped one included, wrapped as fresh item models with the absence icon hidden.
-                var registeredseenAbsence = ViewModel.RegisteredAbsences
+                var sameDayAbsences = ViewModel.RegisteredAbsences
                                                      .Where(w => w.StartTime.Date == wrap.StartTime.Date).ToArray()
                                                      .Select(w => new AbsenceTimetableItemModel(w.GetTimetableItem(), w.AbsenceSettings, authService) { ShowAbsenceIcon = false }).ToArray();
 
                 // The callback reloads the statistics once the reason has been given.
-                reasonModel.Init(new AbsenceTimetableItemModel(wrap.GetTimetableItem(), wrap.AbsenceSettings, authService) { ShowAbsenceIcon = false }, registeredseenAbsence, ViewModel.AbsenceSettings,
+                reasonModel.Init(new AbsenceTimetableItemModel(wrap.GetTimetableItem(), wrap.AbsenceSettings, authService) { ShowAbsenceIcon = false }, sameDayAbsences, ViewModel.AbsenceSettings,
                                       () => ViewModel.AbsenceUserStatisticResult());
 
                 page.ViewModel = reasonModel;
