@@ -37,7 +37,7 @@ namespace AltaTix.Core.Forms.Pages.MyAbsence
             // are built. The cast requires the app's main page to be a MainPage.
             if (ViewModel.AbsenceSettings == null)
             {
-                var mainPage = (MainPage)Xamarin.Forms.Application.Current.MainPage;
+                var mainPage = (MainPage)Application.Current.MainPage;
                 var grid = new Grid();
                 grid.Children.Add(new EmptyView { Message = ViewModel.EmptyStateTextSource });
 
