@@ -28,7 +28,7 @@ namespace AltaTix.Core.Forms.Pages.SmsSend
                 await Task.Delay(500);
                 // Returns to the start page before opening the menu.
                 await Navigation.PopToRootAsync();
-                (Xamarin.Forms.Application.Current.MainPage as MainPage)?.OpenMenu();
+                (Application.Current.MainPage as MainPage)?.OpenMenu();
             }
         }
     }
