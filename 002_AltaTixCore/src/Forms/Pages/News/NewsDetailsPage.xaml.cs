@@ -25,7 +25,7 @@ namespace AltaTix.Core.Forms.Pages.News
                 // so the tap does nothing.
                 Xamarin.Forms.Device.OpenUri(new Uri(ViewModel.Link));
             }
-            catch (System.Exception) { }
+            catch (Exception) { }
         }
     }
 }
