@@ -22,8 +22,7 @@ namespace AltaTix.Core.Forms.Pages.StudentCard
 			this.resolver = resolver;
 			InitializeComponent();
 
-			var vm = resolver.Get<StudentCardViewModel>();
-			BindingContext = vm;
+			BindingContext = resolver.Get<StudentCardViewModel>();
 
 			// Both frames share GridRoot's single cell, so only opacity decides which side shows;
 			// the back starts hidden.
