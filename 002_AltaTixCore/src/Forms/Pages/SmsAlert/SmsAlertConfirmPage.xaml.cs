@@ -1,5 +1,4 @@
 using System;
-using AltaTix.Core.ViewModels.Base;
 using AltaTix.Core.ViewModels.Sms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -32,11 +31,11 @@ namespace AltaTix.Core.Forms.Pages.SmsAlert
 
             if (alertSent)
             {
-                await ViewModel.ShowDialogBox((TranslationString)"SmsAlert_SendAlertSuccess", (TranslationString)"Success", (TranslationString)"Continue", null);
+                await ViewModel.ShowDialogBox("SmsAlert_SendAlertSuccess", "Success", "Continue", null);
             }
             else
             {
-                await ViewModel.ShowDialogBox((TranslationString)"SmsAlert_SendAlertFailed", (TranslationString)"Error", (TranslationString)"Back", null);
+                await ViewModel.ShowDialogBox("SmsAlert_SendAlertFailed", "Error", "Back", null);
             }
         }
 
