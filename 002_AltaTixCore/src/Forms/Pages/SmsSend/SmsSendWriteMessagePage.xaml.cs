@@ -65,12 +65,12 @@ namespace AltaTix.Core.Forms.Pages.SmsSend
 
             // The sheet returns the tapped label text, so templates are matched by Description;
             // two templates with the same description resolve to the first one.
-            var meth = await ViewModel.ShowActionSheet(string.Empty, cancel, buttons.ToArray());
+            var choice = await ViewModel.ShowActionSheet(string.Empty, cancel, buttons.ToArray());
 
-            if (meth == cancel)
+            if (choice == cancel)
                 return;
 
-            if (meth == delete)
+            if (choice == delete)
             {
                 if (ViewModel.SelectedTemplate != null)
                 {
@@ -84,7 +84,7 @@ namespace AltaTix.Core.Forms.Pages.SmsSend
 
             foreach (var item in templates)
             {
-                if (item.Description == meth)
+                if (item.Description == choice)
                 {
                     // Reselecting the current template leaves the text alone, keeping any edits
                     // made after picking it.
