@@ -68,7 +68,7 @@ namespace AltaTix.Core.Forms.Pages.TimeTable
             }
         }
 
-        public new TimetableViewModel ViewModel => BindingContext as TimetableViewModel;
+        public TimetableViewModel ViewModel => BindingContext as TimetableViewModel;
 
         private void LstDaysView_OnItemTapped(object sender, ItemTappedEventArgs e)
         {
