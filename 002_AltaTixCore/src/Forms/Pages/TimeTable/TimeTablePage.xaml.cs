@@ -15,7 +15,7 @@ namespace AltaTix.Core.Forms.Pages.TimeTable
     {
         private readonly IResolver resolver;
 
-        private IDisposable bindingShowView;
+        private IDisposable listenShowView;
 
         public TimeTablePage(IResolver resolver)
         {
@@ -36,8 +36,8 @@ namespace AltaTix.Core.Forms.Pages.TimeTable
             ToggleToolbarButton();
             // The subscription is made on every appearance and disposed in OnDisappearing; one
             // left by an earlier appearance is disposed first, so only one listener is ever alive.
-            bindingShowView?.Dispose();
-            bindingShowView = ViewModel.Listen(nameof(TimetableViewModel.ShowView), ToggleToolbarButton);
+            listenShowView?.Dispose();
+            listenShowView = ViewModel.Listen(nameof(TimetableViewModel.ShowView), ToggleToolbarButton);
 
             //Make sure finished (empty views are showing), then scroll to item
             await Task.Delay(500);
@@ -49,7 +49,7 @@ namespace AltaTix.Core.Forms.Pages.TimeTable
         {
             base.OnDisappearing();
 
-            bindingShowView?.Dispose();
+            listenShowView?.Dispose();
         }
 
         private void ToggleToolbarButton()
