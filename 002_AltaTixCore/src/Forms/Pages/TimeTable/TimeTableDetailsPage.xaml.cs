@@ -67,7 +67,7 @@ namespace AltaTix.Core.Forms.Pages.TimeTable
                 return;
 
             var page = this.resolver.Get<HomeworkUpdatePage>();
-            page.ViewModel.Init((IHomeworkTimetable)this.ViewModel.SelectedTimetable);
+            page.ViewModel.Init(this.ViewModel.SelectedTimetable);
             await this.Navigation.PushAsync(page);
         }
 
