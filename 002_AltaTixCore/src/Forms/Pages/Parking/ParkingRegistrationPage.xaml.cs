@@ -36,8 +36,8 @@ namespace AltaTix.Core.Forms.Pages.Parking
 
             // Detaching first means repeated binding-context changes with the same view model
             // never attach this handler twice.
-            ViewModel.Registrations.CollectionChanged -= ParkingPermitsOnCollectionChanged;
-            ViewModel.Registrations.CollectionChanged += ParkingPermitsOnCollectionChanged;
+            ViewModel.Registrations.CollectionChanged -= RegistrationsOnCollectionChanged;
+            ViewModel.Registrations.CollectionChanged += RegistrationsOnCollectionChanged;
             MvvmHelper.Listen(ViewModel, nameof(ViewModel.CanAdd), UpdateAddButton);
             UpdateAddButton();
         }
@@ -55,7 +55,7 @@ namespace AltaTix.Core.Forms.Pages.Parking
                 ToolbarItems.Remove(BtnAddParking);
         }
 
-        private void ParkingPermitsOnCollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs notifyCollectionChangedEventArgs)
+        private void RegistrationsOnCollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs notifyCollectionChangedEventArgs)
         {
             //Hack
             var itemsSource = LstRegistrationParkings.ItemsSource;
