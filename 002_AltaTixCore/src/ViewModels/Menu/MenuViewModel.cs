@@ -19,7 +19,7 @@ namespace AltaTix.Core.ViewModels.Menu
         private readonly INotificationService notificationService;
         private readonly IDisposable menuChanged;
         private string nameText;
-        private MenuWrapper[] licenses;
+        private MenuWrapper[] menuItems;
 
         public MenuViewModel(IDeviceInfoService deviceInfo, IWebService webService, IDialogManager dialogs,
             IFileManager fileManager, IAuthService authService, IDataCache cache, IMenuService menuService,
@@ -48,12 +48,12 @@ namespace AltaTix.Core.ViewModels.Menu
         /// <summary>
         /// The menu entries, Settings and Log out last.
         /// </summary>
-        public MenuWrapper[] Licenses
+        public MenuWrapper[] MenuItems
         {
-            get => licenses;
+            get => menuItems;
             private set
             {
-                licenses = value;
+                menuItems = value;
                 OnPropertyChanged();
             }
         }
@@ -72,7 +72,7 @@ namespace AltaTix.Core.ViewModels.Menu
             return Task.CompletedTask;
         }
 
-        private async Task LoadMenu() => Licenses = await menuService.CreateMenuItems();
+        private async Task LoadMenu() => MenuItems = await menuService.CreateMenuItems();
 
         private void OnNotificationReceived(object sender, EventArgs e)
         {

@@ -153,10 +153,10 @@ namespace AltaTix.Core.Forms.Pages.Main
             await ViewModel.Initialize();
             // Only non-Android platforms keep a highlighted entry, and only if nothing is selected
             // yet, so returning to the menu keeps the user's choice.
-            if (Device.RuntimePlatform != Device.Android && ViewModel.Licenses?.Any() == true && LstMenuItems.SelectedItem == null)
+            if (Device.RuntimePlatform != Device.Android && ViewModel.MenuItems?.Any() == true && LstMenuItems.SelectedItem == null)
             {
                 programmaticChange = true;
-                LstMenuItems.SelectedItem = ViewModel.Licenses[0];
+                LstMenuItems.SelectedItem = ViewModel.MenuItems[0];
                 programmaticChange = false;
             }
         }
