@@ -74,11 +74,11 @@ namespace AltaTix.Core.ViewModels.AbsenceStudent
             if (!ReadyToRunWebservice()) return;
             AbsenceSettings = await WebService.LoadAbsenceSettings();
             OnPropertyChanged(nameof(AbsenceSettings));
-            if (AbsenceSettings != null) await AbsenceUserStatisticResult();
+            if (AbsenceSettings != null) await LoadAbsenceUserStatistic();
         }
 
         /// <summary>Loads the statistic again (also after a reason has been given).</summary>
-        public async Task AbsenceUserStatisticResult()
+        public async Task LoadAbsenceUserStatistic()
         {
             var response = await WebService.GetAbsenceUserStatistic();
             if (!LoadFirstStage(response.StatusCode)) return;

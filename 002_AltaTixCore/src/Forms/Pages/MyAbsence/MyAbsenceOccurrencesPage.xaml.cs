@@ -62,7 +62,7 @@ namespace AltaTix.Core.Forms.Pages.MyAbsence
 
                 // The callback reloads the statistics once the reason has been given.
                 reasonModel.Init(new AbsenceTimetableItemModel(wrap.GetTimetableItem(), wrap.AbsenceSettings, authService) { ShowAbsenceIcon = false }, sameDayAbsences, ViewModel.AbsenceSettings,
-                                      () => ViewModel.AbsenceUserStatisticResult());
+                                      () => ViewModel.LoadAbsenceUserStatistic());
 
                 page.ViewModel = reasonModel;
                 await Navigation.PushAsync(page);
