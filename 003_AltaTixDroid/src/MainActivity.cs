@@ -87,7 +87,7 @@ namespace AltaTix.Droid
             if (key == null)
                 return;
 
-            if (!((app ?? global::Xamarin.Forms.Application.Current) is global::AltaTix.Core.Forms.AltaTix altaTix))
+            if (!((app ?? Application.Current) is global::AltaTix.Core.Forms.AltaTix altaTix))
                 return;
 
             var notification = JsonConvert.DeserializeObject<BasePushNotificationItem>(extras.GetString(key), new PushNotificationConverter());
